@@ -1,0 +1,11 @@
+namespace My.AppMain.Pages.Admin
+{
+	using Microsoft.AspNetCore.Components;
+
+	/// <summary>
+	/// Empty code-behind; the page markup alone renders everything shown.
+	/// </summary>
+	public class TestSlimLayoutBase : ComponentBase
+	{
+	}
+}

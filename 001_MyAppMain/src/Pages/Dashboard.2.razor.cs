@@ -1,0 +1,5 @@
+namespace My.AppMain.Pages;
+
+public partial class Dashboard
+{
+}

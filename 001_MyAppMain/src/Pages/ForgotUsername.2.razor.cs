@@ -1,0 +1,11 @@
+using Microsoft.AspNetCore.Components;
+using My.AppMain.Components;
+using My.Shared.Extensions;
+using My.Shared.Infrastructure;
+
+namespace My.AppMain.Pages
+{
+    public partial class ForgotUsername : ForgotUsernameBase
+    {        
+    }
+}

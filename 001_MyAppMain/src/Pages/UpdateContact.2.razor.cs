@@ -1,0 +1,6 @@
+namespace My.AppMain.Pages
+{
+    public partial class UpdateContact
+    {
+    }
+}
