@@ -1,6 +1,5 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
-using My.AppMain.Models.Enums;
 
 namespace My.AppMain.Components
 {

@@ -5,7 +5,6 @@ using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using Microsoft.JSInterop;
 using My.AppMain.Infrastructure;
 using My.AppMain.Models;
-using My.AppMain.Models.Enums;
 using My.AppMain.Models.Okta;
 using My.AppMain.Services;
 using My.Shared.Enums;

@@ -1,8 +1,6 @@
 using System.Web;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Web;
-using My.AppMain.Models.Common;
-using My.AppMain.Models.JsInterop;
 using My.AppMain.Models.Okta;
 
 namespace My.AppMain.Components;

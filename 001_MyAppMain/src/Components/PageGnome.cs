@@ -1,8 +1,6 @@
 #nullable disable
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using My.AppMain.Models.Common;
-using My.AppMain.Models.JsInterop;
 
 namespace My.AppMain.Components;
 

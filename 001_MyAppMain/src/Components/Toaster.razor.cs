@@ -47,7 +47,7 @@ namespace My.AppMain.Components
 
                         // Only ERROR and CHECK get an icon; any other type leaves the icon div
                         // empty.
-                        if (item.Type == ToastType.ERROR)
+                        if (item.Type == ToastType.XMARK)
                             __builder.AddMarkupContent(17, "<i class=\"fa-solid fa-circle-xmark fa-2x text-danger me-3\"></i>");
                         else if (item.Type == ToastType.CHECK)
                             __builder.AddMarkupContent(18, "<i class=\"fa-solid fa-circle-check fa-2x me-3 text-success-confirm\"></i>");

@@ -128,7 +128,7 @@ namespace My.AppMain.Components
                             content.Add(new StringContent(file.Size.ToString()), "fileSize");
                             content.Add(new StringContent(lsid.ToString()), "loggedInUserId");
                             content.Add(new StringContent(ParentFolderId.HasValue ? ParentFolderId.Value.ToString() : String.Empty), "parentExternalId");
-                            content.Add(new StringContent(ItemTypes.File.ToString().ToLower()), "type");
+                            content.Add(new StringContent(ItemTypes.FILE.ToString().ToLower()), "type");
 
                             vaultItemResult = await APIService.CreateVaultItem(content);
 

@@ -8,7 +8,6 @@ using My.AppMain.Interfaces;
 using My.AppMain.Models.Okta;
 using My.AppMain.Pages;
 using My.AppMain.Services;
-using My.AppMain.Webform;
 using System.Net.Http;
 
 namespace My.AppMain.Components

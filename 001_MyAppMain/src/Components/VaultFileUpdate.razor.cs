@@ -11,10 +11,6 @@ using My.Shared.Infrastructure;
 using My.Shared.Vault.Items.Dto;
 using My.Shared.Vault.Items.Request;
 using BlazorApplicationInsights;
-using My.AppMain.Components.Modal;
-using My.AppMain.Infrastructure.Http;
-using My.AppMain.Infrastructure.Security;
-using My.AppMain.Interop;
 
 namespace My.AppMain.Components
 {

@@ -5,7 +5,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
-using My.AppMain.Clients;
 using My.AppMain.Infrastructure;
 using My.Shared.Infrastructure;
 using System.Timers;

@@ -117,7 +117,7 @@ public class VaultShareAddNewBase : ComponentBase
             ShowAddNewRecipient = false;
             StateHasChanged();
             // User already added
-            await this.TrackError(AppInsights, e, "Relationship already exist. You have already added this person.");
+            await AppInsights.TrackError(e, "Relationship already exist. You have already added this person.");
             ErrorModalRef.Show(@"You have already added this person.");
         }
         catch (AccessTokenNotAvailableException ee)
@@ -125,19 +125,19 @@ public class VaultShareAddNewBase : ComponentBase
             // API call check timed-out token handling
             AppState.IsTimedOut = true;
             AppState.NotifyStateChanged();
-            await this.TrackError(AppInsights, ee, "Access token expired.");
+            await AppInsights.TrackError(ee, "Access token expired.");
         }
         catch (APIUnauthorizedException eee)
         {
             AppState.IsTimedOut = true;
             AppState.NotifyStateChanged();
-            await this.TrackError(AppInsights, eee, "Access token expired.");
+            await AppInsights.TrackError(eee, "Access token expired.");
         }
         catch (Exception ex)
         {
             ShowAddNewRecipient = false;
             StateHasChanged();
-            await this.TrackError(AppInsights, ex, "Add person or share item failed");
+            await AppInsights.TrackError(ex, "Add person or share item failed");
             ErrorModalRef.Show();
         }
        

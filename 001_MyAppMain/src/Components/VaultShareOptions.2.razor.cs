@@ -1,6 +1,5 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
-using My.AppMain.Clients;
 using My.AppMain.Infrastructure;
 using My.Shared.Infrastructure;
 using System.Net.Http.Json;

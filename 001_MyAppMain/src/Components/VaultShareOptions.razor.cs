@@ -63,14 +63,14 @@ public class VaultShareOptionsBase : ComponentBase
         // Set before the call; on failure ItemDetails keeps the new value while VaultItem keeps
         // the old one.
         ItemDetails.IsCollaborationEnabled = isCollab;
-        await UpdateSharingOptions("Collaboration " + (isCollab ? "enabled" : "disabled") + " for this file", isCollab ? ToasterBase.ToastType.Success : ToasterBase.ToastType.Danger);
+        await UpdateSharingOptions("Collaboration " + (isCollab ? "enabled" : "disabled") + " for this file", isCollab ? ToasterBase.ToastType.CHECK : ToasterBase.ToastType.XMARK);
     }
 
     protected async void UpdateRelease(ChangeEventArgs e)
     {   
         var isRelease = Convert.ToBoolean(e.Value);
         ItemDetails.IsImmediateRelease = isRelease;
-        await UpdateSharingOptions( "Urgent sharing " + (isRelease ? "enabled" : "disabled") + " for this file", isRelease ? ToasterBase.ToastType.Success : ToasterBase.ToastType.Danger);
+        await UpdateSharingOptions( "Urgent sharing " + (isRelease ? "enabled" : "disabled") + " for this file", isRelease ? ToasterBase.ToastType.CHECK : ToasterBase.ToastType.XMARK);
     }
 
     protected async Task UpdateSharingOptions(string toastMessage, ToasterBase.ToastType toastType)
@@ -93,17 +93,17 @@ public class VaultShareOptionsBase : ComponentBase
             // API call check timed-out token handling
             AppState.IsTimedOut = true;
             AppState.NotifyStateChanged();
-            await this.TrackError(AppInsights, ee, "Access token expired.");
+            await AppInsights.TrackError(ee, "Access token expired.");
         }
         catch (APIUnauthorizedException eee)
         {
             AppState.IsTimedOut = true;
             AppState.NotifyStateChanged();
-            await this.TrackError(AppInsights, eee, "Access token expired.");
+            await AppInsights.TrackError(eee, "Access token expired.");
         }
         catch (Exception ex)
         {
-            await this.TrackError(AppInsights, ex, "Update vault sharing options failed");
+            await AppInsights.TrackError(ex, "Update vault sharing options failed");
             ErrorModalRef.Show();
         }
         finally

@@ -6,7 +6,6 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using My.AppMain.Components;
-using My.AppMain.Shared;
 using System.Net.Http.Json;
 using My.Shared.Policyholder;
 

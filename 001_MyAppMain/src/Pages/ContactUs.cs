@@ -57,9 +57,9 @@ namespace My.AppMain.Pages
             // inner numbers 0–5 can repeat.
             AddMailingAddress(builder, 26, "Premium Payments", AddressTypeEnum.Payment);
             builder.AddMarkupContent(27, " ");
-            AddMailingAddress(builder, 28, "General Mail", AddressTypeEnum.General);
+            AddMailingAddress(builder, 28, "General Mail", AddressTypeEnum.CustomerService);
             builder.AddMarkupContent(29, " ");
-            AddMailingAddress(builder, 30, "Overnight Mail", AddressTypeEnum.Overnight);
+            AddMailingAddress(builder, 30, "Overnight Mail", AddressTypeEnum.OvernightMail);
 
             builder.CloseElement();
         }

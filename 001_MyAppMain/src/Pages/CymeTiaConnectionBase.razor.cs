@@ -7,7 +7,6 @@ using Microsoft.AspNetCore.Components.Authorization;
 using BlazorApplicationInsights.Interfaces;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using My.AppMain.Components;
-using My.AppMain.Helpers;
 using My.AppMain.Infrastructure;
 using My.AppMain.Interfaces;
 using My.AppMain.Models.Okta;

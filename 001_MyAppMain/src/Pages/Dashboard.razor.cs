@@ -5,7 +5,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using My.AppMain.Components;
-using My.AppMain.Extensions;
 using My.AppMain.Infrastructure;
 using My.AppMain.Interfaces;
 using My.AppMain.Models.Okta;

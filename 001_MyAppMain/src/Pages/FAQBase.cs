@@ -151,7 +151,7 @@ namespace My.AppMain.Pages
                     <li>Appointment of Trustee letter and an Acceptance of Trustee letter</li>
                 </ul>
 				<p>
-					The type of documentation may differ depending on the circumstance and provisions in the trust agreement itself. For a death of a trustee, we require a certified copy of their death certificate. You may submit them by emailing " + @recordsEmail.ToString() + @" or mail to:<br />" + GlobalVariables.CorporateIdentity.CompanyShortName + @"<br />" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.BillingAddress)).ToString() + @"</p>" +
+					The type of documentation may differ depending on the circumstance and provisions in the trust agreement itself. For a death of a trustee, we require a certified copy of their death certificate. You may submit them by emailing " + @recordsEmail.ToString() + @" or mail to:<br />" + GlobalVariables.CorporateIdentity.CompanyShortName + @"<br />" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString() + @"</p>" +
 					@"<p>If you need further guidance, our Customer Service team is happy to help at " + @csPhone.ToString() + "." + @"</p>")
 				},
 				new FAQItem
@@ -170,7 +170,7 @@ namespace My.AppMain.Pages
 				{
 					Id = 6,
 					Question = "I recently quit smoking. Could I be considered for a lower rate on my life insurance policy?",
-					Answer = new MarkupString(@"First off, congratulations on taking the step towards better health! We are happy to consider changing your rates from smoker to non-smoker rates. The " + policyChangeNonsmoker.ToString() + " request form will walk you through the criteria for this consideration. Once you confirm you meet the criteria, you can return the form to us by emailing " + recordsEmail.ToString() + " or mail to:<br/>" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.BillingAddress)).ToString())
+					Answer = new MarkupString(@"First off, congratulations on taking the step towards better health! We are happy to consider changing your rates from smoker to non-smoker rates. The " + policyChangeNonsmoker.ToString() + " request form will walk you through the criteria for this consideration. Once you confirm you meet the criteria, you can return the form to us by emailing " + recordsEmail.ToString() + " or mail to:<br/>" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString())
 				},
 				new FAQItem
 				{
@@ -190,37 +190,37 @@ namespace My.AppMain.Pages
 				{
 					Id = 9,
 					Question = "How can I update my account information?",
-					Answer = new MarkupString(@"The fastest way to update your address, phone number and email address is by visiting <a href='/my-policies'>My Account</a>. You can also download a " + nameAddressChange.ToString() + ", where you can request an update of your address, phone number or email address. Return the form to us by emailing " + recordsEmail.ToString() + " or mail to:<br />" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.BillingAddress)).ToString())
+					Answer = new MarkupString(@"The fastest way to update your address, phone number and email address is by visiting <a href='/my-policies'>My Account</a>. You can also download a " + nameAddressChange.ToString() + ", where you can request an update of your address, phone number or email address. Return the form to us by emailing " + recordsEmail.ToString() + " or mail to:<br />" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString())
 				},
 				new FAQItem
 				{
 					Id = 10,
 					Question = "How do I remove a child rider from my policy?",
-					Answer = new MarkupString(@"You can request to remove a child rider by downloading a " + policyChangeGeneral.ToString() + " and return it to us by emailing " + recordsEmail.ToString() + " or mail to:<br />" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.BillingAddress)).ToString())
+					Answer = new MarkupString(@"You can request to remove a child rider by downloading a " + policyChangeGeneral.ToString() + " and return it to us by emailing " + recordsEmail.ToString() + " or mail to:<br />" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString())
 				},
 				new FAQItem
 				{
 					Id = 11,
 					Question = "How can I reduce my coverage?",
-					Answer = new MarkupString(@"You can request your coverage be reduced by downloading a " + policyChangeGeneral.ToString() + " and return it to us by emailing " + recordsEmail.ToString() + " or mail to:<br />" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.BillingAddress)).ToString())
+					Answer = new MarkupString(@"You can request your coverage be reduced by downloading a " + policyChangeGeneral.ToString() + " and return it to us by emailing " + recordsEmail.ToString() + " or mail to:<br />" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString())
 				},
 				new FAQItem
 				{
 					Id = 12,
 					Question = "How can I correct my date of birth on my policy?",
-					Answer = new MarkupString(@"You can request that your birthdate be corrected by downloading a " + policyChangeGeneral.ToString() + " and return it to us by emailing " + recordsEmail.ToString() + " or mail to:<br />" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.BillingAddress)).ToString())
+					Answer = new MarkupString(@"You can request that your birthdate be corrected by downloading a " + policyChangeGeneral.ToString() + " and return it to us by emailing " + recordsEmail.ToString() + " or mail to:<br />" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString())
 				},
 				new FAQItem
 				{
 					Id = 13,
 					Question = "How can I change the address on my account?",
-					Answer = new MarkupString(@"The fastest way to update your address is by visiting <a href='/my-addresses'>Address Information</a>. You can also download a " + nameAddressChange.ToString() + ", request an update of your address and return it to us by emailing " + recordsEmail.ToString() + " or mail to:<br />" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.BillingAddress)).ToString())
+					Answer = new MarkupString(@"The fastest way to update your address is by visiting <a href='/my-addresses'>Address Information</a>. You can also download a " + nameAddressChange.ToString() + ", request an update of your address and return it to us by emailing " + recordsEmail.ToString() + " or mail to:<br />" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString())
 				},
 				new FAQItem
 				{
 					Id = 14,
 					Question = "I got married. How can I change my name on my policy?",
-					Answer = new MarkupString(@"Congratulations! The fastest way to update your name or address is by downloading a " + nameAddressChange.ToString() + ", request an update of your name and return the form to us by emailing " + recordsEmail.ToString() + " or mail to:<br />" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.BillingAddress)).ToString())
+					Answer = new MarkupString(@"Congratulations! The fastest way to update your name or address is by downloading a " + nameAddressChange.ToString() + ", request an update of your name and return the form to us by emailing " + recordsEmail.ToString() + " or mail to:<br />" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString())
 				},
 				new FAQItem
 				{
@@ -262,13 +262,13 @@ namespace My.AppMain.Pages
 				{
 					Id = 21,
 					Question = "What is your mailing address for forms and service requests?",
-					Answer = new MarkupString(@"Please send forms and service requests to:<br />" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.BillingAddress)).ToString())
+					Answer = new MarkupString(@"Please send forms and service requests to:<br />" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString())
 				},
 				new FAQItem
 				{
 					Id = 22,
 					Question = "What is your mailing address if I need to overnight a check or form?",
-					Answer = new MarkupString(@"If you need to overnight a check or form, please use the following address:<br />" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.BillingAddress)).ToString())
+					Answer = new MarkupString(@"If you need to overnight a check or form, please use the following address:<br />" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.OvernightMail)).ToString())
 				},
 				new FAQItem
 				{
@@ -280,7 +280,7 @@ namespace My.AppMain.Pages
 				{
 					Id = 24,
 					Question = @"How can I submit documentation to " + GlobalVariables.CorporateIdentity.CompanyShortName + "?",
-					Answer = new MarkupString(@"You can submit documents to us by emailing " + recordsEmail.ToString() + ". Your account security is our top priority - please do not include sensitive information that could compromise your identity. Other ways to submit documents include:<br />Fax: " + GlobalVariables.ContactInfo.CustomerServiceFax + @"<br/><br/>U.S. mail:<br/> " + GlobalVariables.CorporateIdentity.CompanyShortName + @"<br/>" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.BillingAddress)).ToString() + @"<br/><br/>Overnight mail: <br/>" + GlobalVariables.CorporateIdentity.CompanyShortName + @"<br/>" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.ShippingAddress)).ToString())
+					Answer = new MarkupString(@"You can submit documents to us by emailing " + recordsEmail.ToString() + ". Your account security is our top priority - please do not include sensitive information that could compromise your identity. Other ways to submit documents include:<br />Fax: " + GlobalVariables.ContactInfo.CustomerServiceFax + @"<br/><br/>U.S. mail:<br/> " + GlobalVariables.CorporateIdentity.CompanyShortName + @"<br/>" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString() + @"<br/><br/>Overnight mail: <br/>" + GlobalVariables.CorporateIdentity.CompanyShortName + @"<br/>" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.OvernightMail)).ToString())
 				},
 				new FAQItem
 				{
@@ -334,7 +334,7 @@ namespace My.AppMain.Pages
 				{
 					Id = 32,
 					Question = "My name has changed. How do I notify you of my new name?",
-					Answer = new MarkupString(@"A name change is necessary when the name of the Annuitant has been legally changed. A name change may be requested by completing an " + annuityNameChangeForm.ToString() + " or by submitting a letter signed by the Contract Owner showing your full previous name, full new name and any contract numbers affected by the name change. We may also require a copy of any legal document such as a marriage certificate, divorce/adoption decree or court order. Completed forms can be mailed/faxed to:<br><br>" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br>" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.Mailing)).ToString() + "<br>Fax: " + GlobalVariables.ContactInfo.AnnuityFax)
+					Answer = new MarkupString(@"A name change is necessary when the name of the Annuitant has been legally changed. A name change may be requested by completing an " + annuityNameChangeForm.ToString() + " or by submitting a letter signed by the Contract Owner showing your full previous name, full new name and any contract numbers affected by the name change. We may also require a copy of any legal document such as a marriage certificate, divorce/adoption decree or court order. Completed forms can be mailed/faxed to:<br><br>" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br>" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString() + "<br>Fax: " + GlobalVariables.ContactInfo.AnnuityFax)
 				},
 				new FAQItem
 				{
@@ -352,7 +352,7 @@ namespace My.AppMain.Pages
 				{
 					Id = 35,
 					Question = "My address has changed. How do I notify you of my new address?",
-					Answer = new MarkupString(@"If you are the Contract Owner and a registered user of " + thisSite + @" with an established user name and password you can update your address by clicking on 'Personal Information' and selecting 'Address'. If you are not a registered user, an address change may be requested by completing an " + annuityNameChangeForm.ToString() + ". Completed forms can be mailed/faxed to:<br><br>" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br>" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.Mailing)).ToString() + "<br>Fax: " + GlobalVariables.ContactInfo.AnnuityFax)
+					Answer = new MarkupString(@"If you are the Contract Owner and a registered user of " + thisSite + @" with an established user name and password you can update your address by clicking on 'Personal Information' and selecting 'Address'. If you are not a registered user, an address change may be requested by completing an " + annuityNameChangeForm.ToString() + ". Completed forms can be mailed/faxed to:<br><br>" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br>" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString() + "<br>Fax: " + GlobalVariables.ContactInfo.AnnuityFax)
 				},
 				new FAQItem
 				{
@@ -376,7 +376,7 @@ namespace My.AppMain.Pages
 				{
 					Id = 39,
 					Question = "Will you accept a copy or a fax of the original certified death certificate and death claim form?",
-					Answer = new MarkupString(@"We require the original death claim form and death certificate. Please note the original death certificate will be returned to the beneficiary when the claim is complete. Completed forms and any other documents should be mailed to:<br><br>" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br>Attn: Annuity Claims Department<br>" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.Mailing)).ToString())
+					Answer = new MarkupString(@"We require the original death claim form and death certificate. Please note the original death certificate will be returned to the beneficiary when the claim is complete. Completed forms and any other documents should be mailed to:<br><br>" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br>Attn: Annuity Claims Department<br>" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString())
 				},
 				new FAQItem
 				{
@@ -414,13 +414,13 @@ namespace My.AppMain.Pages
 				{
 					Id=44,
 					Question = "Can I enroll in Accidental Death coverage over the phone?",
-					Answer = new MarkupString(@"Unfortunately the Accidental Death coverage may not be purchased by telephone. Current policyholders may purchase the coverage by U.S. Mail or email.<br><br>Mailing address:<br>" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br>" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.BillingAddress)).ToString() + @"<br>Email: " + recordsEmail.ToString())
+					Answer = new MarkupString(@"Unfortunately the Accidental Death coverage may not be purchased by telephone. Current policyholders may purchase the coverage by U.S. Mail or email.<br><br>Mailing address:<br>" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br>" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString() + @"<br>Email: " + recordsEmail.ToString())
 				},
 				new FAQItem
 				{
 					Id=45,
 					Question = "Where should I send my application?",
-					Answer = new MarkupString(@"Please send your signed application to " + recordsEmail.ToString() + ".<br>You may also send it by U.S. Mail to:<br>" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br>" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.BillingAddress)).ToString())
+					Answer = new MarkupString(@"Please send your signed application to " + recordsEmail.ToString() + ".<br>You may also send it by U.S. Mail to:<br>" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br>" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString())
 				},
 				new FAQItem
 				{
@@ -446,7 +446,7 @@ namespace My.AppMain.Pages
 					Question = "Can I have more than one beneficiary listed on my Accidental Death coverage?",
 					Answer = new MarkupString(@"Yes, you can. If submitting a paper application, simply write in the beneficiary information on the completed application and return it to us.<br><br>" +
 					(GlobalVariables.CurrentProject == WasmProject.NORRIVAN ? "<p>If applying online:</p><p><strong>For policyholders in all states except MA: </strong>You can add beneficiaries listed on your Accidental Death coverage by completing our " + changeOfBeneficiaryDocusign.ToString() + " via DocuSign.</p><p><strong>For policyholders in MA: </strong>You can add beneficiaries listed on your Accidental Death coverage by following these quick steps:</p>" : "<p>You can add beneficiaries listed on your Accidental Death coverage by following these quick steps:</p>") +
-					@"<ol><li>Download and print our " + changeOfBeneficiaryFormMA.ToString() + @"</li><li>Fill out the form" + (GlobalVariables.CurrentProject == WasmProject.NORRIVAN ? "<span>, being sure to include a witness signature. </span>" : "" )+ @"</li><li>Return the form to us via U.S. Mail, email or fax:<ul><li>Mail: " + GlobalVariables.CorporateIdentity.CompanyShortName + ", " + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressSingleLineString(AddressTypeEnum.BillingAddress)).ToString() + @"</li><li>Email: " + recordsEmail.ToString() + @"</li><li>Fax Number: " + GlobalVariables.ContactInfo.CustomerServiceFax + @"</li></ul></li></ol>"
+					@"<ol><li>Download and print our " + changeOfBeneficiaryFormMA.ToString() + @"</li><li>Fill out the form" + (GlobalVariables.CurrentProject == WasmProject.NORRIVAN ? "<span>, being sure to include a witness signature. </span>" : "" )+ @"</li><li>Return the form to us via U.S. Mail, email or fax:<ul><li>Mail: " + GlobalVariables.CorporateIdentity.CompanyShortName + ", " + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressSingleLineString(AddressTypeEnum.CustomerService)).ToString() + @"</li><li>Email: " + recordsEmail.ToString() + @"</li><li>Fax Number: " + GlobalVariables.ContactInfo.CustomerServiceFax + @"</li></ul></li></ol>"
 					)
 				},
 				new FAQItem
@@ -455,7 +455,7 @@ namespace My.AppMain.Pages
 					Question = "Can I update my existing beneficiary on my life policy at the same time as my Accidental Death coverage?",
 					Answer = new MarkupString(@"Yes, you can.<br>" +
 					(GlobalVariables.CurrentProject == WasmProject.NORRIVAN ? "<p><strong>For policyholders in all states except MA: </strong>You can update beneficiaries listed on your life policy by completing our " + changeOfBeneficiaryDocusign.ToString() + " via DocuSign.</p><p><strong>For policyholders in MA: </strong>You can update beneficiaries listed on your life policy by following these quick steps:</p>" : "<p>You can update beneficiaries listed on your life policy by following these quick steps:</p>") +
-					@"<ol><li>Download and print our " + changeOfBeneficiaryFormMA.ToString() + @"</li><li>Fill out the form" + (GlobalVariables.CurrentProject == WasmProject.NORRIVAN ? "<span>, being sure to include a witness signature. </span>" : "") + @"</li><li>Return the form to us via U.S. Mail, email or fax:<ul><li>Mail: " + GlobalVariables.CorporateIdentity.CompanyShortName + ", " + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressSingleLineString(AddressTypeEnum.BillingAddress)).ToString() + @"</li><li>Email: " + recordsEmail.ToString() + @"</li><li>Fax Number: " + GlobalVariables.ContactInfo.CustomerServiceFax + @"</li></ul></li></ol>"
+					@"<ol><li>Download and print our " + changeOfBeneficiaryFormMA.ToString() + @"</li><li>Fill out the form" + (GlobalVariables.CurrentProject == WasmProject.NORRIVAN ? "<span>, being sure to include a witness signature. </span>" : "") + @"</li><li>Return the form to us via U.S. Mail, email or fax:<ul><li>Mail: " + GlobalVariables.CorporateIdentity.CompanyShortName + ", " + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressSingleLineString(AddressTypeEnum.CustomerService)).ToString() + @"</li><li>Email: " + recordsEmail.ToString() + @"</li><li>Fax Number: " + GlobalVariables.ContactInfo.CustomerServiceFax + @"</li></ul></li></ol>"
 					)
 				}
 			};
@@ -843,7 +843,7 @@ namespace My.AppMain.Pages
 
             t += @"You can download a " + @changeOfBeneficiaryFormMA.ToString() + " and return it to us by emailing " + recordsEmail.ToString() + " or mail to:<br />";
             t += @"" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />";
-            t += formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.BillingAddress)).ToString() + "<br/><br/>";
+            t += formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString() + "<br/><br/>";
 
             if (GlobalVariables.CurrentProject == WasmProject.NORRIVAN)
             {
@@ -852,7 +852,7 @@ namespace My.AppMain.Pages
                 // from a field.
                 t += "You can also download a copy of the form " + formatFormURL("K-107.pdf", "here").ToString() + " and return it to us by emailing " + recordsEmail.ToString() + " or mail to:";
                 t += @"" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />";
-                t += formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.BillingAddress)).ToString();
+                t += formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString();
             }
 
             return new MarkupString(t);
@@ -898,13 +898,13 @@ namespace My.AppMain.Pages
         {
             var t = "For insurance policies, you can download an " + ownershipChangeForm.ToString() + ", where you can request an ownership update and return it to us by emailing " + recordsEmail.ToString() + " or mail to:<br />";
             t += @"" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />";
-            t += formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.BillingAddress)).ToString() + "<br /><br />";
+            t += formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString() + "<br /><br />";
 
             if (GlobalVariables.CurrentProject == WasmProject.NORRIVAN)
             {
                 t += "<p>For Annuities, you can download an " + ownershipChangeFormAnnuity.ToString() + ", where you can request an ownership update and return it to us by emailing " + recordsEmail.ToString() + " or mail to:<br />";
                 t += @"" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />";
-                t += formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.BillingAddress)).ToString() + "</p>";
+                t += formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString() + "</p>";
             }
 
             return new MarkupString(t);
@@ -934,7 +934,7 @@ namespace My.AppMain.Pages
 
             t += @"You can download a " + @changeOfBeneficiaryFormMA.ToString() + " and return it to us by emailing " + recordsEmail.ToString() + " or mail to:<br />";
             t += @"" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />";
-            t += formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.BillingAddress)).ToString();
+            t += formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString();
             t += "</p>";
 
             if (GlobalVariables.CurrentProject == WasmProject.NORRIVAN)
@@ -942,7 +942,7 @@ namespace My.AppMain.Pages
                 t += "<p>For residents of states other than Massachusetts, the fastest way to update your beneficiary is by completing the " + changeOfBeneficiaryDocusign.ToString() + ".";
                 t += "You can also download a copy of the form " + formatFormURL("K-107.pdf", "here").ToString() + " and return it to us by emailing " + recordsEmail.ToString() + " or mail to:<br />";
                 t += @"" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br />";
-                t += formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.BillingAddress)).ToString() + "</p>";
+                t += formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString() + "</p>";
             }
 
             t += "<p><strong>If there is no registered Successor Owner on file</strong>, we require:</p><ul>";
@@ -961,13 +961,13 @@ namespace My.AppMain.Pages
 
             t += "You can download a " + changeOfBeneficiaryFormMA.ToString() + " and return it to us by emailing " + recordsEmail.ToString() + " or mail to:<br/>";
             t += @"" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br/>";
-            t += formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.BillingAddress)).ToString() + "</p>";
+            t += formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString() + "</p>";
 
             if (GlobalVariables.CurrentProject == WasmProject.NORRIVAN)
             {
                 t += "<p>For residents of states other than Massachusetts, the fastest way to update your beneficiary is by completing the " + changeOfBeneficiaryDocusign.ToString() + ". You can also download a copy of the form " + formatFormURL("K-107.pdf", "here").ToString() + " and return it to us by emailing " + recordsEmail.ToString() + " or mail to:<br/>";
                 t += @"" + GlobalVariables.CorporateIdentity.CompanyShortName + "<br/>";
-                t += formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.BillingAddress)).ToString();
+                t += formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString();
                 t += "</p>";
             }
 
@@ -984,7 +984,7 @@ namespace My.AppMain.Pages
         {
             return new MarkupString("The fastest way to take dividends on your policy is to complete the " + dividendRequest.ToString() +
                 ". You can also download a copy of the form and return it to us by emailing " + recordsEmail.ToString() + " or mail to:<br />" + GlobalVariables.CorporateIdentity.CompanyShortName +
-                "<br />" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.BillingAddress)).ToString());
+                "<br />" + formatAddressToHtml(GlobalVariables.ContactInfo.GetContactAddressMultiLineString(AddressTypeEnum.CustomerService)).ToString());
         }
 
         protected MarkupString formatFormURL(string fileName, string linkText)

@@ -110,7 +110,7 @@ public class ForgotPassword : ForgotPasswordBase
                     builder.AddContent(115, portal2FvDto.Email);
                     builder.CloseElement();
                 }
-                else if (option == TwoFaEnum.Sms)
+                else if (option == TwoFaEnum.SMS)
                 {
                     // A null or empty CellPhone disables the text option, and the label explains
                     // how to add a number.

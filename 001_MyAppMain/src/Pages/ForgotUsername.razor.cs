@@ -89,7 +89,7 @@ namespace My.AppMain.Pages
 
 			try
 			{
-				if (clientType == ClientTypeEnum.Client)
+				if (clientType == ClientTypeEnum.Individual)
 				{
 					portal2FvDto = await APIService.PersonValidate(personalInfo);
 				}
@@ -138,7 +138,7 @@ namespace My.AppMain.Pages
 
 				// The recovery request must repeat the details that passed validation; company and
 				// trust send the taxpayer id in the GovtIdLast4 field.
-				if (clientType == ClientTypeEnum.Client)
+				if (clientType == ClientTypeEnum.Individual)
 				{
 					portal2FvDto.FirstName = personalInfo.FirstName;
 					portal2FvDto.LastName = personalInfo.LastName;

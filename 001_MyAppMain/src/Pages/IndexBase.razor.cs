@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Web;
-using My.AppMain.Helpers;
 using My.AppMain.Models.Okta;
 using My.Shared.Infrastructure;
 

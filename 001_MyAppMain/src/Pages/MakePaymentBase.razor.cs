@@ -7,7 +7,6 @@ using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using Microsoft.JSInterop;
 using BlazorApplicationInsights.Interfaces;
-using My.AppMain.Helpers;
 using My.AppMain.Models.Okta;
 using My.AppMain.Interfaces;
 using My.AppMain.Components;

@@ -7,7 +7,6 @@ using System.ComponentModel.DataAnnotations;
 using Microsoft.AspNetCore.Components.Forms;
 using BlazorApplicationInsights.Models.Interfaces;
 using BlazorApplicationInsights;
-using FailureContext = My.AppMain.Components.FailureContext;
 using static My.Shared.Infrastructure.Utilities.ApiService;
 using System.Web;
 using System.Linq;

@@ -3,7 +3,6 @@ using System.Linq;
 using Microsoft.AspNetCore.Components;
 using My.Shared.Models;
 using My.AppMain.Infrastructure;
-using My.AppMain.Helpers;
 using My.AppMain.Models;
 using BlazorApplicationInsights.Interfaces;
 using Microsoft.AspNetCore.Components.Authorization;

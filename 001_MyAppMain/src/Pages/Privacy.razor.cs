@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using My.AppMain.Components;
-using My.AppMain.Constants;
 using My.AppMain.Interfaces;
 using My.AppMain.Models;
 using My.AppMain.Models.Okta;

@@ -10,7 +10,6 @@ using My.Shared.Infrastructure;
 using My.Shared.Models;
 using System.ComponentModel.DataAnnotations;
 using System.Text;
-using ErrorBoundary = My.AppMain.Components.UI.ErrorBoundary;
 
 namespace My.AppMain.Pages
 {
@@ -130,7 +129,7 @@ namespace My.AppMain.Pages
 					return false;
 				}
 			}
-			if (clientType == ClientTypeEnum.Employer || clientType == ClientTypeEnum.Institution || clientType == ClientTypeEnum.General)
+			if (clientType == ClientTypeEnum.Joint || clientType == ClientTypeEnum.Company || clientType == ClientTypeEnum.Trust)
 			{
 				if (!companyInfo.AcceptTerms)
 				{
@@ -160,7 +159,7 @@ namespace My.AppMain.Pages
 						// events can carry it, and step 2 uses it again.
 						policyID = individualInfo.PolicyID;
 					}
-					else if (clientType == ClientTypeEnum.Employer || clientType == ClientTypeEnum.Institution || clientType == ClientTypeEnum.General)
+					else if (clientType == ClientTypeEnum.Joint || clientType == ClientTypeEnum.Company || clientType == ClientTypeEnum.Trust)
 					{
 						await APIService.CompanyRegistrationValidate(companyInfo); //call api
 						policyID = companyInfo.PolicyID;
@@ -179,7 +178,7 @@ namespace My.AppMain.Pages
 					// The service's error codes are expected in InnerException.Message. If the
 					// exception has no inner exception, this line throws from inside the catch
 					// block and StopWaiting is skipped.
-					Gnome.ShowError(title: "", details: ParseErrorMessage(ex.InnerException.Message));
+					Gnome.ShowError(message: "", description: ParseErrorMessage(ex.InnerException.Message));
 				}
 				catch
 				{
@@ -218,7 +217,7 @@ namespace My.AppMain.Pages
 						};
 						await APIService.PersonRegistration(individualRegistration);
 					}
-					else if (clientType == ClientTypeEnum.Employer || clientType == ClientTypeEnum.Institution || clientType == ClientTypeEnum.General)
+					else if (clientType == ClientTypeEnum.Joint || clientType == ClientTypeEnum.Company || clientType == ClientTypeEnum.Trust)
 					{
 						var companyRegistration = new CompanyRegistration
 						{
@@ -241,7 +240,7 @@ namespace My.AppMain.Pages
 				{
 					// Uses the registration-specific code map, not the validation map. The same
 					// code, PC01001006, has wording in both maps.
-					Gnome.ShowError(title: "", details: ParseRegistrationErrorMessage(ex.InnerException.Message));
+					Gnome.ShowError(message: "", description: ParseRegistrationErrorMessage(ex.InnerException.Message));
 				}
 				catch
 				{
@@ -304,7 +303,7 @@ namespace My.AppMain.Pages
 				{
 					// For Individual and Employer the field is called an SSN; for Institution,
 					// General and any other type it is called a TIN.
-					if ((int)clientType == (int)ClientTypeEnum.Individual || clientType == ClientTypeEnum.Employer)
+					if ((int)clientType == (int)ClientTypeEnum.Individual || clientType == ClientTypeEnum.Joint)
 					{
 						strMessage = strMessage + "Social Security Number";
 					}

@@ -7,7 +7,6 @@ using My.AppMain.Interfaces;
 using My.AppMain.Services;
 using My.Shared.Infrastructure;
 using My.Shared.Models;
-using ErrorBoundary = My.AppMain.Components.UI.ErrorBoundary;
 
 namespace My.AppMain.Pages
 {

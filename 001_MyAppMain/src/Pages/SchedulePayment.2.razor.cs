@@ -485,7 +485,11 @@ public class SchedulePayment : SchedulePaymentBase
                     __builder2.AddComponentParameter(254, "ValueExpression", (System.Linq.Expressions.Expression<Func<string>>)(() => SchedulePolicyPay.Email));
                     __builder2.CloseComponent();
                     __builder2.AddMarkupContent(255, "\n                                                ");
-                    __Blazor.My.AppMain.Pages.SchedulePayment.TypeInference.CreateValidationMessage_0<string>(__builder2, 256, 257, "alert", 258, "offset-sm-3 col-sm-8", 259, (System.Linq.Expressions.Expression<Func<string>>)(() => SchedulePolicyPay.Email));
+                    __builder2.OpenComponent<Microsoft.AspNetCore.Components.Forms.ValidationMessage<string>>(256);
+                    __builder2.AddAttribute(257, "role", "alert");
+                    __builder2.AddAttribute(258, "class", "offset-sm-3 col-sm-8");
+                    __builder2.AddComponentParameter(259, "For", (System.Linq.Expressions.Expression<Func<string>>)(() => SchedulePolicyPay.Email));
+                    __builder2.CloseComponent();
                     __builder2.CloseElement();
                     __builder2.AddMarkupContent(260, "\n                                            ");
                     __builder2.OpenElement(261, "div");
@@ -504,7 +508,11 @@ public class SchedulePayment : SchedulePaymentBase
                     __builder2.AddComponentParameter(273, "ValueExpression", (System.Linq.Expressions.Expression<Func<string>>)(() => SchedulePolicyPay.Email));
                     __builder2.CloseComponent();
                     __builder2.AddMarkupContent(274, "\n                                                ");
-                    __Blazor.My.AppMain.Pages.SchedulePayment.TypeInference.CreateValidationMessage_1<string>(__builder2, 275, 276, "alert", 277, "offset-sm-3 col-sm-8", 278, (System.Linq.Expressions.Expression<Func<string>>)(() => SchedulePolicyPay.Email));
+                    __builder2.OpenComponent<Microsoft.AspNetCore.Components.Forms.ValidationMessage<string>>(275);
+                    __builder2.AddAttribute(276, "role", "alert");
+                    __builder2.AddAttribute(277, "class", "offset-sm-3 col-sm-8");
+                    __builder2.AddComponentParameter(278, "For", (System.Linq.Expressions.Expression<Func<string>>)(() => SchedulePolicyPay.Email));
+                    __builder2.CloseComponent();
                     __builder2.CloseElement();
                     __builder2.CloseElement();
                     __builder2.CloseElement();

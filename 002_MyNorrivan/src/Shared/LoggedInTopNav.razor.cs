@@ -5,7 +5,6 @@ using Microsoft.JSInterop;
 using My.AppMain;
 using My.AppMain.Components;
 using My.AppMain.Infrastructure;
-using My.AppMain.Infrastructure.Constants;
 using My.AppMain.Interfaces;
 using My.AppMain.Models.Okta;
 using My.AppMain.Services;

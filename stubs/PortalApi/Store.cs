@@ -1,0 +1,133 @@
+// Stand-in for the portal backend's databases and Okta's user directory: one in-memory store seeded from Data/seed.json.
+using System.Collections.Concurrent;
+using System.Text.Json;
+
+namespace PortalApi;
+
+/// <summary>
+/// Everything seed.json holds. To add a collection: add a property here and the same key (camelCase) to seed.json.
+/// </summary>
+public class SeedData
+{
+    public List<UserRecord> Users { get; set; } = new();
+    public List<ClientRecord> Clients { get; set; } = new();
+    /// <summary>Policy rows (as PolicyList returns them) keyed by the owner's NORRIVAN client id.</summary>
+    public Dictionary<string, List<PolicySummary>> Policies { get; set; } = new();
+    /// <summary>Names of the enabled feature flags.</summary>
+    public List<string> FeatureFlags { get; set; } = new();
+    /// <summary>Banner message keyed by company code (coid); no key means no banner.</summary>
+    public Dictionary<string, Message> Messages { get; set; } = new();
+    /// <summary>E-delivery state keyed by client id; a client with no entry has nothing pending.</summary>
+    public Dictionary<string, EDeliveryDetails> EDelivery { get; set; } = new();
+}
+
+/// <summary>A portal sign-in (an Okta user with the portal's profile attributes).</summary>
+public class UserRecord
+{
+    /// <summary>Okta user id: the token's sub.</summary>
+    public string Id { get; set; } = "";
+    public string Username { get; set; } = "";
+    public string Password { get; set; } = "";
+    /// <summary>ACTIVE, NEW, LOCKED, CANCELLED or RESET.</summary>
+    public string PortalStatus { get; set; } = "ACTIVE";
+    public string ClientId { get; set; } = "";
+    public string FirstName { get; set; } = "";
+    public string LastName { get; set; } = "";
+    public string Company { get; set; } = "";
+    public string Email { get; set; } = "";
+    public bool Policyholder { get; set; }
+    public bool CustomerService { get; set; }
+    public bool ApplicationAdmin { get; set; }
+    public string CymeTiaId { get; set; } = "";
+    public bool Jaltabex { get; set; }
+    /// <summary>Code a NEW user enters on the Activation page.</summary>
+    public string ActivationCode { get; set; } = "";
+}
+
+/// <summary>A NORRIVAN client (person or company) as the policy system knows it.</summary>
+public class ClientRecord
+{
+    public string ClientId { get; set; } = "";
+    /// <summary>"Individual" or "Company".</summary>
+    public string ClientType { get; set; } = "Individual";
+    public string FirstName { get; set; } = "";
+    public string LastName { get; set; } = "";
+    public string CompanyName { get; set; } = "";
+    /// <summary>SSN for a person, TIN for a company (digits only).</summary>
+    public string GovId { get; set; } = "";
+    public DateTime? DateOfBirth { get; set; }
+    public string Email { get; set; } = "";
+    public string Phone { get; set; } = "";
+    public string AddressLine1 { get; set; } = "";
+    public string City { get; set; } = "";
+    public string State { get; set; } = "";
+    public string Zip { get; set; } = "";
+}
+
+/// <summary>A sign-in session at the Okta stand-in (its cookie).</summary>
+public record OktaSession(string Sid, string Username);
+
+/// <summary>An authorization code waiting to be exchanged.</summary>
+public record AuthCode(string Code, string Username, string Sid, string ClientId, string RedirectUri,
+    string CodeChallenge, string? Nonce, string Scope, DateTime ExpiresUtc);
+
+/// <summary>An access token the Okta stand-in issued; the backend accepts it until it expires or its session ends.</summary>
+public record AccessToken(string Token, string Username, string Sid, DateTime ExpiresUtc);
+
+public class Store
+{
+    public static readonly JsonSerializerOptions Json = new(JsonSerializerDefaults.Web) { ReadCommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true };
+
+    /// <summary>The seeded collections. Take <see cref="Gate"/> while changing them.</summary>
+    public SeedData Data { get; }
+    public object Gate { get; } = new();
+
+    public ConcurrentDictionary<string, OktaSession> Sessions { get; } = new();
+    public ConcurrentDictionary<string, AuthCode> Codes { get; } = new();
+    public ConcurrentDictionary<string, AccessToken> Tokens { get; } = new();
+
+    public Store(string seedFile)
+    {
+        Data = JsonSerializer.Deserialize<SeedData>(File.ReadAllText(seedFile), Json)
+               ?? throw new InvalidOperationException($"Seed file {seedFile} is empty");
+    }
+
+    public UserRecord? FindUser(string? username)
+    {
+        if (string.IsNullOrWhiteSpace(username)) return null;
+        lock (Gate)
+            return Data.Users.FirstOrDefault(u => string.Equals(u.Username, username.Trim(), StringComparison.OrdinalIgnoreCase));
+    }
+
+    public UserRecord? CheckPassword(string? username, string? password)
+    {
+        var user = FindUser(username);
+        return user != null && user.Password == password ? user : null;
+    }
+
+    /// <summary>The user behind a live access token, or null.</summary>
+    public UserRecord? UserForToken(string? token)
+    {
+        if (string.IsNullOrEmpty(token) || !Tokens.TryGetValue(token, out var t)) return null;
+        if (t.ExpiresUtc <= DateTime.UtcNow)
+        {
+            Tokens.TryRemove(token, out _);
+            return null;
+        }
+        return FindUser(t.Username);
+    }
+
+    /// <summary>Ends an Okta session and every access token issued in it.</summary>
+    public void EndSession(string sid)
+    {
+        Sessions.TryRemove(sid, out _);
+        foreach (var t in Tokens.Values.Where(t => t.Sid == sid).ToList())
+            Tokens.TryRemove(t.Token, out _);
+    }
+
+    public static string NewId(int bytes = 32) =>
+        Base64Url(System.Security.Cryptography.RandomNumberGenerator.GetBytes(bytes));
+
+    public static string Base64Url(byte[] data) =>
+        Convert.ToBase64String(data).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+}
