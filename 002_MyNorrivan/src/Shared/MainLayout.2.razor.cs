@@ -32,7 +32,7 @@ public class MainLayout : MainLayoutBase
         AddNotAuthorizedView(builder, 6, RenderLoggedOutHeader);
         AddPolicyholderView(builder, 7, RenderLoggedInHeader);
         AddNotAuthorizedView(builder, 8, RenderMain);
-        AddPolicyholderView(builder, 9, RenderMain);
+        AddPolicyholderView(builder, 9, RenderLoggedInMain);
         AddNotAuthorizedView(builder, 10, RenderLoggedOutFooter);
         AddPolicyholderView(builder, 11, RenderFooter);
 
@@ -114,6 +114,25 @@ public class MainLayout : MainLayoutBase
         builder.AddContent(9, Body);
         builder.CloseElement();
         builder.CloseElement();
+        builder.CloseElement();
+    }
+
+    /// <summary>
+    /// Signed in, the left nav stands beside the page content.
+    /// </summary>
+    private void RenderLoggedInMain(RenderTreeBuilder builder)
+    {
+        builder.OpenElement(0, "div");
+        builder.AddAttribute(1, "class", "d-flex flex-grow-1");
+        builder.OpenElement(2, "nav");
+        builder.AddAttribute(3, "class", "leftnav border-end px-2 py-3");
+        builder.AddAttribute(4, "aria-label", "Account menu");
+        builder.OpenComponent<LeftNav>(5);
+        builder.CloseComponent();
+        builder.CloseElement();
+        builder.OpenRegion(6);
+        RenderMain(builder);
+        builder.CloseRegion();
         builder.CloseElement();
     }
 
