@@ -74,6 +74,9 @@ public record AuthCode(string Code, string Username, string Sid, string ClientId
 /// <summary>An access token the Okta stand-in issued; the backend accepts it until it expires or its session ends.</summary>
 public record AccessToken(string Token, string Username, string Sid, DateTime ExpiresUtc);
 
+/// <summary>A two-factor security code "sent" to a user (written to the stand-in's log).</summary>
+public record TwoFvCode(string Code, DateTime ExpiresUtc);
+
 public class Store
 {
     public static readonly JsonSerializerOptions Json = new(JsonSerializerDefaults.Web) { ReadCommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true };
@@ -85,6 +88,8 @@ public class Store
     public ConcurrentDictionary<string, OktaSession> Sessions { get; } = new();
     public ConcurrentDictionary<string, AuthCode> Codes { get; } = new();
     public ConcurrentDictionary<string, AccessToken> Tokens { get; } = new();
+    /// <summary>The last two-factor code sent, keyed by username.</summary>
+    public ConcurrentDictionary<string, TwoFvCode> TwoFvCodes { get; } = new(StringComparer.OrdinalIgnoreCase);
 
     public Store(string seedFile)
     {

@@ -13,6 +13,7 @@ namespace My.AppMain.Pages;
 [Authorize(Policy = "Policyholder")]
 [Route("/changepassword")]
 [Route("/change-password")]
+[Route("/TemporaryPasswordReset")]
 public class ChangePassword : ChangePasswordBase
 {
     /// <summary>

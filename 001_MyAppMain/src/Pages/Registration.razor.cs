@@ -13,6 +13,8 @@ using System.Linq.Expressions;
 
 namespace My.AppMain.Pages
 {
+    [Route("/register")]
+    [Route("/Registration")]
     public class Registration : RegistrationBase
     {
         private const string ContinueButtonMarkup =
@@ -147,11 +149,12 @@ namespace My.AppMain.Pages
             builder.AddAttribute(5, "aria-label", "Select the option which best describes you");
             builder.AddMarkupContent(6, "<div><label class=\"form-label\">Which best describes you?</label></div>");
 
-            // One radio button is rendered per ClientTypeEnum value, in declaration order. Adding
-            // an enum member adds a radio button automatically. The loop reuses sequences 7–21 on
-            // every pass, which is the usual pattern for Blazor loops.
+            // One radio button is rendered per ClientTypeEnum value except Unspecified, in
+            // declaration order. Adding an enum member adds a radio button automatically. The loop
+            // reuses sequences 7–21 on every pass, which is the usual pattern for Blazor loops.
             foreach (ClientTypeEnum option in Enum.GetValues(typeof(ClientTypeEnum)))
             {
+                if (option == ClientTypeEnum.Unspecified) continue;
                 // Each id is "rdo" plus the enum name, for example "rdoIndividual", and the
                 // label's "for" depends on it. All the buttons share the name "ClientType", so the
                 // browser allows only one to be checked.

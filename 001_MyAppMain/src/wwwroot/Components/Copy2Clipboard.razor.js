@@ -1,5 +1,6 @@
-// Copy2Clipboard: copies text to the clipboard and returns the text copied.
-export async function copy2Clipboard(text) {
+// Copy2Clipboard: copies the text of the element whose id is given to the clipboard and returns the text copied.
+export async function copy2Clipboard(id) {
+    const text = document.getElementById(id).textContent;
     try {
         await navigator.clipboard.writeText(text);
     } catch {
