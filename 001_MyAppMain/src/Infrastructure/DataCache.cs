@@ -115,10 +115,12 @@ public class DataCache : IDataCache
                     foreach (KeyValuePair<string, DataCacheItem> kvp in DataCacheItems)
                     {
                         // Values come back as JsonElement, so each is deserialized again into the
-                        // type named by its key.
+                        // type named by its key; a cached null stays null.
                         Type t = Type.GetType(kvp.Key);
-                        JsonElement je = (JsonElement)kvp.Value.Item;
-                        kvp.Value.Item = JsonSerializer.Deserialize(je.GetRawText(), t);
+                        if (kvp.Value.Item is JsonElement je)
+                        {
+                            kvp.Value.Item = JsonSerializer.Deserialize(je.GetRawText(), t);
+                        }
                     }
                 }
             }
