@@ -19,6 +19,13 @@ public class SeedData
     public Dictionary<string, Message> Messages { get; set; } = new();
     /// <summary>E-delivery state keyed by client id; a client with no entry has nothing pending.</summary>
     public Dictionary<string, EDeliveryDetails> EDelivery { get; set; } = new();
+    public List<Endpoints.AgentRecord> Agents { get; set; } = new();
+    /// <summary>Beneficiaries, insureds, premiums, values and agent of a policy, keyed by policy id.</summary>
+    public Dictionary<string, Endpoints.PolicyRecord> PolicyRecords { get; set; } = new();
+    /// <summary>Processing options (EBIL paperless, EBRN reminder, PRIV privacy) keyed by client id.</summary>
+    public Dictionary<string, List<ClientProcessingOption>> ProcessingOptions { get; set; } = new();
+    /// <summary>Policy documents the client may add to CymeTia, keyed by client id.</summary>
+    public Dictionary<string, ClientDocumentLS> ClientDocumentsAvailable { get; set; } = new();
 }
 
 /// <summary>A portal sign-in (an Okta user with the portal's profile attributes).</summary>

@@ -20,7 +20,7 @@ namespace My.AppMain.Pages
         protected FeatureFlags Features = new();
         protected PageGnome Gnome { get; set; } = default!;
         [Parameter] public string PolicyID { get; set; } = default!;
-        public PolicyDetails PolicyDetail {  get; set; } = default!;
+        public PolicyDetails PolicyDetail {  get; set; } = new();
         public PeopleInformation GetPeopleInformation { get; set; } = default!;
         public DividendInformation DividendInformation { get; set; } = default!;
         public AnnutyDetail annutyDetail { get; set; } = new AnnutyDetail();
@@ -79,9 +79,9 @@ namespace My.AppMain.Pages
         }
         public class AnnutyDetail
         {
-            public PolicyDetails PolicyDetail { get; set; } = default!;
-            public PeopleInformation BeneficiaryDetail { get; set; } = default!;
-            public DividendInformation DividendInformation { get; set; } = default!;
+            public PolicyDetails PolicyDetail { get; set; } = new();
+            public PeopleInformation BeneficiaryDetail { get; set; } = new() { Beneficiaries = new() };
+            public DividendInformation DividendInformation { get; set; } = new();
             public AnnutyDetail()
             {
             }

@@ -62,7 +62,7 @@ namespace My.AppMain.Pages
 		}
 
 		protected string MyPolicies = "";
-		protected IOktaLoggedInUser OktaUser { get; set; } = new OktaLoggedInUser();
+		protected IOktaLoggedInUser OktaUser { get; set; } = new OktaLoggedInUser() { LoggedInUser = new AppUser() };
 
 		protected FeatureFlags Features = new FeatureFlags();
 
@@ -131,7 +131,7 @@ namespace My.AppMain.Pages
 			// flag that marks the whole load as complete.
 			isLoading = false;
 
-			if (GlobalVariables.CurrentProject == WasmProject.MyPolicies)
+			if (GlobalVariables.CurrentProject == WasmProject.NORRIVAN)
 			{
 				AgentDetail? agentDetail = null;
 
@@ -241,7 +241,7 @@ namespace My.AppMain.Pages
 				FeatureFlags featureFlags = await FeatureFlags.InitializeAsync(APIService);
 				if (featureFlags.FlagEnabled("CymeTiaEnabled"))
 				{
-					if (String.IsNullOrEmpty(PolicyHolder.CymeTiaId) && GlobalVariables.CurrentProject == WasmProject.MyPolicies)
+					if (String.IsNullOrEmpty(PolicyHolder.CymeTiaId) && GlobalVariables.CurrentProject == WasmProject.NORRIVAN)
 					{
 						bool hasLsConnectClosed = await LocalStorage.GetItemAsync<bool>("LsConnectClosed");
 						if (!hasLsConnectClosed)
@@ -331,12 +331,12 @@ namespace My.AppMain.Pages
 		}
 
 		/// <summary>
-		/// Payment is offered only in the MyPolicies project, with a positive amount due, billing
+		/// Payment is offered only in the NORRIVAN project, with a positive amount due, billing
 		/// not restricted, and PaymentAllowed equal to "Y".
 		/// </summary>
 		protected bool CanPay(double AmountDue, string RestrictBill, string PaymentAllowed)
 		{
-			if (GlobalVariables.CurrentProject == WasmProject.MyPolicies)
+			if (GlobalVariables.CurrentProject == WasmProject.NORRIVAN)
 			{
 				if (AmountDue > 0 && !BillingRestricted(RestrictBill) && PaymentAllowed == "Y")
 				{
