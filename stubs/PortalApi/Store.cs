@@ -65,6 +65,8 @@ public class ClientRecord
     public DateTime? DateOfBirth { get; set; }
     public string Email { get; set; } = "";
     public string Phone { get; set; } = "";
+    public string CellPhone { get; set; } = "";
+    public string BusinessPhone { get; set; } = "";
     public string AddressLine1 { get; set; } = "";
     public string City { get; set; } = "";
     public string State { get; set; } = "";

@@ -223,6 +223,8 @@ public static class PolicyEndpoints
                     Name = ClientName(client),
                     Email = client.Email,
                     HomePhone = client.Phone,
+                    CellPhone = client.CellPhone,
+                    BusinessPhone = client.BusinessPhone,
                     ImageRightDrawer = PoliciesOf(store, client.ClientId).FirstOrDefault()?.ImageRightDrawer,
                 });
             }
@@ -317,6 +319,8 @@ public static class PolicyEndpoints
                             OwnerAddr = address,
                             OwnerBillingAddr = address,
                             OwnerHomePhone = client.Phone,
+                            OwnerBuisnessPhone = client.BusinessPhone,
+                            OwnerCellPhone = client.CellPhone,
                             OwnerEmail = client.Email,
                         },
                     },
@@ -368,8 +372,8 @@ public static class PolicyEndpoints
                     InsuredDob = Day(record.InsuredDob),
                     InsuredAddr = client == null ? "" : $"{client.AddressLine1}<br>{client.City}, {client.State} {client.Zip}",
                     InsuredPhone = client?.Phone ?? "",
-                    BusinessPhone = "",
-                    CellPhone = "",
+                    BusinessPhone = client?.BusinessPhone ?? "",
+                    CellPhone = client?.CellPhone ?? "",
                     Email = client?.Email ?? "",
                 });
             }
