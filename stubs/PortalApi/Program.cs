@@ -30,6 +30,7 @@ app.UseBackendAuth();
 app.MapOktaEndpoints();
 app.MapSignInEndpoints();
 app.MapRegistrationEndpoints();
+app.MapPreferencesEndpoints();
 
 app.Run();
 

@@ -19,6 +19,14 @@ public class SeedData
     public Dictionary<string, Message> Messages { get; set; } = new();
     /// <summary>E-delivery state keyed by client id; a client with no entry has nothing pending.</summary>
     public Dictionary<string, EDeliveryDetails> EDelivery { get; set; } = new();
+    /// <summary>Paperless (EBIL), reminder (EBRN) and privacy (PRIV) options keyed by client id.</summary>
+    public Dictionary<string, List<ClientProcessingOption>> ProcessingOptions { get; set; } = new();
+    /// <summary>Text-message (alert) choices keyed by client id, one per phone number and channel.</summary>
+    public Dictionary<string, List<CommunicationProcessingOption>> CommunicationOptions { get; set; } = new();
+    /// <summary>Countries, US states and Canadian provinces the address forms offer.</summary>
+    public AddyOptions AddressOptions { get; set; } = new();
+    /// <summary>"MA" for a policy that uses its owner's mailing address, keyed by policy id; no key means the home address ("PR").</summary>
+    public Dictionary<string, string> PolicyAddressTypes { get; set; } = new();
 }
 
 /// <summary>A portal sign-in (an Okta user with the portal's profile attributes).</summary>
@@ -62,6 +70,13 @@ public class ClientRecord
     public string City { get; set; } = "";
     public string State { get; set; } = "";
     public string Zip { get; set; } = "";
+    public string AddressLine2 { get; set; } = "";
+    public string Country { get; set; } = "US";
+    /// <summary>The contact phones besides Phone, which is the cell phone.</summary>
+    public string HomePhone { get; set; } = "";
+    public string BusinessPhone { get; set; } = "";
+    /// <summary>A mailing address apart from the home address, or null.</summary>
+    public Address? MailingAddress { get; set; }
 }
 
 /// <summary>A sign-in session at the Okta stand-in (its cookie).</summary>
