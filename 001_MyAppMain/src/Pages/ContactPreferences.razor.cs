@@ -31,7 +31,7 @@ public class ContactPreferencesBase : ComponentBase
 
     protected ClientProcessingOption PaperlessReminderChoice { get; set; } = new ClientProcessingOption();
 
-    protected ContactSummary ContactSummary { get; set; }
+    protected ContactSummary ContactSummary { get; set; } = new ContactSummary();
 
     protected PageGnome? Gnome { get; set; }
 
@@ -54,22 +54,6 @@ public class ContactPreferencesBase : ComponentBase
     {
         var state = await AuthState;
         PolicyHolder = state.User.ToPolicyHolder();
-        try
-        {
-            await GetPolicySummary();
-        }
-        catch (Microsoft.AspNetCore.Components.WebAssembly.Authentication.AccessTokenNotAvailableException atnax)
-        {
-            AppState.IsTimedOut = true;
-            AppState.NotifyStateChanged();
-            await AppInsights.TrackError(atnax, "Access token expired.");
-        }
-        catch (APIUnauthorizedException unauthx)
-        {
-            AppState.IsTimedOut = true;
-            AppState.NotifyStateChanged();
-            await AppInsights.TrackError(unauthx, "Access token expired.");
-        }
     }
 
     protected override async Task OnAfterRenderAsync(bool firstRender)
@@ -108,6 +92,8 @@ public class ContactPreferencesBase : ComponentBase
 
     private async Task FetchContactPreferences()
     {
+        // Loaded here rather than in OnInitializedAsync, which the first render can overtake.
+        await GetPolicySummary();
         ContactSummary = await APIService.OwnerContact(PolicyHolder.NORRIVANClientId, PolicyHolder.UserName);
 
         List<Task> tasks = new();
@@ -286,5 +272,6 @@ public class ContactPreferencesBase : ComponentBase
     protected void resetGnome(ChangeEventArgs e)
     {
         Gnome.HideSuccess();
+        isUpdated = false;
     }
 }

@@ -176,6 +176,7 @@ namespace My.AppMain.Pages
 		protected void resetGnome(ChangeEventArgs e)
 		{
 			Gnome.HideSuccess();
+			isUpdated = false;
 		}
 	}
 }
