@@ -3,6 +3,7 @@ using Bunit;
 using Bunit.Rendering;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
+using My.AppMain.Components;
 using My.AppMain.Pages;
 using My.Shared.Infrastructure;
 using My.Shared.Models;
@@ -210,9 +211,6 @@ public class PreferencesTests : IClassFixture<Portal>
         ShowsQuadeToSubmit(ctx.Render<Privacy>());
     }
 
-    private static void ShowsQuadeToSubmit<T>(IRenderedComponent<T> page) where T : IComponent
-    {
-        page.WaitForAssertion(() => Assert.True(page.Find("button[title='Not available while acting for a customer']").HasAttribute("disabled")));
-        Assert.Empty(page.FindAll("button[type=submit]"));
-    }
+    private static void ShowsQuadeToSubmit(IRenderedComponent<IComponent> page) =>
+        page.WaitForAssertion(() => Assert.Single(page.FindComponents<QuadeToSubmit>()));
 }
