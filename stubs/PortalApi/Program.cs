@@ -31,6 +31,7 @@ app.MapOktaEndpoints();
 app.MapSignInEndpoints();
 app.MapRegistrationEndpoints();
 app.MapPolicyEndpoints();
+app.MapPreferencesEndpoints();
 
 app.Run();
 

@@ -210,36 +210,6 @@ public static class PolicyEndpoints
             }
         });
 
-        app.MapGet("/api/v1/OwnerContact", (string? username, string? clientId, HttpContext ctx, Store store) =>
-        {
-            lock (store.Gate)
-            {
-                if (Refuse(ctx, clientId) is { } refused) return refused;
-                var client = Client(store, clientId);
-                if (client == null) return Results.NoContent();
-                return Results.Json(new ContactSummary
-                {
-                    ClientId = client.ClientId,
-                    Name = ClientName(client),
-                    Email = client.Email,
-                    HomePhone = client.Phone,
-                    CellPhone = client.CellPhone,
-                    BusinessPhone = client.BusinessPhone,
-                    ImageRightDrawer = PoliciesOf(store, client.ClientId).FirstOrDefault()?.ImageRightDrawer,
-                });
-            }
-        });
-
-        app.MapGet("/api/v1/RetrieveOptions", (string? clientId, HttpContext ctx, Store store) =>
-        {
-            lock (store.Gate)
-            {
-                if (Refuse(ctx, clientId) is { } refused) return refused;
-                return Results.Json(clientId != null && store.Data.ProcessingOptions.TryGetValue(clientId, out var options)
-                    ? options.ToList() : new List<ClientProcessingOption>());
-            }
-        });
-
         app.MapGet("/api/v1/ClientDocumentsAvailable", (string? clientId, HttpContext ctx, Store store) =>
         {
             lock (store.Gate)
@@ -318,9 +288,9 @@ public static class PolicyEndpoints
                             OwnerClientName = ClientName(client),
                             OwnerAddr = address,
                             OwnerBillingAddr = address,
-                            OwnerHomePhone = client.Phone,
+                            OwnerHomePhone = client.HomePhone,
                             OwnerBuisnessPhone = client.BusinessPhone,
-                            OwnerCellPhone = client.CellPhone,
+                            OwnerCellPhone = client.Phone,
                             OwnerEmail = client.Email,
                         },
                     },
@@ -373,7 +343,7 @@ public static class PolicyEndpoints
                     InsuredAddr = client == null ? "" : $"{client.AddressLine1}<br>{client.City}, {client.State} {client.Zip}",
                     InsuredPhone = client?.Phone ?? "",
                     BusinessPhone = client?.BusinessPhone ?? "",
-                    CellPhone = client?.CellPhone ?? "",
+                    CellPhone = client?.Phone ?? "",
                     Email = client?.Email ?? "",
                 });
             }
