@@ -19,6 +19,21 @@ public class SeedData
     public Dictionary<string, Message> Messages { get; set; } = new();
     /// <summary>E-delivery state keyed by client id; a client with no entry has nothing pending.</summary>
     public Dictionary<string, EDeliveryDetails> EDelivery { get; set; } = new();
+    /// <summary>Documents and tax forms keyed by client id; each holds the text its file is made from.</summary>
+    public Dictionary<string, List<DocumentRecord>> Documents { get; set; } = new();
+    /// <summary>Code lists (GetExternalCodes) keyed by list name, e.g. "txrole".</summary>
+    public Dictionary<string, List<ExternalCode>> ExternalCodes { get; set; } = new();
+    /// <summary>Countries, US states and Canadian provinces for address forms.</summary>
+    public AddyOptions AddressOptions { get; set; } = new();
+    /// <summary>Death claims filed through the public claim form.</summary>
+    public List<DeathClaimValidate> DeathClaims { get; set; } = new();
+}
+
+/// <summary>A client's document as the document store keeps it: the listed row plus its id and the text of its file.</summary>
+public class DocumentRecord : UserDocuments
+{
+    public string Id { get; set; } = "";
+    public string Text { get; set; } = "";
 }
 
 /// <summary>A portal sign-in (an Okta user with the portal's profile attributes).</summary>

@@ -36,6 +36,7 @@ namespace My.AppMain.Pages
         private IJSRuntime JSRuntime { get; set; } = default!;
         [Inject]
         private IAppState AppState { get; set; } = default!;
+        [Inject]
         private IApplicationInsights AppInsights { get; set; } = default!;
 
         protected PageGnome? Gnome { get; set; }

@@ -339,6 +339,10 @@ namespace My.AppMain.Pages
 			{
 				builder.AddMarkupContent(172, "<div class=\"text-center my-5\"><h2><span class=\"fw-bolder text-primary\">Got Questions?</span> <span class=\"fw-normal dark-blue-shade\"> Visit our </span> <a href=\"faq\" aria-label=\"Frequently asked questions\" class=\"fw-semibold text-secondary\">frequently asked questions</a></h2></div>");
 			}
+			// The popup GetPDFData shows when a download fails.
+			builder.OpenComponent<ErrorModal>(173);
+			builder.AddComponentReferenceCapture(174, value => ErrorModalRef = (ErrorModal)value);
+			builder.CloseComponent();
 			// This closes the page-container div opened before the loading check. It must stay
 			// last so every branch above ends inside the container.
 			builder.CloseElement();
