@@ -33,7 +33,7 @@ namespace My.AppMain.Pages
         
         protected string? clientId { get; set; }
 
-        private IApplicationInsights AppInsights { get; set; }
+        [Inject] private IApplicationInsights AppInsights { get; set; }
 
 
         protected ValidateIdentity validateIdentity = new ValidateIdentity();
