@@ -1,0 +1,196 @@
+using Bunit;
+using Microsoft.AspNetCore.Components;
+using Microsoft.JSInterop;
+using My.AppMain.Components;
+using My.AppMain.Pages;
+
+namespace My.Tests;
+
+/// <summary>My documents, FAQ, compensation, contact us and the death claim form.</summary>
+public class DocumentsTests : IClassFixture<Portal>
+{
+    private readonly Portal portal;
+
+    public DocumentsTests(Portal portal) => this.portal = portal;
+
+    [Fact]
+    public async Task MyDocumentsListsTheUsersDocumentsAndDownloadsAFile()
+    {
+        using var ctx = portal.Context(await portal.SignIn("jsmith"));
+        byte[] saved = null;
+        ctx.JSInterop.SetupModule("./_content/My.AppMain/js/FileDownload.js").SetupVoid("saveAsFile", call =>
+        {
+            if (saved == null && call.Arguments[1] is DotNetStreamReference file)
+            {
+                using var copy = new MemoryStream();
+                file.Stream.CopyTo(copy);
+                saved = copy.ToArray();
+            }
+            return call.Arguments[0] as string == "Annual Statement.pdf";
+        }).SetVoidResult();
+        var page = ctx.Render<MyDocuments>();
+
+        page.WaitForAssertion(() => Assert.Contains("Annuity Contract", page.Find("#documents").TextContent));
+        Assert.Contains("1099-R 2025", page.Find("#taxForms").TextContent);
+        Assert.DoesNotContain("L2001001", page.Markup);
+
+        await page.InvokeAsync(() => { }); // the load's last render is done
+        page.FindAll("#documents div[title=Download]")[0].Click();
+        page.WaitForAssertion(() => Assert.NotNull(saved));
+        string text = System.Text.Encoding.Latin1.GetString(saved);
+        Assert.StartsWith("%PDF", text);
+        Assert.Contains("Policy L1001001 - Term Life 20", text);
+    }
+
+    [Fact]
+    public void FaqOpensAndClosesAnAnswer()
+    {
+        using var ctx = portal.Context();
+        var page = ctx.Render<FAQ>();
+
+        var answers = page.FindAll(".collapse");
+        Assert.DoesNotContain(answers, a => a.ClassList.Contains("show"));
+        page.FindAll(".card-header button.btn-link")[1].Click();
+        Assert.True(page.FindAll(".collapse")[1].ClassList.Contains("show"));
+        Assert.Single(page.FindAll(".collapse.show"));
+
+        page.FindAll(".card-header button.toggle-icon")[1].Click();
+        Assert.Empty(page.FindAll(".collapse.show"));
+    }
+
+    [Fact]
+    public void CompensationShowsTheTablesAfterARightPolicyAndLastFour()
+    {
+        using var ctx = portal.Context();
+        var page = ctx.Render<Compensation>();
+
+        Verify(page, "L1001001", "6789");
+
+        page.WaitForAssertion(() => Assert.Equal(2, page.FindAll("table").Count));
+        Assert.Contains("Your identity has been successfully verified.", page.Markup);
+    }
+
+    [Theory]
+    [InlineData("L1001001", "1234")]
+    [InlineData("L9999999", "6789")]
+    public void CompensationRefusesAWrongPolicyOrLastFour(string policyId, string lastFour)
+    {
+        using var ctx = portal.Context();
+        var page = ctx.Render<Compensation>();
+
+        Verify(page, policyId, lastFour);
+
+        page.WaitForAssertion(() => Assert.Contains("Sorry but we can not verify your information.", page.Markup));
+        Assert.Empty(page.FindAll("table"));
+    }
+
+    [Fact]
+    public void ContactUsShowsTheAddressesFromSettings()
+    {
+        using var ctx = portal.Context();
+        var page = ctx.Render<ContactUs>();
+
+        Assert.Contains("1-888-555-0140", page.Find(".page-container").TextContent);
+        var addresses = page.FindAll(".page-container > div").Skip(1).ToDictionary(d => d.QuerySelector("h2").TextContent, d => d.QuerySelector("p").InnerHtml);
+        Assert.Equal("Norrivan<br> PO Box 4300<br>Springfield, IL 62704", addresses["Premium Payments"]);
+        Assert.Equal("Norrivan<br> PO Box 4100<br>Springfield, IL 62701", addresses["General Mail"]);
+        Assert.Equal("Norrivan<br> 100 Main Street<br>Springfield, IL 62703", addresses["Overnight Mail"]);
+    }
+
+    [Fact]
+    public void AVisitorFilesADeathClaimThroughAllFourSteps()
+    {
+        using var ctx = portal.Context();
+        var page = ctx.Render<DeathClaim>();
+
+        FillClaim(page, "L1001002, A1001004");
+        page.Find("button.btn-secondary").Click();
+
+        page.WaitForAssertion(() => Assert.Contains("Your claim request has been submitted successfully.", page.Markup));
+        lock (portal.Store.Gate)
+        {
+            var claim = Assert.Single(portal.Store.Data.DeathClaims, c => c.ClaimantFirstName == "Jane" && c.PolicyNumbers.Contains("L1001002"));
+            Assert.Equal(new[] { "L1001002", "A1001004" }, claim.PolicyNumbers);
+            Assert.Equal("SPOU", claim.RelationshipToRecipient);
+            Assert.Equal("mail", claim.SendPkgBy);
+        }
+    }
+
+    [Fact]
+    public void AClaimNamingAnUnknownPolicyIsNotKept()
+    {
+        using var ctx = portal.Context();
+        var page = ctx.Render<DeathClaim>();
+
+        FillClaim(page, "Z0000000");
+        page.Find("button.btn-secondary").Click();
+
+        page.WaitForAssertion(() => Assert.Equal("Confirm your claim request", page.Find(".custom-card-header").TextContent));
+        Assert.DoesNotContain("submitted successfully", page.Markup);
+        lock (portal.Store.Gate)
+            Assert.DoesNotContain(portal.Store.Data.DeathClaims, c => c.PolicyNumbers?.Contains("Z0000000") == true);
+    }
+
+    [Fact]
+    public void AClaimStepWithAnEmptyRequiredFieldShowsTheValidation()
+    {
+        using var ctx = portal.Context();
+        var page = ctx.Render<DeathClaim>();
+        WaitForCodes(page);
+
+        page.Find("#FirstName").Change("John");
+        page.Find("#DateOfBirth").Change("1970-04-12");
+        page.Find("#DateOfDeath").Change("2026-11-20");
+        Next(page);
+
+        Assert.Equal("Insured or Annuitant information", page.Find(".custom-card-header").TextContent);
+        Assert.Equal(new[] { "Last name is required." }, page.FindAll(".validation-message").Select(m => m.TextContent));
+    }
+
+    private static void Verify(IRenderedComponent<Compensation> page, string policyId, string lastFour)
+    {
+        page.Find("#PolicyId").Change(policyId);
+        page.Find("#SSNLastFour").Change(lastFour);
+        page.Find("form").Submit();
+    }
+
+    /// <summary>What a click on a step's submit button does in the browser: its onclick, then the form's submit while the form is still there.</summary>
+    private static void Next(IRenderedComponent<DeathClaim> page)
+    {
+        string step = page.Find(".custom-card-header").TextContent;
+        page.Find("button[type=submit]").Click();
+        if (page.Find(".custom-card-header").TextContent == step) page.Find("form").Submit();
+    }
+
+    /// <summary>The form loads its relationship codes and address options after its first render.</summary>
+    private static void WaitForCodes(IRenderedComponent<DeathClaim> page) =>
+        Assert.True(SpinWait.SpinUntil(() => typeof(DeathClaimBase).GetProperty("AddressOptions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!.GetValue(page.Instance) != null, 5000));
+
+    /// <summary>Fills the three steps and stops at the confirmation.</summary>
+    private static void FillClaim(IRenderedComponent<DeathClaim> page, string policyNumbers)
+    {
+        WaitForCodes(page);
+        page.Find("#FirstName").Change("John");
+        page.Find("#LastName").Change("Smith");
+        page.Find("#DateOfBirth").Change("1970-04-12");
+        page.Find("#DateOfDeath").Change("2026-11-20");
+        page.Find("#PolicyNumbers").Change(policyNumbers);
+        Next(page);
+
+        page.Find("#RelationshipToInsured").Change("SPOU");
+        page.Find("#ClaimantFirstName").Change("Jane");
+        page.Find("#ClaimantLastName").Change("Smith");
+        page.Find("#Email").Change("jane.smith@example.com");
+        page.Find("#CEmail").Change("jane.smith@example.com");
+        Next(page);
+
+        page.Find("#ToMe").Change("tome");
+        page.Find("#Mail").Change("mail");
+        page.Find("#AddressLine1").Change("12 Elm Street");
+        page.Find("#City").Change("Springfield");
+        page.Find("#State").Change("IL");
+        page.Find("#ZipCode").Change("62701");
+        Next(page);
+        Assert.Equal("Confirm your claim request", page.Find(".custom-card-header").TextContent);
+    }
+}
