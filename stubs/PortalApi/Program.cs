@@ -32,6 +32,7 @@ app.MapSignInEndpoints();
 app.MapRegistrationEndpoints();
 app.MapPolicyEndpoints();
 app.MapPreferencesEndpoints();
+app.MapDocumentsEndpoints();
 
 app.Run();
 

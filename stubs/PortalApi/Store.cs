@@ -32,6 +32,19 @@ public class SeedData
     public AddyOptions AddressOptions { get; set; } = new();
     /// <summary>"MA" for a policy that uses its owner's mailing address, keyed by policy id; no key means the home address ("PR").</summary>
     public Dictionary<string, string> PolicyAddressTypes { get; set; } = new();
+    /// <summary>Documents and tax forms keyed by client id; each holds the text its file is made from.</summary>
+    public Dictionary<string, List<DocumentRecord>> Documents { get; set; } = new();
+    /// <summary>Code lists (GetExternalCodes) keyed by list name, e.g. "txrole".</summary>
+    public Dictionary<string, List<ExternalCode>> ExternalCodes { get; set; } = new();
+    /// <summary>Death claims filed through the public claim form.</summary>
+    public List<DeathClaimValidate> DeathClaims { get; set; } = new();
+}
+
+/// <summary>A client's document as the document store keeps it: the listed row plus its id and the text of its file.</summary>
+public class DocumentRecord : UserDocuments
+{
+    public string Id { get; set; } = "";
+    public string Text { get; set; } = "";
 }
 
 /// <summary>A portal sign-in (an Okta user with the portal's profile attributes).</summary>

@@ -18,18 +18,18 @@ public class RegistrationTests : IClassFixture<Portal>
     {
         var page = ctx.Render<Registration>();
         page.Find("#rdoIndividual").Input("Individual");
-        page.Find("#FirstName").Change("Paula");
-        page.Find("#LastName").Change(lastName);
-        page.Find("#SSNLastFour").Change("3456");
-        page.Find("#PostalCode").Change("06103");
-        page.Find("#PolicyID").Change(policyId);
-        page.Find("#AcceptTerms").Change(true);
-        page.Find("form").Submit();
+        page.InvokeAsync(() => page.Find("#FirstName").Change("Paula")).Wait();
+        page.InvokeAsync(() => page.Find("#LastName").Change(lastName)).Wait();
+        page.InvokeAsync(() => page.Find("#SSNLastFour").Change("3456")).Wait();
+        page.InvokeAsync(() => page.Find("#PostalCode").Change("06103")).Wait();
+        page.InvokeAsync(() => page.Find("#PolicyID").Change(policyId)).Wait();
+        page.InvokeAsync(() => page.Find("#AcceptTerms").Change(true)).Wait();
+        page.InvokeAsync(() => page.Find("form").Submit()).Wait();
         return page;
     }
 
     private static void Click<T>(IRenderedComponent<T> page, string text) where T : IComponent =>
-        page.FindAll("button").First(b => b.TextContent.Trim() == text).Click();
+        page.InvokeAsync(() => page.FindAll("button").First(b => b.TextContent.Trim() == text).Click()).Wait();
 
     [Fact]
     public async Task RegisteringAMatchingPersonConfirmsAndCreatesANewSignIn()
@@ -39,12 +39,12 @@ public class RegistrationTests : IClassFixture<Portal>
         page.WaitForAssertion(() => Assert.Contains("We have validated your identity", page.Markup), Wait);
         Assert.DoesNotContain("rdoUnspecified", page.Markup);
 
-        page.Find("#Username").Change("pparker01");
-        page.Find("#Password").Change("Parker2027x");
-        page.Find("#ConfirmPassword").Change("Parker2027x");
-        page.Find("#Email").Change("paula.parker@example.com");
-        page.Find("#ConfirmEmail").Change("paula.parker@example.com");
-        page.Find("form").Submit();
+        page.InvokeAsync(() => page.Find("#Username").Change("pparker01")).Wait();
+        page.InvokeAsync(() => page.Find("#Password").Change("Parker2027x")).Wait();
+        page.InvokeAsync(() => page.Find("#ConfirmPassword").Change("Parker2027x")).Wait();
+        page.InvokeAsync(() => page.Find("#Email").Change("paula.parker@example.com")).Wait();
+        page.InvokeAsync(() => page.Find("#ConfirmEmail").Change("paula.parker@example.com")).Wait();
+        page.InvokeAsync(() => page.Find("form").Submit()).Wait();
 
         page.WaitForAssertion(() => Assert.Contains("You have registered successfully", page.Markup), Wait);
         var user = portal.Store.FindUser("pparker01");
@@ -71,13 +71,13 @@ public class RegistrationTests : IClassFixture<Portal>
         using var ctx = portal.Context();
         var page = ctx.Render<Registration>();
         page.Find("#rdoIndividual").Input("Individual");
-        page.Find("#FirstName").Change("Nina");
-        page.Find("#LastName").Change("Newman");
-        page.Find("#SSNLastFour").Change("8912");
-        page.Find("#PostalCode").Change("12207");
-        page.Find("#PolicyID").Change("L3001001");
-        page.Find("#AcceptTerms").Change(true);
-        page.Find("form").Submit();
+        page.InvokeAsync(() => page.Find("#FirstName").Change("Nina")).Wait();
+        page.InvokeAsync(() => page.Find("#LastName").Change("Newman")).Wait();
+        page.InvokeAsync(() => page.Find("#SSNLastFour").Change("8912")).Wait();
+        page.InvokeAsync(() => page.Find("#PostalCode").Change("12207")).Wait();
+        page.InvokeAsync(() => page.Find("#PolicyID").Change("L3001001")).Wait();
+        page.InvokeAsync(() => page.Find("#AcceptTerms").Change(true)).Wait();
+        page.InvokeAsync(() => page.Find("form").Submit()).Wait();
         page.WaitForAssertion(() => Assert.Contains("you have already registered", page.Find(".alert-danger").TextContent), Wait);
     }
 
@@ -105,17 +105,17 @@ public class RegistrationTests : IClassFixture<Portal>
         using var ctx = portal.Context();
         var page = ctx.Render<ForgotUsername>();
         page.Find("#rdoIndividual").Input("Individual");
-        page.Find("#FirstName").Change("John");
-        page.Find("#LastName").Change("Smith");
-        page.Find("#SSNLastFour").Change("6789");
-        page.Find("#PostalCode").Change("62701");
-        page.Find("#Email").Change("john.smith@example.com");
-        page.Find("form").Submit();
+        page.InvokeAsync(() => page.Find("#FirstName").Change("John")).Wait();
+        page.InvokeAsync(() => page.Find("#LastName").Change("Smith")).Wait();
+        page.InvokeAsync(() => page.Find("#SSNLastFour").Change("6789")).Wait();
+        page.InvokeAsync(() => page.Find("#PostalCode").Change("62701")).Wait();
+        page.InvokeAsync(() => page.Find("#Email").Change("john.smith@example.com")).Wait();
+        page.InvokeAsync(() => page.Find("form").Submit()).Wait();
         page.WaitForAssertion(() => Assert.Contains("Email my security code to john.smith@example.com", page.Markup), Wait);
 
-        page.Find("form").Submit();
+        page.InvokeAsync(() => page.Find("form").Submit()).Wait();
         page.WaitForAssertion(() => Assert.Contains("Enter your code", page.Markup), Wait);
-        page.Find("input[placeholder='000000']").Change(portal.Store.TwoFvCodes["jsmith"].Code);
+        page.InvokeAsync(() => page.Find("input[placeholder='000000']").Change(portal.Store.TwoFvCodes["jsmith"].Code)).Wait();
         Click(page, "Confirm Code");
 
         page.WaitForAssertion(() => Assert.Equal("jsmith", page.Find("#usernameToCopy").TextContent), Wait);
@@ -127,12 +127,12 @@ public class RegistrationTests : IClassFixture<Portal>
         using var ctx = portal.Context();
         var page = ctx.Render<ForgotUsername>();
         page.Find("#rdoIndividual").Input("Individual");
-        page.Find("#FirstName").Change("John");
-        page.Find("#LastName").Change("Smith");
-        page.Find("#SSNLastFour").Change("0000");
-        page.Find("#PostalCode").Change("62701");
-        page.Find("#Email").Change("john.smith@example.com");
-        page.Find("form").Submit();
+        page.InvokeAsync(() => page.Find("#FirstName").Change("John")).Wait();
+        page.InvokeAsync(() => page.Find("#LastName").Change("Smith")).Wait();
+        page.InvokeAsync(() => page.Find("#SSNLastFour").Change("0000")).Wait();
+        page.InvokeAsync(() => page.Find("#PostalCode").Change("62701")).Wait();
+        page.InvokeAsync(() => page.Find("#Email").Change("john.smith@example.com")).Wait();
+        page.InvokeAsync(() => page.Find("form").Submit()).Wait();
         page.WaitForAssertion(() => Assert.Contains("we don't recognize the details", page.Markup), Wait);
     }
 
@@ -141,24 +141,24 @@ public class RegistrationTests : IClassFixture<Portal>
     {
         using var ctx = portal.Context();
         var page = ctx.Render<ForgotPassword>();
-        page.Find("#Username").Change("mjones");
-        page.Find("#SSNLastFour").Change("7891");
-        page.Find("#Email").Change("mary.jones@example.com");
-        page.Find("form").Submit();
+        page.InvokeAsync(() => page.Find("#Username").Change("mjones")).Wait();
+        page.InvokeAsync(() => page.Find("#SSNLastFour").Change("7891")).Wait();
+        page.InvokeAsync(() => page.Find("#Email").Change("mary.jones@example.com")).Wait();
+        page.InvokeAsync(() => page.Find("form").Submit()).Wait();
         page.WaitForAssertion(() => Assert.Contains("Send My Code", page.Markup), Wait);
-        page.Find("form").Submit();
+        page.InvokeAsync(() => page.Find("form").Submit()).Wait();
         page.WaitForAssertion(() => Assert.Contains("Enter your code", page.Markup), Wait);
 
-        page.Find("input[placeholder='000000']").Change("000000");
+        page.InvokeAsync(() => page.Find("input[placeholder='000000']").Change("000000")).Wait();
         Click(page, "Confirm Code");
         page.WaitForAssertion(() => Assert.Contains("Incorrect code.", page.Markup), Wait);
 
-        page.Find("input[placeholder='000000']").Change(portal.Store.TwoFvCodes["mjones"].Code);
+        page.InvokeAsync(() => page.Find("input[placeholder='000000']").Change(portal.Store.TwoFvCodes["mjones"].Code)).Wait();
         Click(page, "Confirm Code");
         page.WaitForAssertion(() => Assert.Contains("your code was confirmed", page.Markup), Wait);
-        page.Find("#NewPassword").Change("Mary2027new");
-        page.Find("#ConfirmPassword").Change("Mary2027new");
-        page.Find("form").Submit();
+        page.InvokeAsync(() => page.Find("#NewPassword").Change("Mary2027new")).Wait();
+        page.InvokeAsync(() => page.Find("#ConfirmPassword").Change("Mary2027new")).Wait();
+        page.InvokeAsync(() => page.Find("form").Submit()).Wait();
 
         page.WaitForAssertion(() => Assert.Contains("Your password has been successfully reset.", page.Markup), Wait);
         Assert.Null(await portal.SignIn("mjones"));
@@ -172,10 +172,10 @@ public class RegistrationTests : IClassFixture<Portal>
         var page = ctx.Render<ChangePassword>();
         void Submit(string current)
         {
-            page.Find("#CurrentPassword").Change(current);
-            page.Find("#NewPassword").Change("John2027new");
-            page.Find("#ConfirmCurrentPassword").Change("John2027new");
-            page.Find("form").Submit();
+            page.InvokeAsync(() => page.Find("#CurrentPassword").Change(current)).Wait();
+            page.InvokeAsync(() => page.Find("#NewPassword").Change("John2027new")).Wait();
+            page.InvokeAsync(() => page.Find("#ConfirmCurrentPassword").Change("John2027new")).Wait();
+            page.InvokeAsync(() => page.Find("form").Submit()).Wait();
         }
 
         Submit("Wrong2027pw");
@@ -195,10 +195,10 @@ public class RegistrationTests : IClassFixture<Portal>
         ctx.Services.GetRequiredService<NavigationManager>().NavigateTo("/TemporaryPasswordReset");
         app.WaitForAssertion(() => Assert.Contains("Update your password", app.Markup), Wait);
 
-        app.Find("#CurrentPassword").Change("Password1!");
-        app.Find("#NewPassword").Change("Rita2027new");
-        app.Find("#ConfirmCurrentPassword").Change("Rita2027new");
-        app.Find("form").Submit();
+        app.InvokeAsync(() => app.Find("#CurrentPassword").Change("Password1!")).Wait();
+        app.InvokeAsync(() => app.Find("#NewPassword").Change("Rita2027new")).Wait();
+        app.InvokeAsync(() => app.Find("#ConfirmCurrentPassword").Change("Rita2027new")).Wait();
+        app.InvokeAsync(() => app.Find("form").Submit()).Wait();
 
         app.WaitForAssertion(() => Assert.Contains("View your Account", app.Markup), Wait);
         Assert.Equal("ACTIVE", portal.Store.FindUser("resetuser").PortalStatus);

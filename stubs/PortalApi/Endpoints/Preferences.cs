@@ -53,27 +53,6 @@ public static class PreferencesEndpoints
             }
         });
 
-        // The owners of a policy, for the signed-out identity check.
-        app.MapGet("/api/public/v1/ClientInquiry", (string? policyId, Store store) =>
-        {
-            lock (store.Gate)
-            {
-                var rows = new List<ClientInquiries.ClientInquiryClient>();
-                foreach (var (clientId, policies) in store.Data.Policies)
-                {
-                    var policy = policies.FirstOrDefault(p => string.Equals(p.PolicyID, policyId?.Trim(), StringComparison.OrdinalIgnoreCase));
-                    var client = FindClient(store, clientId);
-                    if (policy == null || client == null) continue;
-                    rows.Add(new ClientInquiries.ClientInquiryClient
-                    {
-                        ClientId = client.ClientId, ClientIsOwner = true, FirstName = client.FirstName, LastName = client.LastName,
-                        GovtId = client.GovId, PolicyId = policy.PolicyID, PolicyStatus = policy.StatusCode == "1" ? "Active" : "Inactive",
-                    });
-                }
-                return Results.Json(new ClientInquiries { Clients = rows });
-            }
-        });
-
         // The client's text-message choices for the phone number asked about.
         app.MapPost("/api/v1/GetCommunicationOptions", (CommunicationProcessingOption request, Store store) =>
         {
