@@ -19,6 +19,16 @@ public class SeedData
     public Dictionary<string, Message> Messages { get; set; } = new();
     /// <summary>E-delivery state keyed by client id; a client with no entry has nothing pending.</summary>
     public Dictionary<string, EDeliveryDetails> EDelivery { get; set; } = new();
+    /// <summary>CymeTia's own accounts (its sign-in), each linked to a NORRIVAN client once connected.</summary>
+    public List<CymeTiaAccount> CymeTiaAccounts { get; set; } = new();
+    /// <summary>The backend's rows for linked CymeTia users (UpsertLSUser / GetLSUser).</summary>
+    public List<LsUserRecord> LsUsers { get; set; } = new();
+    /// <summary>Vault files and folders with their owner's CymeTia id (and a file's bytes).</summary>
+    public List<VaultEntry> VaultItems { get; set; } = new();
+    /// <summary>People a vault owner has saved to share with.</summary>
+    public List<VaultPerson> VaultPeople { get; set; } = new();
+    /// <summary>Which person may see which vault item, and when.</summary>
+    public List<VaultShare> VaultShares { get; set; } = new();
 }
 
 /// <summary>A portal sign-in (an Okta user with the portal's profile attributes).</summary>

@@ -129,6 +129,8 @@ namespace My.AppMain.Pages.CymeTia
 
         protected override void OnParametersSet()
         {
+            // The route's folder (/my-digital-vault/{ParamFolderId}) is the one shown; 0 is the root.
+            FolderId = ParamFolderId > 0 ? (ulong)ParamFolderId : null;
             // Breadcrumbs are derived from VaultItems, so nothing is built before the first load
             // fills the list.
             if (VaultItems.Count > 0)
