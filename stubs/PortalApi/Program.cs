@@ -33,6 +33,7 @@ app.MapRegistrationEndpoints();
 app.MapPolicyEndpoints();
 app.MapPreferencesEndpoints();
 app.MapDocumentsEndpoints();
+app.MapVaultEndpoints();
 
 app.Run();
 
