@@ -45,7 +45,7 @@ namespace My.AppMain.Components
                         __builder.OpenElement(16, "div");
 
 
-                        // Only ERROR and CHECK get an icon; any other type leaves the icon div
+                        // Only XMARK and CHECK get an icon; any other type leaves the icon div
                         // empty.
                         if (item.Type == ToastType.XMARK)
                             __builder.AddMarkupContent(17, "<i class=\"fa-solid fa-circle-xmark fa-2x text-danger me-3\"></i>");

@@ -18,8 +18,7 @@ namespace My.AppMain.Pages.Admin
 		{
 			var ci = (ClaimsIdentity)(await AuthState!).User.Identity!;
 			var claim = ci.Claims.Where(x => x.Type.StartsWith(ClaimName.CymeTiaId)).FirstOrDefault();
-			// If no matching claim exists, a null claim reaches RemoveClaim.
-			ci.RemoveClaim(claim!);
+			if (claim != null) ci.RemoveClaim(claim);
 			ci.AddClaim(new Claim(ClaimName.CymeTiaId, Guid.NewGuid().ToString()));
 			ci.AddClaim(new Claim(ClaimName.ImpersonatedOktaUserId, Guid.NewGuid().ToString()));
 		}
