@@ -1,0 +1,292 @@
+using Bunit;
+using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
+using My.AppMain.Components;
+using My.AppMain.Models.Okta;
+using My.AppMain.Pages;
+using My.AppMain.Pages.Admin;
+
+namespace My.Tests;
+
+/// <summary>Customer service (find a customer and act for them) and the admin pages.</summary>
+public class AdminTests : IClassFixture<Portal>
+{
+    private readonly Portal portal;
+
+    public AdminTests(Portal portal) => this.portal = portal;
+
+    private IRenderedComponent<My.Norrivan.App> Open(BunitContext ctx, string path)
+    {
+        var app = ctx.Render<My.Norrivan.App>();
+        ctx.Services.GetRequiredService<NavigationManager>().NavigateTo(path);
+        return app;
+    }
+
+    [Fact]
+    public async Task StaffFindACustomerByLastNameAndActForThem()
+    {
+        var staff = await portal.SignIn("csagent");
+        using var ctx = portal.Context(staff);
+        var header = ctx.Render<OktaLoginLogout>();
+        var page = ctx.Render<FindCustomer>();
+
+        page.Find("#LastName").Change("Smi");
+        page.Find("form").Submit();
+        page.WaitForAssertion(() => Assert.Contains("jsmith", page.Markup));
+        page.FindAll("table a").Single(a => a.TextContent == "John Smith").Click();
+
+        page.WaitForAssertion(() => Assert.EndsWith("/dashboard", ctx.Services.GetRequiredService<NavigationManager>().Uri));
+        var policyHolder = staff.Principal.ToPolicyHolder();
+        Assert.True(policyHolder.IsImpersonated);
+        Assert.Equal("C1001", policyHolder.NORRIVANClientId);
+        header.WaitForAssertion(() => Assert.Contains("(Impersonating John)", header.Markup));
+    }
+
+    [Fact]
+    public async Task ActingForASecondCustomerReplacesTheFirst()
+    {
+        var staff = await portal.SignIn("csagent");
+        using var ctx = portal.Context(staff);
+        var page = ctx.Render<FindCustomer>();
+        foreach (var (last, name) in new[] { ("Smith", "John Smith"), ("Jones", "Mary Jones") })
+        {
+            page.Find("#LastName").Change(last);
+            page.Find("form").Submit();
+            page.WaitForAssertion(() => page.FindAll("table a").Single(a => a.TextContent == name).Click());
+        }
+
+        Assert.Single(staff.Principal.Claims, c => c.Type == ClaimName.ImpersonatedUserName);
+        Assert.Equal("mjones", staff.Principal.ToLoggedInUser().ImpersonatedUser.UserName);
+    }
+
+    [Fact]
+    public async Task SearchWithNothingFilledInShowsTheMessage()
+    {
+        using var ctx = portal.Context(await portal.SignIn("csagent"));
+        var page = ctx.Render<FindCustomer>();
+
+        page.Find("form").Submit();
+
+        page.WaitForAssertion(() => Assert.Contains("No data to search for", page.Markup));
+        Assert.DoesNotContain("<table", page.Markup);
+    }
+
+    [Fact]
+    public async Task NamesMatchFromTheStartOtherFieldsOnlyExactly()
+    {
+        using var ctx = portal.Context(await portal.SignIn("csagent"));
+        var page = ctx.Render<FindCustomer>();
+
+        page.Find("#EntityName").Change("acme");
+        page.Find("form").Submit();
+        page.WaitForAssertion(() => Assert.Contains("acmeco", page.Markup));
+
+        page.Find("#EntityName").Change("");
+        page.Find("#Email").Change("john.smith@example");
+        page.Find("form").Submit();
+        page.WaitForAssertion(() => Assert.Contains("No customers meeting your search criteria were found", page.Markup));
+    }
+
+    [Fact]
+    public async Task FindCustomerIsRefusedToAPolicyholder()
+    {
+        using var ctx = portal.Context(await portal.SignIn("jsmith"));
+        var app = Open(ctx, "/find-customer");
+
+        app.WaitForAssertion(() => Assert.Contains("You are not authorized to access this page.", app.Markup));
+    }
+
+    [Fact]
+    public async Task UserClaimsListsTheSignedInUsersClaims()
+    {
+        using var ctx = portal.Context(await portal.SignIn("admin"));
+        var app = Open(ctx, "/UserClaims");
+
+        app.WaitForAssertion(() =>
+        {
+            Assert.Contains("user.Identity.IsAuthenticated is true", app.Markup);
+            Assert.Equal("admin", app.Find("#UserName").TextContent);
+            Assert.Equal("True", app.Find("#InRoleCustomerService").TextContent);
+            Assert.Contains("GroupApplicationAdmin", app.Markup);
+        });
+    }
+
+    [Theory]
+    [InlineData("/AdminMenu", "Administration Menu")]
+    [InlineData("/DeviceFormFactor", "Form Factor: Web")]
+    [InlineData("/FAQ.aspxx?12345", "PolicyNumber: <span>12345</span>")]
+    [InlineData("/instyle", "The site's custom styled elements")]
+    public void AdminPagesOpen(string path, string text)
+    {
+        using var ctx = portal.Context();
+        var app = Open(ctx, path);
+
+        app.WaitForAssertion(() => Assert.Contains(text, app.Markup));
+    }
+
+    [Fact]
+    public void SlimLayoutPageHasOnlyTheSlimChrome()
+    {
+        using var ctx = portal.Context();
+        var app = Open(ctx, "/slimlayout");
+
+        app.WaitForAssertion(() => Assert.Contains("limit customer distraction", app.Markup));
+        Assert.Single(app.FindAll("header"));
+        Assert.Empty(app.FindAll("footer"));
+    }
+
+    [Fact]
+    public void ToastCheckShowsATestToast()
+    {
+        using var ctx = portal.Context();
+        var page = ctx.Render<TestToast>();
+
+        page.FindAll("button").Single(b => b.TextContent == "Toast Check").Click();
+
+        var toast = page.Find(".toast");
+        Assert.Contains("This is a test toast", toast.TextContent);
+        Assert.Contains("border-success-confirm", toast.ClassName);
+    }
+
+    [Fact]
+    public void GnomeShowsItsErrorAndSuccessStates()
+    {
+        using var ctx = portal.Context();
+        var page = ctx.Render<TestGnome>();
+        void Press(string text) => page.FindAll("button").Single(b => b.TextContent == text).Click();
+
+        Press("Custom error");
+        Assert.Contains("Something went horribly wrong!", page.Markup);
+        Press("Hide error");
+        Assert.DoesNotContain("Something went horribly wrong!", page.Markup);
+        Press("Success message");
+        Assert.Contains("You're doing great!", page.Markup);
+    }
+
+    [Fact]
+    public void WizardDemoSteps()
+    {
+        using var ctx = portal.Context();
+        var page = ctx.Render<WizardDemo>();
+        Assert.Contains("You are on Step One", page.Markup);
+
+        page.FindAll("button").First(b => b.TextContent.Contains("Continue")).Click();
+
+        Assert.Contains("You are on Step Two", page.Markup);
+    }
+
+    [Fact]
+    public void ErrorModalOpens()
+    {
+        using var ctx = portal.Context();
+        var page = ctx.Render<TestErrorModal>();
+        Assert.DoesNotContain("This is a custom error message.", page.Markup);
+
+        page.FindAll("button").Single(b => b.TextContent.Contains("custom message")).Click();
+
+        Assert.Contains("This is a custom error message.", page.Markup);
+    }
+
+    [Fact]
+    public void FeatureFlagsFromTheStoreAreListedAndFound()
+    {
+        using var ctx = portal.Context();
+        var page = ctx.Render<TestFeatureFlags>();
+        page.WaitForAssertion(() => Assert.Contains("CymeTiaVault", page.Markup));
+
+        page.Find("#txtFeatureName").Change("Annuity");
+        page.Find("#btnFlagSearch").Click();
+        Assert.Equal("Found", page.Find("#divFeatureFound").TextContent.Trim());
+        page.Find("#txtFeatureName").Change("NoSuchFlag");
+        page.Find("#btnFlagSearch").Click();
+        Assert.Equal("Not Found", page.Find("#divFeatureFound").TextContent.Trim());
+    }
+
+    [Fact]
+    public async Task ApiTestPrintsTheInquiryResults()
+    {
+        using var ctx = portal.Context(await portal.SignIn("csagent"));
+        var page = ctx.Render<TestApiSecurity>();
+        page.Find("input").Change("123456789");
+
+        page.FindAll("button").Single(b => b.TextContent.Contains("Customer Service")).Click();
+
+        page.WaitForAssertion(() => Assert.Equal(4, page.FindAll("tbody tr").Count));
+        Assert.Contains("L1001003", page.Markup);
+        Assert.Contains("Lapsed", page.Markup);
+    }
+
+    [Fact]
+    public async Task ApiTestCallsAreRefusedBelowTheirRole()
+    {
+        using var ctx = portal.Context(await portal.SignIn("jsmith"));
+        var page = ctx.Render<TestApiSecurity>();
+        page.Find("input").Change("123456789");
+        page.FindAll("button").Single(b => b.TextContent.Contains("Policyholder")).Click();
+        page.WaitForAssertion(() => Assert.Equal(4, page.FindAll("tbody tr").Count));
+
+        page.FindAll("button").Single(b => b.TextContent.Contains("Customer Service")).Click();
+
+        page.WaitForAssertion(() => Assert.Empty(page.FindAll("table")));
+
+        using var anonymous = portal.Context();
+        var signedOut = anonymous.Render<TestApiSecurity>();
+        signedOut.Find("input").Change("123456789");
+        signedOut.FindAll("button").Single(b => b.TextContent.Contains("Policyholder")).Click();
+        signedOut.WaitForAssertion(() => Assert.Contains("User not Authenticated.", signedOut.Markup));
+    }
+
+    [Fact]
+    public void CobrowseModalStartsASession()
+    {
+        using var ctx = portal.Context();
+        var module = ctx.JSInterop.SetupModule("./_content/My.AppMain/Components/Cobrowse.razor.js");
+        module.Setup<string>("startCobrowseSession", _ => true).SetResult("123-456");
+        var page = ctx.Render<TestCobrowse>();
+
+        page.Find("a").Click();
+        Assert.Contains("display:block", page.Markup);
+        page.FindAll("button").Single(b => b.TextContent == "Start sharing").Click();
+
+        Assert.Contains("display:none", page.Markup);
+        Assert.Single(module.Invocations["startCobrowseSession"]);
+    }
+
+    [Fact]
+    public async Task AddClaimWorksForAUserWithoutACymeTiaId()
+    {
+        var admin = await portal.SignIn("admin");
+        using var ctx = portal.Context(admin);
+        var page = ctx.Render<TestAddClaim>();
+
+        page.Find("button").Click();
+
+        page.WaitForAssertion(() => Assert.True(Guid.TryParse(admin.Principal.ToLoggedInUser().LoggedInUser.CymeTiaId, out _)));
+    }
+
+    [Fact]
+    public void SystemUnavailableTakesTheSiteToTheMaintenancePage()
+    {
+        using var ctx = portal.Context();
+        lock (portal.Store.Gate) portal.Store.Data.FeatureFlags.Add("SystemUnavailable");
+        try
+        {
+            Open(ctx, "/");
+            var navigation = ctx.Services.GetRequiredService<NavigationManager>();
+            WaitFor(() => navigation.Uri == "https://www.insurer.example/maintenance");
+        }
+        finally
+        {
+            lock (portal.Store.Gate) portal.Store.Data.FeatureFlags.Remove("SystemUnavailable");
+        }
+    }
+
+    private static void WaitFor(Func<bool> condition)
+    {
+        for (var tries = 0; !condition(); tries++)
+        {
+            Assert.True(tries < 50, "timed out");
+            Thread.Sleep(100);
+        }
+    }
+}
