@@ -34,6 +34,7 @@ app.MapPolicyEndpoints();
 app.MapPreferencesEndpoints();
 app.MapDocumentsEndpoints();
 app.MapVaultEndpoints();
+app.MapCustomerServiceEndpoints();
 
 app.Run();
 
