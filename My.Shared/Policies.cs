@@ -284,16 +284,23 @@ namespace My.Shared.Infrastructure
         public string PortalUserId { get; set; }
     }
 
+    /// <summary>An open or completed requirement of a policy (e.g. EDLVY, the e-delivery receipt).</summary>
     public class RequirementDto
     {
+        public string RequirementCode { get; set; }
+        public string Description { get; set; }
+        public string Status { get; set; }
     }
 
     public class UpdateRequirement
     {
     }
 
+    /// <summary>Marks the e-delivery requirement of an accepted policy done.</summary>
     public class UpdateEDLVYRequirement
     {
+        public string PolicyId { get; set; }
+        public string EnvelopeId { get; set; }
     }
 }
 

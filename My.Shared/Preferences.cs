@@ -61,6 +61,10 @@ namespace My.Shared.Infrastructure
     /// <summary>The policy-accept (decline) choice sent to SaveAcceptPolicyChoice.</summary>
     public class EdeliveryClientProcessingOption
     {
+        public string PolicyId { get; set; }
+        /// <summary>True when the policy is accepted; false with the decline reason code in OptedValue.</summary>
+        public bool OptedIn { get; set; }
+        public string OptedValue { get; set; }
         public string DeclineReason { get; set; }
     }
 

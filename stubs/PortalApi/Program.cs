@@ -29,6 +29,9 @@ app.UseBackendAuth();
 
 app.MapOktaEndpoints();
 app.MapSignInEndpoints();
+app.MapDeliveryEndpoints();
+app.MapDocuSignEndpoints();
+app.MapLegacySiteEndpoints();
 
 app.Run();
 

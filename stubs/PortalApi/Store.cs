@@ -19,6 +19,24 @@ public class SeedData
     public Dictionary<string, Message> Messages { get; set; } = new();
     /// <summary>E-delivery state keyed by client id; a client with no entry has nothing pending.</summary>
     public Dictionary<string, EDeliveryDetails> EDelivery { get; set; } = new();
+    /// <summary>Policy detail keyed by policy id.</summary>
+    public Dictionary<string, PolicyDetail> PolicyDetails { get; set; } = new();
+    /// <summary>Coverage increases offered on delivery, keyed by policy id; PolicyUpsellAcceptCode holds the answer.</summary>
+    public Dictionary<string, List<UpsellOption>> UpsellOptions { get; set; } = new();
+    /// <summary>Envelope ids signed at the DocuSign stand-in.</summary>
+    public List<string> SignedEnvelopes { get; set; } = new();
+    /// <summary>The accept or decline answer of a signed policy, keyed by policy id.</summary>
+    public Dictionary<string, EdeliveryClientProcessingOption> PolicyAcceptChoices { get; set; } = new();
+    /// <summary>Decline reason codes that mean the policy is redated and reissued.</summary>
+    public List<string> RedateDeclineReasons { get; set; } = new();
+    /// <summary>Requirements keyed by policy id.</summary>
+    public Dictionary<string, List<RequirementDto>> Requirements { get; set; } = new();
+    /// <summary>Code lists keyed by the GetExternalCodes key.</summary>
+    public Dictionary<string, List<ExternalCode>> ExternalCodes { get; set; } = new();
+    /// <summary>IR notes written on policies.</summary>
+    public List<IRNote> IRNotes { get; set; } = new();
+    /// <summary>The public forms catalogue.</summary>
+    public List<Form> Forms { get; set; } = new();
 }
 
 /// <summary>A portal sign-in (an Okta user with the portal's profile attributes).</summary>

@@ -37,8 +37,8 @@ namespace My.AppMain.Components
         [Parameter,SupplyParameterFromQuery(Name = "drawDay")] public string DrawDay { get; set; } = default!;
         protected PageGnome Gnome { get; set; } = default!;
         public bool showPaymentInfo = false;
-        protected PolicyDetail PolicyDetailToProcess { get; set; } = default!;
-        protected EDeliveryDetails eDeliveryDetails { get; set; } = default!;
+        protected PolicyDetail PolicyDetailToProcess { get; set; } = new PolicyDetail();
+        protected EDeliveryDetails eDeliveryDetails { get; set; } = new EDeliveryDetails();
         public string paymentMessage = string.Empty;
         public string policyId = string.Empty;
         protected IAppUser PolicyHolder { get; set; } = default!;

@@ -19,6 +19,7 @@ namespace My.AppMain.Pages
 	/// number is reused or renumbered out of order, updates are mismatched.
 	/// </summary>
 	[Authorize]
+	[Route("/accept-policy/{PolicyId}/{EnvelopeId}")]
 	public class AcceptPolicy : AcceptPolicyBase
 	{
 		protected override void BuildRenderTree(RenderTreeBuilder builder)

@@ -25,7 +25,7 @@ namespace My.AppMain.Pages
 
         protected FeatureFlags Features = new FeatureFlags();
         
-        protected async override Task OnParametersSetAsync()
+        protected async override Task OnInitializedAsync()
         {
             var iFrameLink = string.Empty;
             Uri myUri = new Uri(NavigationManager.Uri);
@@ -66,6 +66,10 @@ namespace My.AppMain.Pages
 
                 case "makepayment":
                     iFrameLink = "/pay";
+                    break;
+
+                case "forms":
+                    iFrameLink = "/forms";
                     break;
 
                 case "systemerror":

@@ -87,10 +87,10 @@ namespace My.AppMain.Pages
                 builder.AddMarkupContent(38, "<h2 class=\"mb-4 pt-5\"><a id=\"life-insurance-forms\" class=\"text-primary-dark text-decoration-none text-primary\"><strong>Life insurance forms</strong></a></h2>\n        ");
                 builder.OpenElement(39, "div");
                 builder.AddAttribute(40, "class", "row row-cols-1 row-cols-md-3 g-4");
-                // Each section renders cards only for the primary project ("S" forms) or the
+                // Each section renders cards only for the primary project (NORRIVAN, "S" forms) or the
                 // secondary project ("C" forms). For any other project the headings render with
                 // empty rows.
-                if (GlobalVariables.CurrentProject == WasmProject.Primary && FormsList != null)
+                if (GlobalVariables.CurrentProject == WasmProject.NORRIVAN && FormsList != null)
                 {
                     // The region gives RenderFormCards its own sequence-number space. Without it,
                     // its numbers 0–31 would clash with the outer numbers of this builder and
@@ -116,7 +116,7 @@ namespace My.AppMain.Pages
                 builder.AddMarkupContent(44, "<h2 class=\"mb-4 mt-5\"><a id=\"annuity-forms\" class=\"text-primary-dark text-decoration-none text-primary\"><strong>Annuities forms</strong></a></h2>\n        ");
                 builder.OpenElement(45, "div");
                 builder.AddAttribute(46, "class", "row row-cols-1 row-cols-md-3 g-4");
-                if (GlobalVariables.CurrentProject == WasmProject.Primary && FormsList != null)
+                if (GlobalVariables.CurrentProject == WasmProject.NORRIVAN && FormsList != null)
                 {
                     builder.OpenRegion(47);
                     RenderFormCards(builder, "Annuity", "S", "forms-card-left-buttons",

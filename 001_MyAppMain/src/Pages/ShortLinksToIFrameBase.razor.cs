@@ -15,14 +15,15 @@ public class ShortLinksToIFrameBase : ComponentBase
   protected bool IsAuthenticated { get; set; }
   protected FeatureFlags Features = new FeatureFlags();
 
-  #region OnParametersSetAsync
+  #region OnInitializedAsync
 
   /// <summary>
-  /// Retrieve the inherited parameters.
+  /// Redirects once, when the page is first shown: a later parameter set (the auth state handed on
+  /// while leaving) would read the address already navigated to.
   /// </summary>
-  protected override async Task OnParametersSetAsync()
+  protected override async Task OnInitializedAsync()
   {
-    // Flags are reloaded on every parameter set so each redirect reflects the current flag values.
+    // Flags are reloaded on every visit so each redirect reflects the current flag values.
     Features = await FeatureFlags.InitializeAsync(APIService);
     var newURI = string.Empty;
 
