@@ -35,6 +35,9 @@ app.MapPreferencesEndpoints();
 app.MapDocumentsEndpoints();
 app.MapVaultEndpoints();
 app.MapCustomerServiceEndpoints();
+app.MapDeliveryEndpoints();
+app.MapDocuSignEndpoints();
+app.MapLegacySiteEndpoints();
 
 app.Run();
 

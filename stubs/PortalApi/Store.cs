@@ -48,6 +48,22 @@ public class SeedData
     public List<VaultPerson> VaultPeople { get; set; } = new();
     /// <summary>Which person may see which vault item, and when.</summary>
     public List<VaultShare> VaultShares { get; set; } = new();
+    /// <summary>Policy detail keyed by policy id.</summary>
+    public Dictionary<string, PolicyDetail> PolicyDetails { get; set; } = new();
+    /// <summary>Coverage increases offered on delivery, keyed by policy id; PolicyUpsellAcceptCode holds the answer.</summary>
+    public Dictionary<string, List<UpsellOption>> UpsellOptions { get; set; } = new();
+    /// <summary>Envelope ids signed at the DocuSign stand-in.</summary>
+    public List<string> SignedEnvelopes { get; set; } = new();
+    /// <summary>The accept or decline answer of a signed policy, keyed by policy id.</summary>
+    public Dictionary<string, EdeliveryClientProcessingOption> PolicyAcceptChoices { get; set; } = new();
+    /// <summary>Decline reason codes that mean the policy is redated and reissued.</summary>
+    public List<string> RedateDeclineReasons { get; set; } = new();
+    /// <summary>Requirements keyed by policy id.</summary>
+    public Dictionary<string, List<RequirementDto>> Requirements { get; set; } = new();
+    /// <summary>IR notes written on policies.</summary>
+    public List<IRNote> IRNotes { get; set; } = new();
+    /// <summary>The public forms catalogue.</summary>
+    public List<Form> Forms { get; set; } = new();
 }
 
 /// <summary>A client's document as the document store keeps it: the listed row plus its id and the text of its file.</summary>
