@@ -29,6 +29,7 @@ app.UseBackendAuth();
 
 app.MapOktaEndpoints();
 app.MapSignInEndpoints();
+app.MapPaymentsEndpoints();
 
 app.Run();
 

@@ -19,6 +19,22 @@ public class SeedData
     public Dictionary<string, Message> Messages { get; set; } = new();
     /// <summary>E-delivery state keyed by client id; a client with no entry has nothing pending.</summary>
     public Dictionary<string, EDeliveryDetails> EDelivery { get; set; } = new();
+    /// <summary>OneInc wallets keyed by client id (a client without one gets an empty wallet on first read).</summary>
+    public Dictionary<string, WalletData> Wallets { get; set; } = new();
+    /// <summary>EFT bank accounts and the policies drawing on them, keyed by client id.</summary>
+    public Dictionary<string, BankAcctList> BankAccounts { get; set; } = new();
+    /// <summary>Bank name by routing number (the routing-number look-up).</summary>
+    public Dictionary<string, string> Banks { get; set; } = new();
+    /// <summary>Code lists by key (GetExternalCodes), e.g. "accounttype".</summary>
+    public Dictionary<string, List<ExternalCode>> ExternalCodes { get; set; } = new();
+    /// <summary>Billing detail of a policy beyond its PolicyList row (bill mode, modal premium, fee waiver), keyed by policy id.</summary>
+    public Dictionary<string, PolicyDetail> PolicyDetails { get; set; } = new();
+    /// <summary>Billing-confirmation data of a newly issued policy, keyed by policy id.</summary>
+    public Dictionary<string, PolicyData> PolicyData { get; set; } = new();
+    /// <summary>Ids of the policies whose owner accepted an upsell on delivery.</summary>
+    public List<string> Upsells { get; set; } = new();
+    /// <summary>Scheduled (pending) payments keyed by client id.</summary>
+    public Dictionary<string, PaymentInq> PendingPayments { get; set; } = new();
 }
 
 /// <summary>A portal sign-in (an Okta user with the portal's profile attributes).</summary>
@@ -85,6 +101,14 @@ public class Store
     public ConcurrentDictionary<string, OktaSession> Sessions { get; } = new();
     public ConcurrentDictionary<string, AuthCode> Codes { get; } = new();
     public ConcurrentDictionary<string, AccessToken> Tokens { get; } = new();
+
+    /// <summary>OneInc wallet sessions: session id → the enrollment id it was opened for ("" for a guest).</summary>
+    public ConcurrentDictionary<string, string> WalletSessions { get; } = new();
+    /// <summary>Notes written to policy drawers and payment confirmation e-mails sent.</summary>
+    public ConcurrentQueue<IRNote> IrNotes { get; } = new();
+    public ConcurrentQueue<SendEmailData> SentEmails { get; } = new();
+    /// <summary>A charge through the backend answers unpaid unless a test sets this.</summary>
+    public bool ApprovePayments { get; set; }
 
     public Store(string seedFile)
     {

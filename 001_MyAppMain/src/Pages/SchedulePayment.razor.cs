@@ -757,9 +757,9 @@ namespace My.AppMain.Pages
                         SchedulePolicyPay.BankAccHolderName = "BankName";
                         SchedulePolicyPay.BankId = "Bank";
                         SchedulePolicyPay.BankBranchId = "99999";
-                        // SelectedForPolicyPay may still be null on a first pass, in which case
-                        // this throws and lands in the generic error handler.
-                        SchedulePolicyPay.BankAccId = SelectedForPolicyPay.LastfourDigit;
+                        // SelectedForPolicyPay is still null on a first pass; the method is
+                        // chosen on the next screen.
+                        SchedulePolicyPay.BankAccId = SelectedForPolicyPay?.LastfourDigit;
                         SchedulePolicyPay.BankAccType = "CC";
                         PayingOnline = false;
                         selectPolicies = false;
