@@ -35,6 +35,8 @@ public class SeedData
     public List<string> Upsells { get; set; } = new();
     /// <summary>Scheduled (pending) payments keyed by client id.</summary>
     public Dictionary<string, PaymentInq> PendingPayments { get; set; } = new();
+    /// <summary>The forms library (GetForms); a SignatureUrl starting with "/" is on this host.</summary>
+    public List<Form> Forms { get; set; } = new();
 }
 
 /// <summary>A portal sign-in (an Okta user with the portal's profile attributes).</summary>

@@ -1384,7 +1384,7 @@ namespace My.AppMain.Pages
         [Parameter]
         public string PolicyID { get; set; }
 
-        public OneIncData oneIncData { get; set; }
+        public OneIncData oneIncData { get; set; } = new();
 
         public PolicyDetail policyDetail { get; set; }
 

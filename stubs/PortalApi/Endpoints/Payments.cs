@@ -81,6 +81,18 @@ public static class PaymentsEndpoints
                 });
         });
 
+        app.MapGet("/api/public/v1/GetForms", (HttpContext ctx, Store store) =>
+        {
+            string host = $"{ctx.Request.Scheme}://{ctx.Request.Host}";
+            lock (store.Gate)
+                return Results.Json(store.Data.Forms.Select(f => new Form
+                {
+                    FormCode = f.FormCode, FormName = f.FormName, FormFile = f.FormFile, CategoryCode = f.CategoryCode, CompanyCode = f.CompanyCode, Order = f.Order,
+                    PublicDescription = f.PublicDescription, SubDescription = f.SubDescription,
+                    SignatureUrl = f.SignatureUrl?.StartsWith('/') == true ? host + f.SignatureUrl : f.SignatureUrl,
+                }).ToList());
+        });
+
         // ---- OneInc PortalOne: a card or bank account saved in the wallet modal ----
 
         app.MapPost("/thirdparty/portalone/wallet", (WalletSave body, Store store) =>
