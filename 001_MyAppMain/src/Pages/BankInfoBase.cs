@@ -84,7 +84,7 @@ namespace My.AppMain.Pages
         protected OneIncModal OneIncModal;
         protected IAppUser? User;
 
-        public My.Shared.Infrastructure.BankData bankData;
+        public My.Shared.Infrastructure.BankData bankData = new();
         public string selectedMode;
         private bool isRoutingNumberValid;
         public bool IsExpired;
