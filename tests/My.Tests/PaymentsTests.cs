@@ -1,0 +1,165 @@
+using Bunit;
+using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
+using My.AppMain.Pages;
+
+namespace My.Tests;
+
+public class PaymentsTests : IClassFixture<Portal>
+{
+    private readonly Portal portal;
+
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+
+    public PaymentsTests(Portal portal) => this.portal = portal;
+
+    private static IRenderedComponent<T> Open<T>(BunitContext ctx, string uri) where T : IComponent
+    {
+        ctx.Services.GetRequiredService<NavigationManager>().NavigateTo(uri);
+        return ctx.Render<T>();
+    }
+
+    private static void Click<T>(IRenderedComponent<T> cut, string text) where T : IComponent =>
+        cut.FindAll("button").First(b => b.TextContent.Trim() == text).Click();
+
+    [Fact]
+    public void GuestPaysPolicyAndSeesTheDecline()
+    {
+        using var ctx = portal.Context();
+        var cut = Open<MakePayment>(ctx, "/pay");
+
+        cut.Find("form").Submit();
+        cut.WaitForAssertion(() => Assert.Contains("Policy Number is Required", cut.Markup), Wait);
+
+        cut.Find("#Name").Change("John Smith");
+        cut.Find("#Zip").Change("62701");
+        cut.Find("#PolicyNumber").Change("L1001001");
+        cut.Find("form").Submit();
+
+        // The payment step: the OneInc modal is opened with the policy's amount due.
+        cut.WaitForAssertion(() => Assert.Contains(ctx.JSInterop.Invocations, i => i.Identifier == "makePayment"), Wait);
+        var data = (My.Shared.Infrastructure.PaymentData)ctx.JSInterop.Invocations.Last(i => i.Identifier == "makePayment").Arguments[2];
+        Assert.Equal("45.50", data.minAmountDue);
+        Assert.Equal("L1001001", data.clientReferenceData1);
+
+        // The modal's unpaid answer, as OneInc.r.js reports it.
+        cut.InvokeAsync(() => cut.Instance.OneIncEventFired("Error: Payment declined: the card issuer did not approve this payment. No payment was made."));
+        cut.WaitForAssertion(() => Assert.Contains("Payment declined", cut.Markup), Wait);
+        Assert.DoesNotContain("Thank you", cut.Markup);
+    }
+
+    [Fact]
+    public void GuestWithAWrongZipIsRefused()
+    {
+        using var ctx = portal.Context();
+        var cut = Open<MakePayment>(ctx, "/pay");
+        cut.Find("#Name").Change("John Smith");
+        cut.Find("#Zip").Change("10001");
+        cut.Find("#PolicyNumber").Change("L1001001");
+        cut.Find("form").Submit();
+
+        cut.WaitForAssertion(() => Assert.Contains("could not find a policy matching", cut.Markup), Wait);
+        Assert.DoesNotContain(ctx.JSInterop.Invocations, i => i.Identifier == "makePayment");
+    }
+
+    [Fact]
+    public async Task ScheduledPaymentIsPendingUntilCancelled()
+    {
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("en-US");
+        var user = await portal.SignIn("jsmith");
+        using var ctx = portal.Context(user);
+        var cut = Open<SchedulePayment>(ctx, "/Schedule-Payment?policyId=0");
+        cut.WaitForAssertion(() => Assert.Contains("Policy #L1001001", cut.Markup), Wait);
+
+        var later = DateTime.Today.AddDays(7);
+        cut.Find("#scheduledPaymentDate").Change(later.ToString("yyyy-MM-dd"));
+        Click(cut, "Continue");
+        cut.WaitForAssertion(() => Assert.Contains("Select the payment method to use", cut.Markup), Wait);
+        cut.Find("form").Submit();
+        cut.WaitForAssertion(() => Assert.Contains("Confirm your payment details", cut.Markup), Wait);
+        Click(cut, "Submit payment");
+        cut.WaitForAssertion(() => Assert.Contains("Payment authorized", cut.Markup), Wait);
+
+        using var ctx2 = portal.Context(user);
+        var pending = Open<PendingPayments>(ctx2, "/pending-payments");
+        pending.WaitForAssertion(() => Assert.Contains(later.ToString("MM/dd/yyyy"), pending.Markup), Wait);
+        Assert.Contains("L1001001", pending.Markup);
+        Click(pending, "Cancel");
+        Click(pending, "Yes, cancel it");
+        pending.WaitForAssertion(() => Assert.Contains("You have no manual payments pending at this time.", pending.Markup), Wait);
+
+        lock (portal.Store.Gate)
+            Assert.Equal("C", portal.Store.Data.PendingPayments["C1001"].PaymentInqHeaderList.Single().Status);
+    }
+
+    [Fact]
+    public async Task NewEftAccountIsLookedUpSavedAndShown()
+    {
+        var user = await portal.SignIn("jsmith");
+        using var ctx = portal.Context(user);
+        var cut = Open<BankInfo>(ctx, "/Bank-Info");
+        // The direct-bill modes load last; the account types the next step lists are in by then.
+        cut.WaitForAssertion(() => Assert.Contains("Billed monthly", cut.Markup), Wait);
+        Assert.Contains("Bank accounts - automatic EFT payments", cut.Markup);
+        cut.WaitForAssertion(() => Click(cut, "New Bank"), Wait);
+
+        cut.Find("form").Submit();
+        cut.WaitForAssertion(() => Assert.Contains("Bank routing number is Required", cut.Markup), Wait);
+
+        var inputs = cut.FindAll("form input.form-control");
+        inputs[0].Change("999999999");
+        cut.FindAll("form input.form-control")[1].Change("55554444");
+        cut.Find("form").Submit();
+        cut.WaitForAssertion(() => Assert.Contains("The bank routing number you have entered is invalid.", cut.Markup), Wait);
+
+        // The page keeps re-rendering after the refusal: enter the number again until the look-up answers.
+        cut.WaitForAssertion(() =>
+        {
+            if (!cut.Markup.Contains("Confirm new bank account details"))
+            {
+                cut.FindAll("form input.form-control")[0].Change("044999902");
+                cut.Find("form").Submit();
+            }
+            Assert.Contains("Buckeye Savings Bank", cut.Markup);
+        }, Wait);
+        Click(cut, "Submit");
+        cut.WaitForAssertion(() => Assert.Contains("New bank account added", cut.Markup), Wait);
+
+        using var ctx2 = portal.Context(user);
+        var again = Open<BankInfo>(ctx2, "/Bank-Info");
+        again.WaitForAssertion(() => Assert.Contains("****4444", again.Markup), Wait);
+        Assert.Contains("Buckeye Savings Bank", again.Markup);
+    }
+
+    [Fact]
+    public async Task BillingConfirmationSavesBillModeAndBankDraft()
+    {
+        var user = await portal.SignIn("eftuser");
+        using var ctx = portal.Context(user);
+        var cut = ctx.Render<BillingConfirmation>(p => p.Add(x => x.PolicyId, "L7001001"));
+        cut.WaitForAssertion(() => Assert.Contains("How often would you like to make your payments?", cut.Markup), Wait);
+        cut.Find("input[id='01']").Change("01");
+        Click(cut, "Save choice and continue");
+
+        cut.Find("input[aria-label='Accountholder name']").Change("");
+        cut.Find("form").Submit();
+        cut.WaitForAssertion(() => Assert.Contains("Accountholder name is Required", cut.Markup), Wait);
+
+        cut.Find("input[aria-label='Accountholder name']").Change("Evan Ford");
+        cut.Find("input[aria-label='Bank routing number']").Change("311999907");
+        cut.Find("input[aria-label='Bank account number']").Change("123456789");
+        cut.Find("#cbxAuthorization").Change(true);
+        cut.Find("form").Submit();
+
+        var nav = ctx.Services.GetRequiredService<NavigationManager>();
+        cut.WaitForAssertion(() => Assert.EndsWith("/complete-thankyou?drawDay=15th", nav.Uri), Wait);
+        lock (portal.Store.Gate)
+        {
+            var data = portal.Store.Data.PolicyData["L7001001"];
+            Assert.Equal("01", data.BillMode);
+            Assert.Equal("Lone Prairie Credit Union", data.PolicyBankInfo.BankName);
+            Assert.Equal("123456789", data.PolicyBankInfo.AcctNumber);
+            Assert.False(portal.Store.Data.EDelivery["C7001"].HasEdeliveryEFT);
+        }
+    }
+}
