@@ -20,7 +20,17 @@ public class PaymentsTests : IClassFixture<Portal>
     }
 
     private static void Click<T>(IRenderedComponent<T> cut, string text) where T : IComponent =>
-        cut.FindAll("button").First(b => b.TextContent.Trim() == text).Click();
+        Retry(() => cut.FindAll("button").First(b => b.TextContent.Trim() == text).Click());
+
+    /// <summary>The pages re-render after their own async work; an element found just before such a render is stale, so find it again.</summary>
+    private static void Retry(Action act)
+    {
+        for (int i = 0; ; i++)
+        {
+            try { act(); return; }
+            catch (Bunit.Rendering.UnknownEventHandlerIdException) when (i < 20) { Thread.Sleep(100); }
+        }
+    }
 
     [Fact]
     public void GuestPaysPolicyAndSeesTheDecline()
@@ -101,27 +111,15 @@ public class PaymentsTests : IClassFixture<Portal>
         // The direct-bill modes load last; the account types the next step lists are in by then.
         cut.WaitForAssertion(() => Assert.Contains("Billed monthly", cut.Markup), Wait);
         Assert.Contains("Bank accounts - automatic EFT payments", cut.Markup);
-        cut.WaitForAssertion(() => Click(cut, "New Bank"), Wait);
+        Click(cut, "New Bank");
 
         cut.Find("form").Submit();
         cut.WaitForAssertion(() => Assert.Contains("Bank routing number is Required", cut.Markup), Wait);
 
-        var inputs = cut.FindAll("form input.form-control");
-        inputs[0].Change("999999999");
-        cut.FindAll("form input.form-control")[1].Change("55554444");
-        cut.Find("form").Submit();
-        cut.WaitForAssertion(() => Assert.Contains("The bank routing number you have entered is invalid.", cut.Markup), Wait);
-
-        // The page keeps re-rendering after the refusal: enter the number again until the look-up answers.
-        cut.WaitForAssertion(() =>
-        {
-            if (!cut.Markup.Contains("Confirm new bank account details"))
-            {
-                cut.FindAll("form input.form-control")[0].Change("044999902");
-                cut.Find("form").Submit();
-            }
-            Assert.Contains("Buckeye Savings Bank", cut.Markup);
-        }, Wait);
+        Retry(() => cut.FindAll("form input.form-control")[0].Change("044999902"));
+        Retry(() => cut.FindAll("form input.form-control")[1].Change("55554444"));
+        Retry(() => cut.Find("form").Submit());
+        cut.WaitForAssertion(() => Assert.Contains("Buckeye Savings Bank", cut.Markup), Wait);
         Click(cut, "Submit");
         cut.WaitForAssertion(() => Assert.Contains("New bank account added", cut.Markup), Wait);
 
@@ -129,6 +127,22 @@ public class PaymentsTests : IClassFixture<Portal>
         var again = Open<BankInfo>(ctx2, "/Bank-Info");
         again.WaitForAssertion(() => Assert.Contains("****4444", again.Markup), Wait);
         Assert.Contains("Buckeye Savings Bank", again.Markup);
+    }
+
+    [Fact]
+    public async Task UnknownRoutingNumberIsRefused()
+    {
+        var user = await portal.SignIn("jsmith");
+        using var ctx = portal.Context(user);
+        var cut = Open<BankInfo>(ctx, "/Bank-Info");
+        cut.WaitForAssertion(() => Assert.Contains("Billed monthly", cut.Markup), Wait);
+        Click(cut, "New Bank");
+        Retry(() => cut.FindAll("form input.form-control")[0].Change("999999999"));
+        Retry(() => cut.FindAll("form input.form-control")[1].Change("55554444"));
+        Retry(() => cut.Find("form").Submit());
+
+        cut.WaitForAssertion(() => Assert.Contains("The bank routing number you have entered is invalid.", cut.Markup), Wait);
+        Assert.DoesNotContain("Confirm new bank account details", cut.Markup);
     }
 
     [Fact]
