@@ -150,7 +150,7 @@ public class PaymentsTests : IClassFixture<Portal>
     {
         var user = await portal.SignIn("eftuser");
         using var ctx = portal.Context(user);
-        var cut = ctx.Render<BillingConfirmation>(p => p.Add(x => x.PolicyId, "L7001001"));
+        var cut = ctx.Render<BillingConfirmation>(p => p.Add(x => x.PolicyId, "L8801001"));
         cut.WaitForAssertion(() => Assert.Contains("How often would you like to make your payments?", cut.Markup), Wait);
         cut.Find("input[id='01']").Change("01");
         Click(cut, "Save choice and continue");
@@ -169,11 +169,11 @@ public class PaymentsTests : IClassFixture<Portal>
         cut.WaitForAssertion(() => Assert.EndsWith("/complete-thankyou?drawDay=15th", nav.Uri), Wait);
         lock (portal.Store.Gate)
         {
-            var data = portal.Store.Data.PolicyData["L7001001"];
+            var data = portal.Store.Data.PolicyData["L8801001"];
             Assert.Equal("01", data.BillMode);
             Assert.Equal("Lone Prairie Credit Union", data.PolicyBankInfo.BankName);
             Assert.Equal("123456789", data.PolicyBankInfo.AcctNumber);
-            Assert.False(portal.Store.Data.EDelivery["C7001"].HasEdeliveryEFT);
+            Assert.False(portal.Store.Data.EDelivery["C8801"].HasEdeliveryEFT);
         }
     }
 }
