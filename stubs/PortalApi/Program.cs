@@ -38,6 +38,7 @@ app.MapCustomerServiceEndpoints();
 app.MapDeliveryEndpoints();
 app.MapDocuSignEndpoints();
 app.MapLegacySiteEndpoints();
+app.MapPaymentsEndpoints();
 
 app.Run();
 

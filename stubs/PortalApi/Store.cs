@@ -64,6 +64,18 @@ public class SeedData
     public List<IRNote> IRNotes { get; set; } = new();
     /// <summary>The public forms catalogue.</summary>
     public List<Form> Forms { get; set; } = new();
+    /// <summary>OneInc wallets keyed by client id (a client without one gets an empty wallet on first read).</summary>
+    public Dictionary<string, WalletData> Wallets { get; set; } = new();
+    /// <summary>EFT bank accounts and the policies drawing on them, keyed by client id.</summary>
+    public Dictionary<string, BankAcctList> BankAccounts { get; set; } = new();
+    /// <summary>Bank name by routing number (the routing-number look-up).</summary>
+    public Dictionary<string, string> Banks { get; set; } = new();
+    /// <summary>Billing-confirmation data of a newly issued policy, keyed by policy id.</summary>
+    public Dictionary<string, PolicyData> PolicyData { get; set; } = new();
+    /// <summary>Ids of the policies whose owner accepted an upsell on delivery.</summary>
+    public List<string> Upsells { get; set; } = new();
+    /// <summary>Scheduled (pending) payments keyed by client id.</summary>
+    public Dictionary<string, PaymentInq> PendingPayments { get; set; } = new();
 }
 
 /// <summary>A client's document as the document store keeps it: the listed row plus its id and the text of its file.</summary>
@@ -149,6 +161,13 @@ public class Store
     public ConcurrentDictionary<string, AccessToken> Tokens { get; } = new();
     /// <summary>The last two-factor code sent, keyed by username.</summary>
     public ConcurrentDictionary<string, TwoFvCode> TwoFvCodes { get; } = new(StringComparer.OrdinalIgnoreCase);
+
+    /// <summary>OneInc wallet sessions: session id → the enrollment id it was opened for ("" for a guest).</summary>
+    public ConcurrentDictionary<string, string> WalletSessions { get; } = new();
+    /// <summary>Payment confirmation e-mails sent.</summary>
+    public ConcurrentQueue<SendEmailData> SentEmails { get; } = new();
+    /// <summary>A charge through the backend answers unpaid unless a test sets this.</summary>
+    public bool ApprovePayments { get; set; }
 
     public Store(string seedFile)
     {

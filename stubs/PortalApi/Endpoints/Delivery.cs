@@ -5,12 +5,6 @@ public static class DeliveryEndpoints
 {
     public static void MapDeliveryEndpoints(this WebApplication app)
     {
-        app.MapGet("/api/v1/PolicyDetail", (string? policyId, Store store) =>
-        {
-            lock (store.Gate)
-                return policyId != null && store.Data.PolicyDetails.TryGetValue(policyId, out var detail) ? Results.Json(detail) : Results.NoContent();
-        });
-
         app.MapGet("/api/v1/UpsellOptions", (string? policyId, Store store) =>
         {
             lock (store.Gate)
