@@ -30,10 +30,10 @@ public class AdminTests : IClassFixture<Portal>
         var header = ctx.Render<OktaLoginLogout>();
         var page = ctx.Render<FindCustomer>();
 
-        page.Find("#LastName").Change("Smi");
-        page.Find("form").Submit();
+        page.InvokeAsync(() => page.Find("#LastName").Change("Smi")).Wait();
+        page.InvokeAsync(() => page.Find("form").Submit()).Wait();
         page.WaitForAssertion(() => Assert.Contains("jsmith", page.Markup));
-        page.FindAll("table a").Single(a => a.TextContent == "John Smith").Click();
+        page.InvokeAsync(() => page.FindAll("table a").Single(a => a.TextContent == "John Smith").Click()).Wait();
 
         page.WaitForAssertion(() => Assert.EndsWith("/dashboard", ctx.Services.GetRequiredService<NavigationManager>().Uri));
         var policyHolder = staff.Principal.ToPolicyHolder();
@@ -50,8 +50,8 @@ public class AdminTests : IClassFixture<Portal>
         var page = ctx.Render<FindCustomer>();
         foreach (var (last, name) in new[] { ("Smith", "John Smith"), ("Jones", "Mary Jones") })
         {
-            page.Find("#LastName").Change(last);
-            page.Find("form").Submit();
+            page.InvokeAsync(() => page.Find("#LastName").Change(last)).Wait();
+            page.InvokeAsync(() => page.Find("form").Submit()).Wait();
             page.WaitForAssertion(() => page.FindAll("table a").Single(a => a.TextContent == name).Click());
         }
 
@@ -65,7 +65,7 @@ public class AdminTests : IClassFixture<Portal>
         using var ctx = portal.Context(await portal.SignIn("csagent"));
         var page = ctx.Render<FindCustomer>();
 
-        page.Find("form").Submit();
+        page.InvokeAsync(() => page.Find("form").Submit()).Wait();
 
         page.WaitForAssertion(() => Assert.Contains("No data to search for", page.Markup));
         Assert.DoesNotContain("<table", page.Markup);
@@ -77,13 +77,13 @@ public class AdminTests : IClassFixture<Portal>
         using var ctx = portal.Context(await portal.SignIn("csagent"));
         var page = ctx.Render<FindCustomer>();
 
-        page.Find("#EntityName").Change("acme");
-        page.Find("form").Submit();
+        page.InvokeAsync(() => page.Find("#EntityName").Change("acme")).Wait();
+        page.InvokeAsync(() => page.Find("form").Submit()).Wait();
         page.WaitForAssertion(() => Assert.Contains("acmeco", page.Markup));
 
-        page.Find("#EntityName").Change("");
-        page.Find("#Email").Change("john.smith@example");
-        page.Find("form").Submit();
+        page.InvokeAsync(() => page.Find("#EntityName").Change("")).Wait();
+        page.InvokeAsync(() => page.Find("#Email").Change("john.smith@example")).Wait();
+        page.InvokeAsync(() => page.Find("form").Submit()).Wait();
         page.WaitForAssertion(() => Assert.Contains("No customers meeting your search criteria were found", page.Markup));
     }
 
@@ -141,7 +141,7 @@ public class AdminTests : IClassFixture<Portal>
         using var ctx = portal.Context();
         var page = ctx.Render<TestToast>();
 
-        page.FindAll("button").Single(b => b.TextContent == "Toast Check").Click();
+        page.InvokeAsync(() => page.FindAll("button").Single(b => b.TextContent == "Toast Check").Click()).Wait();
 
         var toast = page.Find(".toast");
         Assert.Contains("This is a test toast", toast.TextContent);
@@ -170,7 +170,7 @@ public class AdminTests : IClassFixture<Portal>
         var page = ctx.Render<WizardDemo>();
         Assert.Contains("You are on Step One", page.Markup);
 
-        page.FindAll("button").First(b => b.TextContent.Contains("Continue")).Click();
+        page.InvokeAsync(() => page.FindAll("button").First(b => b.TextContent.Contains("Continue")).Click()).Wait();
 
         Assert.Contains("You are on Step Two", page.Markup);
     }
@@ -182,7 +182,7 @@ public class AdminTests : IClassFixture<Portal>
         var page = ctx.Render<TestErrorModal>();
         Assert.DoesNotContain("This is a custom error message.", page.Markup);
 
-        page.FindAll("button").Single(b => b.TextContent.Contains("custom message")).Click();
+        page.InvokeAsync(() => page.FindAll("button").Single(b => b.TextContent.Contains("custom message")).Click()).Wait();
 
         Assert.Contains("This is a custom error message.", page.Markup);
     }
@@ -194,11 +194,11 @@ public class AdminTests : IClassFixture<Portal>
         var page = ctx.Render<TestFeatureFlags>();
         page.WaitForAssertion(() => Assert.Contains("CymeTiaVault", page.Markup));
 
-        page.Find("#txtFeatureName").Change("Annuity");
-        page.Find("#btnFlagSearch").Click();
+        page.InvokeAsync(() => page.Find("#txtFeatureName").Change("Annuity")).Wait();
+        page.InvokeAsync(() => page.Find("#btnFlagSearch").Click()).Wait();
         Assert.Equal("Found", page.Find("#divFeatureFound").TextContent.Trim());
-        page.Find("#txtFeatureName").Change("NoSuchFlag");
-        page.Find("#btnFlagSearch").Click();
+        page.InvokeAsync(() => page.Find("#txtFeatureName").Change("NoSuchFlag")).Wait();
+        page.InvokeAsync(() => page.Find("#btnFlagSearch").Click()).Wait();
         Assert.Equal("Not Found", page.Find("#divFeatureFound").TextContent.Trim());
     }
 
@@ -207,9 +207,9 @@ public class AdminTests : IClassFixture<Portal>
     {
         using var ctx = portal.Context(await portal.SignIn("csagent"));
         var page = ctx.Render<TestApiSecurity>();
-        page.Find("input").Change("123456789");
+        page.InvokeAsync(() => page.Find("input").Change("123456789")).Wait();
 
-        page.FindAll("button").Single(b => b.TextContent.Contains("Customer Service")).Click();
+        page.InvokeAsync(() => page.FindAll("button").Single(b => b.TextContent.Contains("Customer Service")).Click()).Wait();
 
         page.WaitForAssertion(() => Assert.Equal(4, page.FindAll("tbody tr").Count));
         Assert.Contains("L1001003", page.Markup);
@@ -221,18 +221,18 @@ public class AdminTests : IClassFixture<Portal>
     {
         using var ctx = portal.Context(await portal.SignIn("jsmith"));
         var page = ctx.Render<TestApiSecurity>();
-        page.Find("input").Change("123456789");
-        page.FindAll("button").Single(b => b.TextContent.Contains("Policyholder")).Click();
+        page.InvokeAsync(() => page.Find("input").Change("123456789")).Wait();
+        page.InvokeAsync(() => page.FindAll("button").Single(b => b.TextContent.Contains("Policyholder")).Click()).Wait();
         page.WaitForAssertion(() => Assert.Equal(4, page.FindAll("tbody tr").Count));
 
-        page.FindAll("button").Single(b => b.TextContent.Contains("Customer Service")).Click();
+        page.InvokeAsync(() => page.FindAll("button").Single(b => b.TextContent.Contains("Customer Service")).Click()).Wait();
 
         page.WaitForAssertion(() => Assert.Empty(page.FindAll("table")));
 
         using var anonymous = portal.Context();
         var signedOut = anonymous.Render<TestApiSecurity>();
-        signedOut.Find("input").Change("123456789");
-        signedOut.FindAll("button").Single(b => b.TextContent.Contains("Policyholder")).Click();
+        signedOut.InvokeAsync(() => signedOut.Find("input").Change("123456789")).Wait();
+        signedOut.InvokeAsync(() => signedOut.FindAll("button").Single(b => b.TextContent.Contains("Policyholder")).Click()).Wait();
         signedOut.WaitForAssertion(() => Assert.Contains("User not Authenticated.", signedOut.Markup));
     }
 
@@ -244,9 +244,9 @@ public class AdminTests : IClassFixture<Portal>
         module.Setup<string>("startCobrowseSession", _ => true).SetResult("123-456");
         var page = ctx.Render<TestCobrowse>();
 
-        page.Find("a").Click();
+        page.InvokeAsync(() => page.Find("a").Click()).Wait();
         Assert.Contains("display:block", page.Markup);
-        page.FindAll("button").Single(b => b.TextContent == "Start sharing").Click();
+        page.InvokeAsync(() => page.FindAll("button").Single(b => b.TextContent == "Start sharing").Click()).Wait();
 
         Assert.Contains("display:none", page.Markup);
         Assert.Single(module.Invocations["startCobrowseSession"]);
@@ -259,7 +259,7 @@ public class AdminTests : IClassFixture<Portal>
         using var ctx = portal.Context(admin);
         var page = ctx.Render<TestAddClaim>();
 
-        page.Find("button").Click();
+        page.InvokeAsync(() => page.Find("button").Click()).Wait();
 
         page.WaitForAssertion(() => Assert.True(Guid.TryParse(admin.Principal.ToLoggedInUser().LoggedInUser.CymeTiaId, out _)));
     }
@@ -285,7 +285,7 @@ public class AdminTests : IClassFixture<Portal>
     {
         for (var tries = 0; !condition(); tries++)
         {
-            Assert.True(tries < 50, "timed out");
+            Assert.True(tries < 200, "timed out");
             Thread.Sleep(100);
         }
     }

@@ -51,7 +51,7 @@ public class DeliveryTests : IClassFixture<Portal>
         using var _ctx = ctx;
 
         app.WaitForAssertion(() => Assert.Contains("300,000.00 coverage", app.Find("#collapse_keep").TextContent), Wait);
-        app.Find("#modalConfirmKeep .modal-footer .btn-secondary").Click();
+        app.InvokeAsync(() => app.Find("#modalConfirmKeep .modal-footer .btn-secondary").Click()).Wait();
 
         app.WaitForAssertion(() => Assert.Contains("Your policy is ready to be reviewed and signed.", app.Markup), Wait);
         Assert.All(portal.Store.Data.UpsellOptions[PolicyId], o => Assert.Equal("N", o.PolicyUpsellAcceptCode));
@@ -65,11 +65,11 @@ public class DeliveryTests : IClassFixture<Portal>
         using var _ctx = ctx;
 
         app.WaitForAssertion(() => Assert.Contains("110.50 quarterly", app.Markup), Wait);
-        app.FindAll("button").First(b => b.TextContent.Contains("110.50 quarterly")).Click();
+        app.InvokeAsync(() => app.FindAll("button").First(b => b.TextContent.Contains("110.50 quarterly")).Click()).Wait();
         var confirm = app.Find("#modalConfirmUpsell .custom-card-body").TextContent;
         Assert.Contains("400,000.00", confirm);
         Assert.Contains("Quarterly", confirm);
-        app.Find("#modalConfirmUpsell .modal-footer .btn-secondary").Click();
+        app.InvokeAsync(() => app.Find("#modalConfirmUpsell .modal-footer .btn-secondary").Click()).Wait();
 
         app.WaitForAssertion(() => Assert.Contains("Additional coverage option submitted", app.Markup), Wait);
         var offers = portal.Store.Data.UpsellOptions[PolicyId];
@@ -85,7 +85,7 @@ public class DeliveryTests : IClassFixture<Portal>
         using var _ctx = ctx;
 
         app.WaitForAssertion(() => Assert.Contains("Review and sign", app.Markup), Wait);
-        app.Find("button.btn-lg").Click();
+        app.InvokeAsync(() => app.Find("button.btn-lg").Click()).Wait();
         app.WaitForAssertion(() => Assert.StartsWith("http://localhost:5100/docusign/signing?envelopeId=env-1002-0001", nav.Uri), Wait);
 
         // The DocuSign stand-in's Finish button.
@@ -100,7 +100,7 @@ public class DeliveryTests : IClassFixture<Portal>
         app = ctx.Render<My.Norrivan.App>();
         app.WaitForAssertion(() => Assert.Contains("Do you accept this policy?", app.Markup), Wait);
         Assert.Contains("Policy #L1002001", app.Markup);
-        app.Find("button[aria-label='Yes, I accept this policy']").Click();
+        app.InvokeAsync(() => app.Find("button[aria-label='Yes, I accept this policy']").Click()).Wait();
 
         app.WaitForAssertion(() => Assert.Contains("You've completed the delivery process for policy #", app.Markup), Wait);
         app.WaitForAssertion(() => Assert.Contains(portal.Store.Data.IRNotes, n => n.PolicyId == PolicyId && n.NoteCode == "COMPLETEEDEL"), Wait);
@@ -132,21 +132,21 @@ public class DeliveryTests : IClassFixture<Portal>
         var app = ctx.Render<AcceptPolicy>(p => p.Add(x => x.PolicyId, PolicyId).Add(x => x.EnvelopeId, EnvelopeId));
 
         app.WaitForAssertion(() => Assert.Contains("Do you accept this policy?", app.Markup), Wait);
-        app.Find("button[aria-label='No, I do not accept this policy']").Click();
-        app.Find("form").Submit();
+        app.InvokeAsync(() => app.Find("button[aria-label='No, I do not accept this policy']").Click()).Wait();
+        app.InvokeAsync(() => app.Find("form").Submit()).Wait();
         app.WaitForAssertion(() => Assert.Contains("Sorry, there was a system error.", app.Markup), Wait);
         Assert.False(portal.Store.Data.PolicyAcceptChoices.ContainsKey(PolicyId));
 
         app.WaitForAssertion(() => app.Find("input[id='DATE']").Click(), Wait);
-        app.Find("#tbxReason").Change("Start it next month");
-        app.Find("form").Submit();
+        app.InvokeAsync(() => app.Find("#tbxReason").Change("Start it next month")).Wait();
+        app.InvokeAsync(() => app.Find("form").Submit()).Wait();
 
         app.WaitForAssertion(() => Assert.Contains("redate and reissue your policy", app.Markup), Wait);
         var choice = portal.Store.Data.PolicyAcceptChoices[PolicyId];
         Assert.False(choice.OptedIn);
         Assert.Equal(("DATE", "Start it next month"), (choice.OptedValue, choice.DeclineReason));
         Assert.Equal("Open", portal.Store.Data.Requirements[PolicyId].Single().Status);
-        app.Find("button[aria-label='LOGOUT']").Click();
+        app.InvokeAsync(() => app.Find("button[aria-label='LOGOUT']").Click()).Wait();
         Assert.Contains("authentication/logout", nav.Uri);
     }
 
@@ -164,8 +164,8 @@ public class DeliveryTests : IClassFixture<Portal>
         var pdf = await portal.Api.CreateClient().GetAsync(new Uri(download).PathAndQuery);
         Assert.Equal("application/pdf", pdf.Content.Headers.ContentType!.MediaType);
 
-        app.Find("a[aria-label='Complete the Change of Beneficiary online']").Click();
-        app.Find("#docusign-button").Click();
+        app.InvokeAsync(() => app.Find("a[aria-label='Complete the Change of Beneficiary online']").Click()).Wait();
+        app.InvokeAsync(() => app.Find("#docusign-button").Click()).Wait();
         var open = ctx.JSInterop.VerifyInvoke("open");
         Assert.Equal("http://localhost:5100/docusign/powerform?form=ChangeOfBeneficiary", open.Arguments[0]);
     }

@@ -35,7 +35,7 @@ public class DocumentsTests : IClassFixture<Portal>
         Assert.DoesNotContain("L2001001", page.Markup);
 
         await page.InvokeAsync(() => { }); // the load's last render is done
-        page.FindAll("#documents div[title=Download]")[0].Click();
+        page.InvokeAsync(() => page.FindAll("#documents div[title=Download]")[0].Click()).Wait();
         page.WaitForAssertion(() => Assert.NotNull(saved));
         string text = System.Text.Encoding.Latin1.GetString(saved);
         Assert.StartsWith("%PDF", text);
@@ -50,11 +50,11 @@ public class DocumentsTests : IClassFixture<Portal>
 
         var answers = page.FindAll(".collapse");
         Assert.DoesNotContain(answers, a => a.ClassList.Contains("show"));
-        page.FindAll(".card-header button.btn-link")[1].Click();
+        page.InvokeAsync(() => page.FindAll(".card-header button.btn-link")[1].Click()).Wait();
         Assert.True(page.FindAll(".collapse")[1].ClassList.Contains("show"));
         Assert.Single(page.FindAll(".collapse.show"));
 
-        page.FindAll(".card-header button.toggle-icon")[1].Click();
+        page.InvokeAsync(() => page.FindAll(".card-header button.toggle-icon")[1].Click()).Wait();
         Assert.Empty(page.FindAll(".collapse.show"));
     }
 
@@ -104,7 +104,7 @@ public class DocumentsTests : IClassFixture<Portal>
         var page = ctx.Render<DeathClaim>();
 
         FillClaim(page, "L1001002, A1001004");
-        page.Find("button.btn-secondary").Click();
+        page.InvokeAsync(() => page.Find("button.btn-secondary").Click()).Wait();
 
         page.WaitForAssertion(() => Assert.Contains("Your claim request has been submitted successfully.", page.Markup));
         lock (portal.Store.Gate)
@@ -123,7 +123,7 @@ public class DocumentsTests : IClassFixture<Portal>
         var page = ctx.Render<DeathClaim>();
 
         FillClaim(page, "Z0000000");
-        page.Find("button.btn-secondary").Click();
+        page.InvokeAsync(() => page.Find("button.btn-secondary").Click()).Wait();
 
         page.WaitForAssertion(() => Assert.Equal("Confirm your claim request", page.Find(".custom-card-header").TextContent));
         Assert.DoesNotContain("submitted successfully", page.Markup);
@@ -138,9 +138,9 @@ public class DocumentsTests : IClassFixture<Portal>
         var page = ctx.Render<DeathClaim>();
         WaitForCodes(page);
 
-        page.Find("#FirstName").Change("John");
-        page.Find("#DateOfBirth").Change("1970-04-12");
-        page.Find("#DateOfDeath").Change("2026-11-20");
+        page.InvokeAsync(() => page.Find("#FirstName").Change("John")).Wait();
+        page.InvokeAsync(() => page.Find("#DateOfBirth").Change("1970-04-12")).Wait();
+        page.InvokeAsync(() => page.Find("#DateOfDeath").Change("2026-11-20")).Wait();
         Next(page);
 
         Assert.Equal("Insured or Annuitant information", page.Find(".custom-card-header").TextContent);
@@ -149,16 +149,16 @@ public class DocumentsTests : IClassFixture<Portal>
 
     private static void Verify(IRenderedComponent<Compensation> page, string policyId, string lastFour)
     {
-        page.Find("#PolicyId").Change(policyId);
-        page.Find("#SSNLastFour").Change(lastFour);
-        page.Find("form").Submit();
+        page.InvokeAsync(() => page.Find("#PolicyId").Change(policyId)).Wait();
+        page.InvokeAsync(() => page.Find("#SSNLastFour").Change(lastFour)).Wait();
+        page.InvokeAsync(() => page.Find("form").Submit()).Wait();
     }
 
     /// <summary>What a click on a step's submit button does in the browser: its onclick, then the form's submit while the form is still there.</summary>
     private static void Next(IRenderedComponent<DeathClaim> page)
     {
         string step = page.Find(".custom-card-header").TextContent;
-        page.Find("button[type=submit]").Click();
+        page.InvokeAsync(() => page.Find("button[type=submit]").Click()).Wait();
         if (page.Find(".custom-card-header").TextContent == step) page.Find("form").Submit();
     }
 
@@ -170,26 +170,26 @@ public class DocumentsTests : IClassFixture<Portal>
     private static void FillClaim(IRenderedComponent<DeathClaim> page, string policyNumbers)
     {
         WaitForCodes(page);
-        page.Find("#FirstName").Change("John");
-        page.Find("#LastName").Change("Smith");
-        page.Find("#DateOfBirth").Change("1970-04-12");
-        page.Find("#DateOfDeath").Change("2026-11-20");
-        page.Find("#PolicyNumbers").Change(policyNumbers);
+        page.InvokeAsync(() => page.Find("#FirstName").Change("John")).Wait();
+        page.InvokeAsync(() => page.Find("#LastName").Change("Smith")).Wait();
+        page.InvokeAsync(() => page.Find("#DateOfBirth").Change("1970-04-12")).Wait();
+        page.InvokeAsync(() => page.Find("#DateOfDeath").Change("2026-11-20")).Wait();
+        page.InvokeAsync(() => page.Find("#PolicyNumbers").Change(policyNumbers)).Wait();
         Next(page);
 
-        page.Find("#RelationshipToInsured").Change("SPOU");
-        page.Find("#ClaimantFirstName").Change("Jane");
-        page.Find("#ClaimantLastName").Change("Smith");
-        page.Find("#Email").Change("jane.smith@example.com");
-        page.Find("#CEmail").Change("jane.smith@example.com");
+        page.InvokeAsync(() => page.Find("#RelationshipToInsured").Change("SPOU")).Wait();
+        page.InvokeAsync(() => page.Find("#ClaimantFirstName").Change("Jane")).Wait();
+        page.InvokeAsync(() => page.Find("#ClaimantLastName").Change("Smith")).Wait();
+        page.InvokeAsync(() => page.Find("#Email").Change("jane.smith@example.com")).Wait();
+        page.InvokeAsync(() => page.Find("#CEmail").Change("jane.smith@example.com")).Wait();
         Next(page);
 
-        page.Find("#ToMe").Change("tome");
-        page.Find("#Mail").Change("mail");
-        page.Find("#AddressLine1").Change("12 Elm Street");
-        page.Find("#City").Change("Springfield");
-        page.Find("#State").Change("IL");
-        page.Find("#ZipCode").Change("62701");
+        page.InvokeAsync(() => page.Find("#ToMe").Change("tome")).Wait();
+        page.InvokeAsync(() => page.Find("#Mail").Change("mail")).Wait();
+        page.InvokeAsync(() => page.Find("#AddressLine1").Change("12 Elm Street")).Wait();
+        page.InvokeAsync(() => page.Find("#City").Change("Springfield")).Wait();
+        page.InvokeAsync(() => page.Find("#State").Change("IL")).Wait();
+        page.InvokeAsync(() => page.Find("#ZipCode").Change("62701")).Wait();
         Next(page);
         Assert.Equal("Confirm your claim request", page.Find(".custom-card-header").TextContent);
     }

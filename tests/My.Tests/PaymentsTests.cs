@@ -38,13 +38,13 @@ public class PaymentsTests : IClassFixture<Portal>
         using var ctx = portal.Context();
         var cut = Open<MakePayment>(ctx, "/pay");
 
-        cut.Find("form").Submit();
+        cut.InvokeAsync(() => cut.Find("form").Submit()).Wait();
         cut.WaitForAssertion(() => Assert.Contains("Policy Number is Required", cut.Markup), Wait);
 
-        cut.Find("#Name").Change("John Smith");
-        cut.Find("#Zip").Change("62701");
-        cut.Find("#PolicyNumber").Change("L1001001");
-        cut.Find("form").Submit();
+        cut.InvokeAsync(() => cut.Find("#Name").Change("John Smith")).Wait();
+        cut.InvokeAsync(() => cut.Find("#Zip").Change("62701")).Wait();
+        cut.InvokeAsync(() => cut.Find("#PolicyNumber").Change("L1001001")).Wait();
+        cut.InvokeAsync(() => cut.Find("form").Submit()).Wait();
 
         // The payment step: the OneInc modal is opened with the policy's amount due.
         cut.WaitForAssertion(() => Assert.Contains(ctx.JSInterop.Invocations, i => i.Identifier == "makePayment"), Wait);
@@ -63,10 +63,10 @@ public class PaymentsTests : IClassFixture<Portal>
     {
         using var ctx = portal.Context();
         var cut = Open<MakePayment>(ctx, "/pay");
-        cut.Find("#Name").Change("John Smith");
-        cut.Find("#Zip").Change("10001");
-        cut.Find("#PolicyNumber").Change("L1001001");
-        cut.Find("form").Submit();
+        cut.InvokeAsync(() => cut.Find("#Name").Change("John Smith")).Wait();
+        cut.InvokeAsync(() => cut.Find("#Zip").Change("10001")).Wait();
+        cut.InvokeAsync(() => cut.Find("#PolicyNumber").Change("L1001001")).Wait();
+        cut.InvokeAsync(() => cut.Find("form").Submit()).Wait();
 
         cut.WaitForAssertion(() => Assert.Contains("could not find a policy matching", cut.Markup), Wait);
         Assert.DoesNotContain(ctx.JSInterop.Invocations, i => i.Identifier == "makePayment");
@@ -82,10 +82,10 @@ public class PaymentsTests : IClassFixture<Portal>
         cut.WaitForAssertion(() => Assert.Contains("Policy #L1001001", cut.Markup), Wait);
 
         var later = DateTime.Today.AddDays(7);
-        cut.Find("#scheduledPaymentDate").Change(later.ToString("yyyy-MM-dd"));
+        cut.InvokeAsync(() => cut.Find("#scheduledPaymentDate").Change(later.ToString("yyyy-MM-dd"))).Wait();
         Click(cut, "Continue");
         cut.WaitForAssertion(() => Assert.Contains("Select the payment method to use", cut.Markup), Wait);
-        cut.Find("form").Submit();
+        cut.InvokeAsync(() => cut.Find("form").Submit()).Wait();
         cut.WaitForAssertion(() => Assert.Contains("Confirm your payment details", cut.Markup), Wait);
         Click(cut, "Submit payment");
         cut.WaitForAssertion(() => Assert.Contains("Payment authorized", cut.Markup), Wait);
@@ -113,7 +113,7 @@ public class PaymentsTests : IClassFixture<Portal>
         Assert.Contains("Bank accounts - automatic EFT payments", cut.Markup);
         Click(cut, "New Bank");
 
-        cut.Find("form").Submit();
+        cut.InvokeAsync(() => cut.Find("form").Submit()).Wait();
         cut.WaitForAssertion(() => Assert.Contains("Bank routing number is Required", cut.Markup), Wait);
 
         Retry(() => cut.FindAll("form input.form-control")[0].Change("044999902"));
@@ -152,18 +152,18 @@ public class PaymentsTests : IClassFixture<Portal>
         using var ctx = portal.Context(user);
         var cut = ctx.Render<BillingConfirmation>(p => p.Add(x => x.PolicyId, "L8801001"));
         cut.WaitForAssertion(() => Assert.Contains("How often would you like to make your payments?", cut.Markup), Wait);
-        cut.Find("input[id='01']").Change("01");
+        cut.InvokeAsync(() => cut.Find("input[id='01']").Change("01")).Wait();
         Click(cut, "Save choice and continue");
 
-        cut.Find("input[aria-label='Accountholder name']").Change("");
-        cut.Find("form").Submit();
+        cut.InvokeAsync(() => cut.Find("input[aria-label='Accountholder name']").Change("")).Wait();
+        cut.InvokeAsync(() => cut.Find("form").Submit()).Wait();
         cut.WaitForAssertion(() => Assert.Contains("Accountholder name is Required", cut.Markup), Wait);
 
-        cut.Find("input[aria-label='Accountholder name']").Change("Evan Ford");
-        cut.Find("input[aria-label='Bank routing number']").Change("311999907");
-        cut.Find("input[aria-label='Bank account number']").Change("123456789");
-        cut.Find("#cbxAuthorization").Change(true);
-        cut.Find("form").Submit();
+        cut.InvokeAsync(() => cut.Find("input[aria-label='Accountholder name']").Change("Evan Ford")).Wait();
+        cut.InvokeAsync(() => cut.Find("input[aria-label='Bank routing number']").Change("311999907")).Wait();
+        cut.InvokeAsync(() => cut.Find("input[aria-label='Bank account number']").Change("123456789")).Wait();
+        cut.InvokeAsync(() => cut.Find("#cbxAuthorization").Change(true)).Wait();
+        cut.InvokeAsync(() => cut.Find("form").Submit()).Wait();
 
         var nav = ctx.Services.GetRequiredService<NavigationManager>();
         cut.WaitForAssertion(() => Assert.EndsWith("/complete-thankyou?drawDay=15th", nav.Uri), Wait);

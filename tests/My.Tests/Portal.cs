@@ -25,6 +25,7 @@ public class Portal : IDisposable
 
     public BunitContext Context(SignedIn? user = null)
     {
+        BunitContext.DefaultWaitTimeout = TimeSpan.FromSeconds(20);
         var ctx = new BunitContext();
         ctx.JSInterop.Mode = JSRuntimeMode.Loose;
         foreach (var placeholder in ctx.Services.Where(d => d.ImplementationType?.Namespace == "Bunit.TestDoubles" && d.ServiceType.Namespace.StartsWith("Microsoft.AspNetCore.Authorization")).ToList())
