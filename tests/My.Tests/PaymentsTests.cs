@@ -103,6 +103,24 @@ public class PaymentsTests : IClassFixture<Portal>
     }
 
     [Fact]
+    public async Task SameDayPaymentApprovedInTheWalletReachesItsThankYou()
+    {
+        var user = await portal.SignIn("jsmith");
+        using var ctx = portal.Context(user);
+        var cut = Open<SchedulePayment>(ctx, "/Schedule-Payment?policyId=0");
+        cut.WaitForAssertion(() => Assert.Contains("Policy #L1001001", cut.Markup), Wait);
+        Click(cut, "Continue");
+        cut.WaitForAssertion(() => Assert.Contains(ctx.JSInterop.Invocations, i => i.Identifier == "makePayment"), Wait);
+
+        // The wallet's approved answer, as OneInc.r.js reports it.
+        cut.InvokeAsync(() => cut.Instance.OneIncEventFired("Payment Complete, TransactionId: TX-7731, PaymentAmount:45.50, ConvenienceFee:3.95, LastFour:1111")).Wait();
+        cut.WaitForAssertion(() => Assert.Contains("Payment authorized", cut.Markup), Wait);
+        Assert.Contains("TX-7731", cut.Markup);
+        Assert.Contains("49.45", cut.Markup);
+        Assert.True(SpinWait.SpinUntil(() => portal.Store.SentEmails.Any(e => e.CustomProperties.Any(p => p.Value == "TX-7731")), Wait));
+    }
+
+    [Fact]
     public async Task NewEftAccountIsLookedUpSavedAndShown()
     {
         var user = await portal.SignIn("jsmith");
@@ -150,6 +168,10 @@ public class PaymentsTests : IClassFixture<Portal>
     {
         var user = await portal.SignIn("eftuser");
         using var ctx = portal.Context(user);
+        var probe = ctx.Render<SignInTests.AuthenticationProbe>();
+        var state = new Microsoft.AspNetCore.Components.WebAssembly.Authentication.RemoteAuthenticationState { ReturnUrl = "/my-policies" };
+        await probe.InvokeAsync(() => probe.Instance.LoggedIn(state));
+        Assert.Equal("/billing-confirmation/L8801001", state.ReturnUrl);
         var cut = ctx.Render<BillingConfirmation>(p => p.Add(x => x.PolicyId, "L8801001"));
         cut.WaitForAssertion(() => Assert.Contains("How often would you like to make your payments?", cut.Markup), Wait);
         cut.InvokeAsync(() => cut.Find("input[id='01']").Change("01")).Wait();
@@ -175,5 +197,9 @@ public class PaymentsTests : IClassFixture<Portal>
             Assert.Equal("123456789", data.PolicyBankInfo.AcctNumber);
             Assert.False(portal.Store.Data.EDelivery["C8801"].HasEdeliveryEFT);
         }
+
+        var thanks = Open<My.AppMain.Components.CompleteThankYou>(ctx, "/complete-thankyou?drawDay=15th");
+        thanks.WaitForAssertion(() => Assert.Contains("drawn from your bank account on the 15th day", thanks.Markup), Wait);
+        Assert.Contains("for policy #L8801001", thanks.Markup);
     }
 }

@@ -1035,8 +1035,8 @@ namespace My.AppMain.Pages
             paymentAmountPrefix = eventStr[2].Substring(paymentAmountPrefix.Length);
             ConvenienceFeePrefix = eventStr[3].Substring(ConvenienceFeePrefix.Length);
             selectedBankDetail = eventStr[4].Substring(lastFourPrefix.Length);
-            // SelectedForPolicyPay must already be set, or this throws; on the single-policy path
-            // it is only set if the confirm screen ran earlier.
+            // On the single-policy path the confirm screen may not have run, so nothing is selected yet.
+            SelectedForPolicyPay ??= new SchedulepaymentInfo();
             SelectedForPolicyPay.LastfourDigit = selectedBankDetail;
 
             decimal paymentAmountDecimal = 0;
