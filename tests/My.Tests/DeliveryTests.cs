@@ -182,17 +182,6 @@ public class DeliveryTests : IClassFixture<Portal>
         Assert.Contains("Signed in as jsmith", framed);
     }
 
-    [Fact]
-    public void SecureWebFormsSendASignedOutVisitorToSignIn()
-    {
-        using var ctx = portal.Context();
-        var nav = ctx.Services.GetRequiredService<NavigationManager>();
-        nav.NavigateTo("/webforms/s/SomePage");
-        var page = ctx.Render<FormsIFrame>(p => p.Add(x => x.FormsAuthenticationIndicator, "s").Add(x => x.TargetPage, "SomePage"));
-
-        page.WaitForAssertion(() => Assert.Equal("http://localhost/authentication/login?returnURL=http://localhost/WebForms/s/SomePage", nav.Uri), Wait);
-    }
-
     [Theory]
     [InlineData("/Error.aspx", "http://localhost/WebForms/p/Error")]
     [InlineData("/Login.aspx", "http://localhost/authentication/login")]

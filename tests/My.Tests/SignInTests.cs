@@ -83,6 +83,39 @@ public class SignInTests : IClassFixture<Portal>
         await Assert.ThrowsAsync<APIUnauthorizedException>(() => forged.Services.GetRequiredService<IAPIService>().PolicyList("C1001", true));
     }
 
+    [Theory]
+    [InlineData("/webforms/s/SomePage", "http://localhost/WebForms/s/SomePage")]
+    [InlineData("/my-addresses", "http://localhost/address-info")]
+    public void SignedOutVisitorIsSentToSignInWithThePageAskedAsItsReturnAddress(string link, string returnUrl)
+    {
+        using var ctx = portal.Context();
+        var signIn = new SignInRecorder();
+        ctx.Services.AddOidcAuthentication(_ => { });
+        ctx.Services.AddSingleton<IRemoteAuthenticationService<RemoteAuthenticationState>>(signIn);
+        var nav = ctx.Services.GetRequiredService<NavigationManager>();
+        var app = ctx.Render<My.Norrivan.App>();
+        app.InvokeAsync(() => nav.NavigateTo(link)).Wait();
+
+        app.WaitForAssertion(() => Assert.Equal(returnUrl, signIn.ReturnUrl));
+        Assert.Equal("http://localhost/authentication/login", nav.Uri);
+    }
+
+    /// <summary>Stands where the OIDC service starts the sign-in redirect, and keeps the address it is to return to.</summary>
+    private class SignInRecorder : IRemoteAuthenticationService<RemoteAuthenticationState>
+    {
+        public string ReturnUrl { get; private set; }
+
+        public Task<RemoteAuthenticationResult<RemoteAuthenticationState>> SignInAsync(RemoteAuthenticationContext<RemoteAuthenticationState> context)
+        {
+            ReturnUrl = context.InteractiveRequest?.ReturnUrl;
+            return Task.FromResult(new RemoteAuthenticationResult<RemoteAuthenticationState> { Status = RemoteAuthenticationStatus.Redirect });
+        }
+
+        public Task<RemoteAuthenticationResult<RemoteAuthenticationState>> CompleteSignInAsync(RemoteAuthenticationContext<RemoteAuthenticationState> context) => throw new NotSupportedException();
+        public Task<RemoteAuthenticationResult<RemoteAuthenticationState>> SignOutAsync(RemoteAuthenticationContext<RemoteAuthenticationState> context) => throw new NotSupportedException();
+        public Task<RemoteAuthenticationResult<RemoteAuthenticationState>> CompleteSignOutAsync(RemoteAuthenticationContext<RemoteAuthenticationState> context) => throw new NotSupportedException();
+    }
+
     /// <summary>Reaches the page's sign-in callbacks, which RemoteAuthenticatorView calls in the browser.</summary>
     public class AuthenticationProbe : AuthenticationBase
     {

@@ -20,6 +20,10 @@ namespace My.AppMain.Pages
         {
             // Sequence numbers must stay fixed and unique so the renderer can diff this tree
             // between renders.
+            if (HandsOnReturnURL)
+            {
+                return;
+            }
             builder.OpenComponent<RemoteAuthenticatorView>(0);
             builder.AddComponentParameter(1, "Action", action);
             // Binding the callbacks to this component re-renders it after they run.

@@ -15,6 +15,9 @@ namespace My.AppMain.Pages
         private const string JAVASCRIPT_PATH = "./_content/My.AppMain/Pages/Authentication.razor.js";
 
         [Parameter] public string? action { get; set; }
+        /// <summary>The return address that links to sign-in carry in the query; the authentication view reads it only from the request options.</summary>
+        [SupplyParameterFromQuery(Name = "returnURL")] public string? ReturnURL { get; set; }
+        protected bool HandsOnReturnURL => action == RemoteAuthenticationActions.LogIn && !string.IsNullOrEmpty(ReturnURL);
         [Inject] protected IGlobalVariables GlobalVariables { get; set; } = default!;
         [Inject] protected IJSRuntime JS { get; set; } = default!;
         [Inject] public AuthenticationStateProvider AuthenticationStateProvider { get; set; } = default!;
@@ -26,6 +29,14 @@ namespace My.AppMain.Pages
         [Inject] protected ISegment Segment { get; set; } = default!;
 
         protected FeatureFlags Features = new();
+
+        protected override void OnParametersSet()
+        {
+            if (HandsOnReturnURL)
+            {
+                NavigationManager.NavigateToLogin("authentication/login", new InteractiveRequestOptions { Interaction = InteractionType.SignIn, ReturnUrl = ReturnURL! });
+            }
+        }
 
         /// <summary>
         /// After login, this sends users to the right site, records identity for telemetry, and
