@@ -81,6 +81,15 @@ public class CymeTiaTests : IClassFixture<Portal>
     }
 
     [Fact]
+    public async Task ACodeTheExchangeRefusesShowsThePageError()
+    {
+        var (ctx, app) = await Open("acmeco", "/cymetia-connection?code=bogus");
+        using var _ = ctx;
+        app.WaitForAssertion(() => Assert.Contains("Sorry, there was a system error. Please try again later.", app.Markup), TimeSpan.FromSeconds(10));
+        Assert.Equal("", portal.Store.FindUser("acmeco").CymeTiaId);
+    }
+
+    [Fact]
     public async Task VaultFolderAndFileFromAddToDelete()
     {
         var (ctx, app) = await Open("jsmith", "/my-digital-vault");

@@ -125,7 +125,8 @@ public class DocumentsTests : IClassFixture<Portal>
         FillClaim(page, "Z0000000");
         page.InvokeAsync(() => page.Find("button.btn-secondary").Click()).Wait();
 
-        page.WaitForAssertion(() => Assert.Equal("Confirm your claim request", page.Find(".custom-card-header").TextContent));
+        page.WaitForAssertion(() => Assert.Contains("Policy or contract Z0000000 was not found.", page.Find("[role=alert].validation-message").TextContent));
+        Assert.Equal("Confirm your claim request", page.Find(".custom-card-header").TextContent);
         Assert.DoesNotContain("submitted successfully", page.Markup);
         lock (portal.Store.Gate)
             Assert.DoesNotContain(portal.Store.Data.DeathClaims, c => c.PolicyNumbers?.Contains("Z0000000") == true);
@@ -144,7 +145,7 @@ public class DocumentsTests : IClassFixture<Portal>
         Next(page);
 
         Assert.Equal("Insured or Annuitant information", page.Find(".custom-card-header").TextContent);
-        Assert.Equal(new[] { "Last name is required." }, page.FindAll(".validation-message").Select(m => m.TextContent));
+        Assert.Equal(new[] { "Last name is required.", "Validation errors. Please correct them before proceeding." }, page.FindAll(".validation-message").Select(m => m.TextContent));
     }
 
     private static void Verify(IRenderedComponent<Compensation> page, string policyId, string lastFour)

@@ -90,22 +90,31 @@ public class PreferencesTests : IClassFixture<Portal>
     }
 
     [Fact]
-    public async Task PrivacySignedOutRefusesAWrongLastFourAndAcceptsTheRightOne()
+    public async Task PrivacySignedOutRefusesAWrongLastFourAndAcceptsTheRightOneForAClientWithNoSavedChoice()
     {
-        using var ctx = portal.Context();
-        var page = ctx.Render<Privacy>();
-        await Change(page, "#PolicyId", "L6001001");
-        await Change(page, "#SSNLastFour", "0000");
-        await Act(() => page.Find("form").SubmitAsync(new EventArgs()));
-        page.WaitForAssertion(() => Assert.Contains("we can not verify your information", page.Markup));
-        Assert.DoesNotContain("Opt Out", page.Markup);
+        using (var ctx = portal.Context())
+        {
+            var page = ctx.Render<Privacy>();
+            await Change(page, "#PolicyId", "L7001001");
+            await Change(page, "#SSNLastFour", "0000");
+            await Act(() => page.Find("form").SubmitAsync(new EventArgs()));
+            page.WaitForAssertion(() => Assert.Contains("we can not verify your information", page.Markup));
+            Assert.DoesNotContain("Opt Out", page.Markup);
 
-        await Change(page, "#SSNLastFour", "2345");
-        await Act(() => page.Find("form").SubmitAsync(new EventArgs()));
-        page.WaitForAssertion(() => Assert.Contains("No Preference", page.Markup));
-        await Act(() => page.Find("button[aria-label='Opt out of data sharing']").ClickAsync(new MouseEventArgs()));
-        page.WaitForAssertion(() => Assert.Contains("Opted out", page.Markup));
-        Assert.False(Option("C6001", "PRIV").OptedIn);
+            await Change(page, "#SSNLastFour", "3456");
+            await Act(() => page.Find("form").SubmitAsync(new EventArgs()));
+            page.WaitForAssertion(() => Assert.Contains("No Preference", page.Markup));
+            await Act(() => page.Find("button[aria-label='Opt out of data sharing']").ClickAsync(new MouseEventArgs()));
+            page.WaitForAssertion(() => Assert.Contains("Opted out", page.Markup));
+        }
+        Assert.False(Option("C7001", "PRIV").OptedIn);
+
+        using var revisit = portal.Context();
+        var again = revisit.Render<Privacy>();
+        await Change(again, "#PolicyId", "L7001001");
+        await Change(again, "#SSNLastFour", "3456");
+        await Act(() => again.Find("form").SubmitAsync(new EventArgs()));
+        again.WaitForAssertion(() => Assert.Contains("Opted out", again.Markup));
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// Stand-in for the legacy ASP.NET WebForms site framed under IFramesBaseURI (/legacy/{page}.aspx; LoginOkta.aspx?u=&r= signs the user in and opens page r) and the form CDN (/cdn/forms/{file}, a blank PDF).
+// Stand-in for the legacy ASP.NET WebForms site framed under IFramesBaseURI (/legacy/{page}.aspx; LoginOkta.aspx?u=&r= signs the user in and opens page r), the form CDN (/cdn/forms/{file}, a blank PDF), and the public site (any other address: a page that names it).
 using System.Net;
 using System.Text;
 
@@ -31,6 +31,17 @@ public static class LegacySiteEndpoints
             lock (store.Gate)
                 if (!store.Data.Forms.Any(f => string.Equals(f.FormFile, file, StringComparison.OrdinalIgnoreCase))) return Results.NotFound();
             return Results.File(BlankPdf(), "application/pdf");
+        });
+
+        // The public site (settings DotComRootDomainURL, SiteSwitchURL, AceURL): any other address a browser asks for
+        // gets a plain page named after it; an API path that is not served stays 404.
+        app.MapFallback((HttpContext ctx) =>
+        {
+            var path = ctx.Request.Path.Value ?? "/";
+            if (!HttpMethods.IsGet(ctx.Request.Method) || path.StartsWith("/api/", StringComparison.OrdinalIgnoreCase)) return Results.NotFound();
+            return Results.Content(
+                $"<!DOCTYPE html><html lang=\"en\"><head><meta charset=\"utf-8\"><title>Public site</title></head>" +
+                $"<body style=\"font-family:sans-serif\"><h1 id=\"page\">{WebUtility.HtmlEncode(path)}</h1></body></html>", "text/html", Encoding.UTF8);
         });
     }
 

@@ -36,7 +36,7 @@ public static class PreferencesEndpoints
         app.MapGet("/api/v1/RetrieveOptions", (string? clientId, Store store) =>
         {
             lock (store.Gate)
-                return Results.Json(clientId != null && store.Data.ProcessingOptions.TryGetValue(clientId, out var list) ? list.ToList() : new List<ClientProcessingOption>());
+                return Results.Json(FindClient(store, clientId) is { } client ? Options(store, client) : new List<ClientProcessingOption>());
         });
 
         app.MapPost("/api/v1/StorePaperlessOption", (ClientProcessingOption choice, Store store) => StoreOption(store, choice, "EBIL"));
@@ -48,8 +48,8 @@ public static class PreferencesEndpoints
         {
             lock (store.Gate)
             {
-                var option = clientId != null && store.Data.ProcessingOptions.TryGetValue(clientId, out var list) ? list.FirstOrDefault(o => o.OptionCode == "PRIV") : null;
-                return option == null ? Results.NotFound() : Results.Json(option);
+                var client = FindClient(store, clientId);
+                return client == null ? Results.NotFound() : Results.Json(Options(store, client).First(o => o.OptionCode == "PRIV"));
             }
         });
 
@@ -163,6 +163,15 @@ public static class PreferencesEndpoints
                 return Results.Ok();
             }
         });
+    }
+
+    /// <summary>The client's processing options; privacy is "no preference" (opted in, DEFAULT) until the client chooses.</summary>
+    static List<ClientProcessingOption> Options(Store store, ClientRecord client)
+    {
+        var list = store.Data.ProcessingOptions.TryGetValue(client.ClientId, out var saved) ? saved.ToList() : new List<ClientProcessingOption>();
+        if (!list.Any(o => o.OptionCode == "PRIV"))
+            list.Add(new ClientProcessingOption { ClientId = client.ClientId, OptionCode = "PRIV", OptedIn = true, OptedValue = "DEFAULT" });
+        return list;
     }
 
     static ClientRecord? FindClient(Store store, string? clientId) =>
