@@ -26,7 +26,7 @@ namespace My.AppMain.Components
     /// Side navigation for the account area. Subscribes to cymetia and impersonation events
     /// so the menu label and flags follow the current policyholder.
     /// </summary>
-    public class AccountSideNavBase : ComponentBase
+    public class AccountSideNavBase : ComponentBase, IDisposable
     {
         [Inject]
         private IAPIService APIService { get; set; } = default!;
@@ -214,13 +214,18 @@ namespace My.AppMain.Components
             }
         }
         /// <summary>
-        /// This is private and the class does not implement IDisposable, so nothing in the shown
-        /// code calls it.
+        /// This is private and is called through the explicit IDisposable implementation when the
+        /// component is removed.
         /// </summary>
         private void Dispose()
         {
             EventMessagingService.OnCymeTiaAuthStateChanged -= AuthenticationStateChangedHandlerAsync;
             EventMessagingService.OnIdentityImpersonationAsync -= GetPolicySummary;
+        }
+
+        void IDisposable.Dispose()
+        {
+            Dispose();
         }
     }
 }
