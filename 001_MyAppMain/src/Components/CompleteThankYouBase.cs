@@ -85,7 +85,7 @@ namespace My.AppMain.Components
                         var ownerContact = await APIService.OwnerContact(PolicyHolder.NORRIVANClientId, PolicyHolder.UserName);
                         // The registration data is base64-encoded only, not hashed, so anyone
                         // holding the link can read it back.
-                        linkSuffix = $"?utm_source=mysbli&utm_medium=page&utm_campaign=thank_you&data={this.HashedRegistrationInfo(ownerContact.Email, agentDetail.BranchId)}";
+                        linkSuffix = $"?utm_source=mysbli&utm_medium=page&utm_campaign=thank_you&data={Uri.EscapeDataString(this.HashedRegistrationInfo(ownerContact.Email, agentDetail.BranchId))}";
                         registrationLink = $"{GlobalVariables.CymeTia.Domain}" + $"/registration/{GlobalVariables.CymeTia.RegisterToken}/step2{linkSuffix}";
                     }
 
