@@ -44,7 +44,7 @@ namespace My.AppMain.Components
                 var info = $@"ClientID={OktaUser.LoggedInUser.NORRIVANClientId}&AgencyID={this.GlobalVariables.SAMConfiguration.AgencyID}&FirstName={OktaUser.LoggedInUser.FirstName}&LastName={OktaUser.LoggedInUser.LastName}&Jaltabex=False"
                 .EncodeToBase64();
 
-                CymeTiaRegistrationLink = $"{GlobalVariables.CymeTia.Domain}" + $"/registration/{GlobalVariables.CymeTia.RegisterToken}/step2?utm_source=mysbli&utm_medium=lsconnectpop&utm_campaign=lsintegration&data={info}";
+                CymeTiaRegistrationLink = $"{GlobalVariables.CymeTia.Domain}" + $"/registration/{GlobalVariables.CymeTia.RegisterToken}/step2?utm_source=mysbli&utm_medium=lsconnectpop&utm_campaign=lsintegration&data={UrlEncoder.Default.Encode(info)}";
             }
             else 
             {
