@@ -50,6 +50,7 @@ namespace My.AppMain.Components
             modalDisplay = "block";
             modalClass = "show";
             showBackdrop = true;
+            DocusignUrl = FormsList?.Where(o => o.FormCode == formCode).Select(o => o.SignatureUrl).FirstOrDefault() ?? DocusignUrl;
             StateHasChanged();
         }
 
@@ -65,7 +66,7 @@ namespace My.AppMain.Components
             {
                 // Only "&" is escaped, so the target URL stays whole inside the query string of
                 // the mobile route.
-                string encodedTargetUrl = DocusignUrl.Replace("&", "%26");
+                string encodedTargetUrl = (DocusignUrl ?? string.Empty).Replace("&", "%26");
                 NavigationManager.NavigateTo($"/open-url-mobile?targetUrl={encodedTargetUrl}&redirectUrl=/forms", false, false);
 
             }
