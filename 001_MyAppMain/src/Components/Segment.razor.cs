@@ -5,7 +5,7 @@ using My.AppMain.Infrastructure;
 
 namespace My.AppMain.Components
 {
-    public class Segment : ComponentBase
+    public class Segment : ComponentBase, IDisposable
     {
         [Inject] protected IJSRuntime jsRuntime { get; set; }
         [Inject] private NavigationManager NavigationManager { get; set; }
@@ -32,6 +32,11 @@ namespace My.AppMain.Components
             {
                 await segment.RecoredPageView();
             }
+        }
+
+        public void Dispose()
+        {
+            NavigationManager.LocationChanged -= Segment_LocationChanged;
         }
     }
 }
