@@ -22,9 +22,9 @@ namespace My.AppMain.Components
             // keyboard users reach the same place.
             __builder.AddAttribute(4, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, SkipToMainContent));
             __builder.AddAttribute(5, "onkeydown", EventCallback.Factory.Create<KeyboardEventArgs>(this, HandleKeyDown));
-            // Default action and bubbling are cancelled for every key, not just Enter, so keys
-            // pressed while the link has focus go no further.
-            __builder.AddEventPreventDefaultAttribute(6, "onkeydown", true);
+            // Bubbling is stopped for every key, not just Enter; default actions such as Tab
+            // still apply, so focus can move on from the link.
+            __builder.AddEventPreventDefaultAttribute(6, "onkeydown", false);
             __builder.AddEventStopPropagationAttribute(7, "onkeydown", true);
             __builder.AddMarkupContent(8, "\n    Skip to Main Content\n");
             __builder.CloseElement();
@@ -33,7 +33,7 @@ namespace My.AppMain.Components
         protected override async Task OnAfterRenderAsync(bool firstRender)
         {
             // The module is imported once, after the first render; until that import finishes,
-            // module is null and a click would fail.
+            // module is null and a click does nothing.
             if (firstRender)
             {
                 var statsModuleTask = await jsRuntime.InvokeAsync<IJSObjectReference>("import", "./_content/My.AppMain/Components/SkipLink.razor.js");
@@ -45,12 +45,16 @@ namespace My.AppMain.Components
         {
             // Runs as async void, so a failure from the JS call is not returned to the event
             // callback.
+            if (module == null)
+            {
+                return;
+            }
             await module.InvokeVoidAsync("SkipToMainContent");
         }
 
         private async void HandleKeyDown(KeyboardEventArgs e)
         {
-            if (e.Key == "Enter" || e.Key == "NumpadEnter")
+            if ((e.Key == "Enter" || e.Key == "NumpadEnter") && module != null)
             {
                 await module.InvokeVoidAsync("SkipToMainContent");
             }
