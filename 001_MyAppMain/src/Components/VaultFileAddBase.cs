@@ -93,9 +93,8 @@ namespace My.AppMain.Components
 
                     this.ShowFileProcessing = true;
                     // Example: a 100MB file in 35MB chunks gives ceil(2.86) = 3 chunks, or 10
-                    // chunks at 10MB on mobile. A zero-byte file gives 0 chunks, so nothing is
-                    // uploaded.
-                    int totalChunks = (int)Math.Ceiling((double)file.Size / maxChunkSize);
+                    // chunks at 10MB on mobile. A zero-byte file is sent as one empty chunk.
+                    int totalChunks = Math.Max(1, (int)Math.Ceiling((double)file.Size / maxChunkSize));
                     // The stream limit is lifted here because FileIsValid already enforces the
                     // size cap.
                     using (Stream fileStream = file.OpenReadStream(long.MaxValue))
