@@ -115,9 +115,8 @@ namespace My.AppMain.Components
             }
             else
             {
-                // The query values are interpolated without escaping, so names containing & or =
-                // change the query string.
-                NavigationManager.NavigateTo($"/download-vault-mobile?itemExtId={item.ExternalId}&originalName={item.OriginalName}&fileName={item.Name}", forceLoad: false, replace: false);
+                // The file names are escaped, so names containing & or = keep the query string intact.
+                NavigationManager.NavigateTo($"/download-vault-mobile?itemExtId={item.ExternalId}&originalName={Uri.EscapeDataString(item.OriginalName ?? string.Empty)}&fileName={Uri.EscapeDataString(item.Name ?? string.Empty)}", forceLoad: false, replace: false);
             }
         }
     }
