@@ -128,6 +128,7 @@ public class DataCache : IDataCache
         catch (Exception ex)
         {
             Console.WriteLine("Error reading SessionStorage. " + ex.Message);
+            DataCacheItems = new();
         }
     }
     private async Task ClearStorageAsync()
