@@ -118,9 +118,8 @@ namespace My.AppMain.Pages
 
 
 
-                // The check matches "ma" of any client type, but First() also needs client type
-                // "o", so a mailing address of another client type throws.
-                if (ClientInfoCombo.Addresses!.Exists(ca => ca.AddressType == "ma") == true)
+                // The check matches "ma" for client type "o" only, the same as First() below.
+                if (ClientInfoCombo.Addresses!.Exists(ca => ca.AddressType == "ma" && ca.ClientType == "o") == true)
                 {
                     var mailaddress = ClientInfoCombo.Addresses.Where(ca => ca.AddressType == "ma" && ca.ClientType == "o").First();
                     MailingAddress.Add(mailaddress!.Address1);
@@ -240,18 +239,37 @@ namespace My.AppMain.Pages
 
         
         /// <summary>
-        /// Being async void, exceptions from the call are not caught here, and the caller cannot
+        /// Being async void, exceptions from the call are caught here, and the caller cannot
         /// await completion, so StateHasChanged is called directly.
         /// </summary>
         public async void SubmitAddress()
         {
-            bool success = await APIService.UpdateClientAddress(PolicyHolder.NORRIVANClientId, ClientAddressFields);
-
-            if (success)
+            try
             {
-                this.currentPageState = pageState.saved;
+                bool success = await APIService.UpdateClientAddress(PolicyHolder.NORRIVANClientId, ClientAddressFields);
+
+                if (success)
+                {
+                    this.currentPageState = pageState.saved;
+                }
+                else
+                {
+                    Gnome.ShowError();
+                }
             }
-            else
+            catch (AccessTokenNotAvailableException x)
+            {
+                AppState.IsTimedOut = true;
+                AppState.NotifyStateChanged();
+                await GlobalExtentions.TrackError(AppInsights, x, "Access token expired.");
+            }
+            catch (APIUnauthorizedException x)
+            {
+                AppState.IsTimedOut = true;
+                AppState.NotifyStateChanged();
+                await GlobalExtentions.TrackError(AppInsights, x, "Access token expired.");
+            }
+            catch (Exception)
             {
                 Gnome.ShowError();
             }
@@ -268,13 +286,32 @@ namespace My.AppMain.Pages
                 InsuredName = this.policyAddress.InsuredName
             };
 
-            bool success = await APIService.UpdatePolicyAddress(PolicyHolder.NORRIVANClientId, policyfields);
-
-            if (success)
+            try
             {
-                this.currentPageState = pageState.policySaved;
+                bool success = await APIService.UpdatePolicyAddress(PolicyHolder.NORRIVANClientId, policyfields);
+
+                if (success)
+                {
+                    this.currentPageState = pageState.policySaved;
+                }
+                else
+                {
+                    Gnome.ShowError();
+                }
             }
-            else
+            catch (AccessTokenNotAvailableException x)
+            {
+                AppState.IsTimedOut = true;
+                AppState.NotifyStateChanged();
+                await GlobalExtentions.TrackError(AppInsights, x, "Access token expired.");
+            }
+            catch (APIUnauthorizedException x)
+            {
+                AppState.IsTimedOut = true;
+                AppState.NotifyStateChanged();
+                await GlobalExtentions.TrackError(AppInsights, x, "Access token expired.");
+            }
+            catch (Exception)
             {
                 Gnome.ShowError();
             }
