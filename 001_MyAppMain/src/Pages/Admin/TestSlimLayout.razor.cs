@@ -5,7 +5,7 @@ namespace My.AppMain.Pages.Admin
 	/// <summary>
 	/// Empty code-behind; the page markup alone renders everything shown.
 	/// </summary>
-	public class TestSlimLayoutBase : ComponentBase
+	public partial class TestSlimLayoutBase : ComponentBase
 	{
 	}
 }

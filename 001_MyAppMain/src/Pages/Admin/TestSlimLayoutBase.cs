@@ -7,7 +7,7 @@ namespace My.AppMain.Pages.Admin
     /// <summary>
     /// An empty base class; the page's markup supplies all of its content.
     /// </summary>
-    public class TestSlimLayoutBase: ComponentBase
+    public partial class TestSlimLayoutBase: ComponentBase
     {
 	}
 }
