@@ -287,8 +287,8 @@ namespace My.AppMain.Pages
                 }
             }
 
-            // Throws when no active policy remains, for example when every policy is lapsed.
-            this.PolicyId = this.policySummaries.FirstOrDefault().PolicyID;
+            // Stays null when no active policy remains, for example when every policy is lapsed.
+            this.PolicyId = this.policySummaries.FirstOrDefault()?.PolicyID;
 
             // Several bill type flags can be set together, because each policy can set a different
             // one.
@@ -455,7 +455,7 @@ namespace My.AppMain.Pages
 
             // The lookup clears BankName before it starts, so a non-empty name here means the
             // lookup succeeded.
-            if (!string.IsNullOrEmpty(this.bankData.BankName))
+            if (!string.IsNullOrEmpty(this.bankData?.BankName))
             {
                 StepChanged(3);
             }
@@ -573,7 +573,10 @@ namespace My.AppMain.Pages
             this.policyBankData.CustomErrorMessage = string.Empty;
             // Old lookup results are cleared first so a failed lookup cannot leave an earlier bank
             // name behind.
-            this.bankData.BankName = string.Empty;
+            if (this.bankData != null)
+            {
+                this.bankData.BankName = string.Empty;
+            }
             this.isRoutingNumberValid = false;
 
             try
@@ -840,11 +843,12 @@ namespace My.AppMain.Pages
                             selectedFunding = profile.Funding.Where(o => o.PartnerRecord && o.CcLastFour.Length > 0).FirstOrDefault();
                         }
 
-                        // The error is shown, but the loop still goes on and saves with a null
-                        // funding for this policy.
+                        // The error is shown and this policy is skipped, so nothing is saved
+                        // with a null funding.
                         if (selectedFunding == null)
                         {
                             this.Gnome.ShowError("We are unable to process this payment method change online. ","");
+                            continue;
                         }
 
 
@@ -1027,19 +1031,19 @@ namespace My.AppMain.Pages
             this.InvokeAsync(async () =>
             {
                 this.OneIncDataChanged = await this.CompareCreditData();
+
+                //IF RCC OneInc
+                if (this.RCCOneInc && this.OneIncDataChanged)
+                {
+                    await this.InvokeAsync(this.ReloadPage);
+                    this.ConfigureForCreditCard();
+                }
+                else
+                {
+                    await this.InvokeAsync(this.ReloadPage);
+
+                }
             });
-
-            //IF RCC OneInc
-            if (this.RCCOneInc && this.OneIncDataChanged)
-            {
-                this.InvokeAsync(this.ReloadPage);
-                this.ConfigureForCreditCard();
-            }
-            else
-            {
-                this.InvokeAsync(this.ReloadPage);
-
-            }
         }
 
         private void OnOneIncSaveComplete(OneIncSaveCompleteResponse response)
