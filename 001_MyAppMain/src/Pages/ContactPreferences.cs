@@ -73,7 +73,7 @@ namespace My.AppMain.Pages
                 form.AddAttribute(41, "for", "AcceptEmail");
                 form.AddAttribute(42, "class", "form-label");
                 form.AddMarkupContent(43, "Send a billing reminder to ");
-                form.AddContent(44, ContactSummary.Email);
+                form.AddContent(44, ContactSummary?.Email);
                 form.AddMarkupContent(45, " within ");
                 form.OpenComponent<InputSelect<string>>(46);
                 form.AddComponentParameter(47, "aria-label", "Number of days before due date to send a billing reminder email");
@@ -104,7 +104,7 @@ namespace My.AppMain.Pages
             form.AddAttribute(60, "class", "p-3");
             form.AddMarkupContent(61, "<h2>Text preferences</h2>");
 
-            if (!string.IsNullOrEmpty(ContactSummary.ClientId) && string.IsNullOrEmpty(ContactSummary.CellPhone))
+            if (!string.IsNullOrEmpty(ContactSummary?.ClientId) && string.IsNullOrEmpty(ContactSummary?.CellPhone))
             {
                 form.OpenElement(62, "div");
                 form.AddAttribute(63, "class", "alert alert-danger-light d-flex align-items-center");
@@ -140,7 +140,7 @@ namespace My.AppMain.Pages
             form.AddAttribute(85, "class", "form-check");
             form.OpenComponent<InputCheckbox>(86);
             form.AddComponentParameter(87, "id", "AcceptSMS");
-            form.AddComponentParameter(88, "disabled", string.IsNullOrEmpty(ContactSummary.CellPhone));
+            form.AddComponentParameter(88, "disabled", string.IsNullOrEmpty(ContactSummary?.CellPhone));
             form.AddComponentParameter(89, "aria-label", "I accept Send service related text messages to my cell phone");
             form.AddComponentParameter(90, "class", "form-check-input");
             form.AddComponentParameter(91, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, resetGnome));
@@ -152,7 +152,7 @@ namespace My.AppMain.Pages
             form.OpenElement(96, "label");
             form.AddAttribute(97, "for", "AcceptSMS");
             form.AddAttribute(98, "class", "form-label");
-            if (!string.IsNullOrEmpty(ContactSummary.CellPhone))
+            if (!string.IsNullOrEmpty(ContactSummary?.CellPhone))
             {
                 form.OpenElement(99, "span");
                 form.AddContent(100, "Send service related text messages to ");
@@ -196,7 +196,7 @@ namespace My.AppMain.Pages
                 form.OpenElement(117, "button");
                 form.AddAttribute(118, "type", "submit");
                 form.AddAttribute(119, "class", "btn btn-primary");
-                form.AddAttribute(120, "disabled", string.IsNullOrEmpty(ContactSummary.CellPhone) && !showEmailPreferences ? "disabled" : null);
+                form.AddAttribute(120, "disabled", string.IsNullOrEmpty(ContactSummary?.CellPhone) && !showEmailPreferences ? "disabled" : null);
                 form.AddContent(121, "Save your preferences");
                 form.CloseElement();
             }
