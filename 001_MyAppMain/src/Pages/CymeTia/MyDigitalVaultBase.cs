@@ -292,7 +292,7 @@ namespace My.AppMain.Pages.CymeTia
             }
             else
             {
-                NavigationManager.NavigateTo($"/download-vault-mobile?itemExtId={item.ExternalId}&originalName={item.OriginalName}&fileName={item.Name}&folderId={ParamFolderId}", false);
+                NavigationManager.NavigateTo($"/download-vault-mobile?itemExtId={item.ExternalId}&originalName={Uri.EscapeDataString(item.OriginalName ?? string.Empty)}&fileName={Uri.EscapeDataString(item.Name ?? string.Empty)}&folderId={ParamFolderId}", false);
             }  
         }
 
@@ -473,7 +473,7 @@ namespace My.AppMain.Pages.CymeTia
         protected void ShowShareDetails(VaultItem item, bool focusSharedTab = false)
         {
             // If the current item is already selected on the "shared" tab, keep it and return
-            if (CurrentItem == item && SelectedTab == "shared")
+            if (CurrentItem == item && SelectedTab == "shared" && item.ShowDetails)
             {
                 SelectedTab = "shared"; // Set the tab to "shared" mode
                 return; // Exit the method without doing anything else
