@@ -44,6 +44,11 @@ public class CymeTiaConnectionBase : ComponentBase
   /// Determines if the external CymeTia User is already connected.
   /// </summary>
   protected bool IsUserConnected { get; set; }
+
+  /// <summary>
+  /// Set once this page has linked the accounts, so later renders do not link them again.
+  /// </summary>
+  private bool IsLinkSaved { get; set; }
   #endregion
   #region Gnome Component
   protected PageGnome Gnome { get; set; }
@@ -131,9 +136,9 @@ public class CymeTiaConnectionBase : ComponentBase
   /// </summary>
   protected override async Task OnAfterRenderAsync(bool firstRender)
   {
-    // Runs after every render while the user is loaded but unconnected, so a failure lets the
-    // whole sequence run again on the next render.
-    if ((CymeTiaUser is not null) && !IsUserConnected)
+    // Runs after every render while the user is loaded, unconnected and not yet linked here, so
+    // a failure lets the whole sequence run again on the next render.
+    if ((CymeTiaUser is not null) && !IsUserConnected && !IsLinkSaved)
     {
       try
       {
@@ -153,6 +158,7 @@ public class CymeTiaConnectionBase : ComponentBase
           identity.RemoveClaim(claim);
         }
         identity.AddClaim(new(ClaimName.CymeTiaId, CymeTiaUser.LsAccessToken.LSSubject));
+        IsLinkSaved = true;
 
         //To show connection on portal top
         await EventMessagingService.CymeTiaAuthStateChanged();
