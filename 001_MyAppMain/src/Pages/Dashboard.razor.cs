@@ -287,11 +287,15 @@ namespace My.AppMain.Pages
 
 		/// <summary>
 		/// Builds initials from the first and last space-separated words, e.g. "Ann Lee Roe" gives
-		/// "AR". A double space yields an empty word, and Substring then throws.
+		/// "AR". Empty words are skipped, and a name with no words gives an empty pill.
 		/// </summary>
 		protected static MarkupString ConvertToPill(string beneName)
 		{
-			string[] splitName = beneName.Split(' ');
+			string[] splitName = beneName.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (splitName.Length == 0)
+			{
+				return new MarkupString(string.Empty);
+			}
 			return (new MarkupString($"{splitName[0].Substring(0, 1)}{splitName[splitName.Length - 1].Substring(0, 1)}"));
 		}
 
@@ -357,16 +361,18 @@ namespace My.AppMain.Pages
 
 
 		/// <summary>
-		/// The value is inserted into markup without encoding.
+		/// The value is HTML-encoded before it is inserted into markup.
 		/// </summary>
 		protected static MarkupString FormatEmail(string email)
 		{
-			return new MarkupString($"<a href=\"mailto:{email}\">{email}</a>");
+			string encoded = System.Net.WebUtility.HtmlEncode(email);
+			return new MarkupString($"<a href=\"mailto:{encoded}\">{encoded}</a>");
 		}
 
 		protected static MarkupString FormatPhone(string telephone)
 		{
-			return new MarkupString($"<a href=\"tel:{telephone}\">{telephone}</a>");
+			string encoded = System.Net.WebUtility.HtmlEncode(telephone);
+			return new MarkupString($"<a href=\"tel:{encoded}\">{encoded}</a>");
 		}
 
 		/// <summary>
