@@ -112,6 +112,12 @@ namespace My.AppMain.Pages
 
         public async Task GoToEstateGuru()
         {
+            // Customer service roles have no CymeTiaUser or EstateGuruUrl, so there is nothing to open.
+            if (CymeTiaUser == null)
+            {
+                return;
+            }
+
             // The customer can continue with consent given now or consent already saved. Consent
             // is written to the server only the first time.
             if (isAuthChecked || isEGAuthorized)
