@@ -80,6 +80,7 @@ namespace My.AppMain.Pages
                 // File names are lowercased by formatFormURL, so "K-107CT.pdf" is requested as
                 // "k-107ct.pdf" under the form CDN.
                 changeOfBeneficiaryForm = formatFormURL("K-107CT.pdf", "Beneficiary Change Form");
+                changeOfBeneficiaryFormMA = changeOfBeneficiaryForm;
                 ownershipChangeForm = formatFormURL("K-109CT.pdf", "Ownership Change Form");
                 policyChangeNonsmoker = formatFormURL("K-70MCT.pdf", "Policy Change Request – Non Smoker Rate");
                 policyChangeRemoveRating = formatFormURL("K-70M.1CT.pdf", "Removal of Ratings Policy Change Request Form");
