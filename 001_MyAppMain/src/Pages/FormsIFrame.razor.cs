@@ -56,8 +56,8 @@ namespace My.AppMain.Pages
         /// </summary>
         protected async override void OnInitialized()
         {
-            Features = await FeatureFlags.InitializeAsync(APIService);
             objRef = DotNetObjectReference.Create(this);
+            Features = await FeatureFlags.InitializeAsync(APIService);
             base.OnInitialized();
         }
 
@@ -120,12 +120,12 @@ namespace My.AppMain.Pages
                     {
                         // Anyone without a signed-in user is sent to log in, returning to this
                         // same secured page and query.
-                        NavigationManager.NavigateTo($"/authentication/login?returnURL={NavigationManager.BaseUri}WebForms/s/{TargetPage}{originalQueryString}");
+                        NavigationManager.NavigateTo($"/authentication/login?returnURL={Uri.EscapeDataString(NavigationManager.BaseUri + "WebForms/s/" + TargetPage + originalQueryString)}");
                     }
                 }
                 catch
                 {
-                    NavigationManager.NavigateTo($"/authentication/login?returnURL={NavigationManager.BaseUri}WebForms/s/{TargetPage}{originalQueryString}");
+                    NavigationManager.NavigateTo($"/authentication/login?returnURL={Uri.EscapeDataString(NavigationManager.BaseUri + "WebForms/s/" + TargetPage + originalQueryString)}");
                 }
             }
 
