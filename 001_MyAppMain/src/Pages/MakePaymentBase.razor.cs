@@ -82,11 +82,17 @@ public class MakePaymentBase : ComponentBase
   /// <summary>
   /// Determines when the component has been initiated.
   /// </summary>
-  protected override async void OnInitialized()
+  protected override void OnInitialized()
   {
 
     isLoading = true;
+  }
 
+  /// <summary>
+  /// Determines whether the user is logged in once the authentication state is available.
+  /// </summary>
+  protected override async Task OnInitializedAsync()
+  {
     if ((await AuthState).User.Identity.IsAuthenticated)
     {
       NotLoggedUser = false;
@@ -109,13 +115,15 @@ public class MakePaymentBase : ComponentBase
   protected async Task CreateWalletSession()
   {
     Gnome.HideError();
+    walletSessionCreated = false;
 
     try
     {
-      // A failed session creation is handled here and not rethrown, so VerifyPolicyOwner continues
-      // validating the policy without a session id.
+      // A failed session creation is handled here and not rethrown; VerifyPolicyOwner checks
+      // walletSessionCreated before validating the policy.
       WalletSessionData sessionId = await APIService.CreateWalletSession(string.Empty);
       CustomerDetails.SessionId = sessionId.SessionId;
+      walletSessionCreated = true;
       await Segment.TrackEvent("Creating_WalletSession", new SegmentTrackData(null, null, CustomerDetails.PolicyID ?? "", "SessionId : " + sessionId.SessionId));
     }
     catch (AccessTokenNotAvailableException ex)
@@ -139,6 +147,8 @@ public class MakePaymentBase : ComponentBase
     StateHasChanged();
   }
 
+  private bool walletSessionCreated;
+
   public string selectedBankDetail { get; set;}
 
   /// <summary>
@@ -152,6 +162,11 @@ public class MakePaymentBase : ComponentBase
     try
     {
       await CreateWalletSession();
+      if (!walletSessionCreated)
+      {
+        Gnome.StopWaiting();
+        return;
+      }
 
       await Segment.TrackEvent("Validating_PaymentInfo", new SegmentTrackData(null, null, CustomerDetails.PolicyID ?? "", null));
       PaymentData data = await APIService.ValidatePolicy(CustomerDetails);
