@@ -186,6 +186,7 @@ namespace My.AppMain.Pages
 						builder.OpenElement(81, "i");
 						builder.AddAttribute(82, "class", "fa fa-download");
 						builder.AddAttribute(83, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => GetPDFData(item)));
+						builder.AddEventStopPropagationAttribute(173, "onclick", true);
 						builder.AddAttribute(84, "aria-hidden", "true");
 						builder.CloseElement();
 						builder.AddContent(85, " ");
@@ -281,6 +282,7 @@ namespace My.AppMain.Pages
 						builder.OpenElement(139, "i");
 						builder.AddAttribute(140, "class", "fa fa-download");
 						builder.AddAttribute(141, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => GetPDFData(item)));
+						builder.AddEventStopPropagationAttribute(174, "onclick", true);
 						builder.AddAttribute(142, "aria-hidden", "true");
 						builder.CloseElement();
 						builder.AddContent(143, " ");
