@@ -134,7 +134,7 @@ public class Paperless : PaperlessBase
                 form.OpenElement(64, "strong");
                 // Shown encoded; if ContactSummary.Email is null or empty, nothing is rendered
                 // after the label.
-                form.AddContent(65, ContactSummary.Email);
+                form.AddContent(65, ContactSummary?.Email);
                 form.CloseElement();
                 form.CloseElement();
                 form.AddMarkupContent(66, "\n\t\t\t\t\t\t\t\t");
