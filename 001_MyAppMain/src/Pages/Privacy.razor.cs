@@ -75,7 +75,7 @@ namespace My.AppMain.Pages
         
         try
         {
-            privacyChoice = await GetPrivacySetting(clientId);
+            privacyChoice = await GetPrivacySetting(clientId) ?? privacyChoice;
             StateHasChanged();
         }
         catch
