@@ -520,11 +520,10 @@ public class SchedulePayment : SchedulePaymentBase
                     __builder2.OpenElement(280, "div");
                     __builder2.AddAttribute(281, "class", "mt-2 text-end card-footer");
                     __builder2.OpenElement(282, "button");
-                    __builder2.AddAttribute(283, "type", "submit");
+                    __builder2.AddAttribute(283, "type", "button");
                     __builder2.AddAttribute(284, "class", "btn btn-lg btn btn-lg me-3 bg-white border-black");
-                    // Back is a submit button inside the EditForm. The click handler moves to
-                    // selectPolicies, but the same click also submits the form. If the model is
-                    // valid, OnValidSubmit can then move to ConfirmPayment.
+                    // Back is a plain button inside the EditForm. The click handler moves to
+                    // selectPolicies without submitting the form.
                     __builder2.AddAttribute(285, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ToggleScreens("selectPolicies")));
                     __builder2.AddContent(286, "Back");
                     __builder2.CloseElement();
@@ -796,13 +795,12 @@ public class SchedulePayment : SchedulePaymentBase
 
                         __builder.AddContent(410, ConvertToCurrencyIfNotZero(Convert.ToDouble(TotalPaidAmt)));
                     }
-                    else if (IsEdelivery)
+                    else if (SelectedForPolicyPay.BankAccType == "Bank" || IsEdelivery)
                     {
 
                         // GetAmountDue's argument appears to pick between the plain and
-                        // fee-inclusive amount. The single-payment path passes false only for
-                        // e-delivery. Unlike the other two branches, it does not check for a bank
-                        // account here.
+                        // fee-inclusive amount. The single-payment path passes false for a bank
+                        // account or e-delivery, like the other two branches.
                         __builder.AddContent(411, GetAmountDue(false));
                     }
                     else
