@@ -16,7 +16,7 @@ namespace My.Norrivan.Shared
     /// Code-behind for the left navigation: builds the policyholder's menu and refreshes it on
     /// impersonation or partner sign-in events.
     /// </summary>
-    public class LeftNavBase : ComponentBase
+    public class LeftNavBase : ComponentBase, System.IDisposable
     {
         [Inject]
         private IAPIService APIService { get; set; }
@@ -156,6 +156,8 @@ namespace My.Norrivan.Shared
         }
 
  
+        void System.IDisposable.Dispose() => Dispose();
+
         private void Dispose()
         {
             EventMessagingService.OnCymeTiaAuthStateChanged -= AuthenticationStateChangedHandlerAsync;
