@@ -195,12 +195,16 @@ namespace My.AppMain.Pages
         }
 
         /// <summary>
-        /// Takes the first letter of the first and last words; "Jane Q Doe" gives "JD". A name that
-        /// begins with a space or is empty throws here.
+        /// Takes the first letter of the first and last words; "Jane Q Doe" gives "JD". Empty words
+        /// are skipped, and a name with no words gives an empty pill.
         /// </summary>
         protected static MarkupString ConvertToPill(string beneName)
         {
-            var split = beneName.Split(' ');
+            var split = beneName.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (split.Length == 0)
+            {
+                return new MarkupString(string.Empty);
+            }
             return new MarkupString(WebUtility.HtmlEncode(split[0].Substring(0, 1) + split[split.Length - 1].Substring(0, 1)));
         }
         /// <summary>
