@@ -175,7 +175,7 @@ namespace My.AppMain.Pages
 					// data parameter. The values themselves are not URL-escaped before encoding.
 					string cymeTiaData = My.Shared.Extensions.Extensions.EncodeToBase64($"ClientID={OktaUser.LoggedInUser.NORRIVANClientId}&AgencyID={agentDetail.BranchId}&FirstName={OktaUser.LoggedInUser.FirstName}&LastName={OktaUser.LoggedInUser.LastName}&Email={ownerRecord.Email}&Centrian=False");
 					CymeTiaRegistrationLink = $"{GlobalVariables.CymeTia.Domain}/registration/" +
-						$"{GlobalVariables.CymeTia.RegisterToken}/step2?utm_source=mysbli&utm_medium=banner&utm_campaign=banner1&data={cymeTiaData}";
+						$"{GlobalVariables.CymeTia.RegisterToken}/step2?utm_source=mysbli&utm_medium=banner&utm_campaign=banner1&data={Uri.EscapeDataString(cymeTiaData)}";
 				}
 			}
 			try

@@ -105,7 +105,7 @@ namespace My.AppMain.Pages
                         // The parameters are joined as plain text first, then Base64 encoded into
                         // one "data" query value.
                         var encodedParams = clientlinkParams.EncodeToBase64();
-                        CymeTiaRegistrationLink = $"{GlobalVariables.CymeTia.Domain}/registration/{GlobalVariables.CymeTia.RegisterToken}/step2?utm_source=mysbli&utm_medium=banner&utm_campaign=banner1&data={encodedParams}";
+                        CymeTiaRegistrationLink = $"{GlobalVariables.CymeTia.Domain}/registration/{GlobalVariables.CymeTia.RegisterToken}/step2?utm_source=mysbli&utm_medium=banner&utm_campaign=banner1&data={Uri.EscapeDataString(encodedParams)}";
                     }
 
                 }

@@ -1286,7 +1286,7 @@ namespace My.AppMain.Pages
         public async Task GetRegistrationLink()
         {
             var agentDetail = await APIService.AgentDetail(PolicyHolder.NORRIVANClientId);
-            string utmParms = "?utm_source=mysbli&utm_medium=page&utm_campaign=transaction_complete&data=" + HashedRegistrationInfo(agentDetail.BranchId);
+            string utmParms = "?utm_source=mysbli&utm_medium=page&utm_campaign=transaction_complete&data=" + Uri.EscapeDataString(HashedRegistrationInfo(agentDetail.BranchId));
 
             registrationLink = GlobalVariables.CymeTia.Domain + "/registration/" + GlobalVariables.CymeTia.RegisterToken + "/step2" + utmParms;
         }
