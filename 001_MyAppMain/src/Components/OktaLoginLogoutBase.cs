@@ -9,7 +9,7 @@ namespace My.AppMain.Components
     /// Base for the sign-out control; it re-renders whenever impersonation changes so the shown
     /// identity stays current.
     /// </summary>
-    public class OktaLoginLogoutBase : ComponentBase
+    public class OktaLoginLogoutBase : ComponentBase, IDisposable
     {
         [Inject]
         protected IGlobalVariables GlobalVariables { get; set; }
@@ -25,13 +25,16 @@ namespace My.AppMain.Components
         protected string deviceFormFactor { get => FormFactor.GetFormFactor(); }
         protected override void OnInitialized()
         {
-            // The handler is attached here but never detached, so the event keeps a reference to
-            // this component.
+            // The handler is attached here and detached in Dispose.
             EventMessagingService.OnIdentityImpersonation += ImpersonationChangedHandler;
         }
         private void ImpersonationChangedHandler()
         {
             StateHasChanged();
+        }
+        public void Dispose()
+        {
+            EventMessagingService.OnIdentityImpersonation -= ImpersonationChangedHandler;
         }
         protected void BeginSignOut()
         {

@@ -6,7 +6,7 @@ namespace My.Norrivan.Shared
     /// <summary>
     /// Layout that re-renders whenever shared app state reports a change.
     /// </summary>
-    public class MainLayoutBase : LayoutComponentBase
+    public class MainLayoutBase : LayoutComponentBase, IDisposable
     {
         [Inject]
         protected IAppState AppState { get; set; }
@@ -14,12 +14,16 @@ namespace My.Norrivan.Shared
         #region onload
         protected override void OnInitialized()
         {
-            // The handler is never removed, so the app state keeps this layout referenced.
+            // The handler is removed in Dispose, when another layout takes this one's place.
             AppState.StateChanged += StateChanged;
         }
         public void StateChanged()
         {
             StateHasChanged();
+        }
+        public void Dispose()
+        {
+            AppState.StateChanged -= StateChanged;
         }
         #endregion
     }
