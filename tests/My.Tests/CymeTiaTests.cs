@@ -64,6 +64,13 @@ public class CymeTiaTests : IClassFixture<Portal>
             Assert.Contains(portal.Store.Data.LsUsers, r => r.CymeTiaId == "ct-10020001" && r.NorrivanClientId == "C1002");
             Assert.Contains("href=\"my-digital-vault\"", app.Markup);
         }, TimeSpan.FromSeconds(10));
+
+        // A later render keeps the page as it is and does not link the accounts again.
+        lock (portal.Store.Gate) portal.Store.Data.LsUsers.RemoveAll(r => r.CymeTiaId == "ct-10020001");
+        app.InvokeAsync(() => app.FindComponent<My.AppMain.Pages.CymeTiaConnection>().Render()).Wait();
+        Thread.Sleep(1000);
+        Assert.Contains("Accounts Connected", app.Markup);
+        Assert.DoesNotContain(portal.Store.Data.LsUsers, r => r.CymeTiaId == "ct-10020001");
     }
 
     [Fact]
@@ -168,6 +175,12 @@ public class CymeTiaTests : IClassFixture<Portal>
         Click(app, () => app.FindAll(".modal-footer button.btn-danger").Last());
         app.WaitForAssertion(() => Assert.Contains("This folder is empty", app.Markup), TimeSpan.FromSeconds(10));
         Assert.DoesNotContain(portal.Store.Data.VaultItems, v => v.Item.ExternalId == file.Item.ExternalId);
+
+        // An empty file is added like any other.
+        Click(app, () => app.Find("button[aria-label='Add new file']"));
+        app.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromBinary([], "empty.txt"));
+        app.WaitForAssertion(() => Assert.Contains("empty.txt", app.Markup), TimeSpan.FromSeconds(10));
+        Assert.Empty(portal.Store.Data.VaultItems.Single(v => v.Item.Name == "empty.txt").Content);
     }
 
     [Fact]
@@ -176,6 +189,7 @@ public class CymeTiaTests : IClassFixture<Portal>
         var (ctx, app) = await Open("jsmith", "/my-digital-vault");
         using var _ = ctx;
         var entry = portal.Store.Data.VaultItems.First(v => v.Item.Id == 1);
+
         Click(app, () => app.Find("a[aria-label='Edit Insurance']"));
         Change(app, "#EditFolderName", "Insurance papers");
         Submit(app, "#EditFolderName");

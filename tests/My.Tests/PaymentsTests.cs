@@ -148,6 +148,24 @@ public class PaymentsTests : IClassFixture<Portal>
     }
 
     [Fact]
+    public async Task TheAutomaticPaymentPlanFormOpensInDocuSignEachTimeItIsAskedFor()
+    {
+        using var ctx = portal.Context(await portal.SignIn("mjones"));
+        var open = ctx.JSInterop.SetupVoid("open", _ => true);
+        open.SetVoidResult();
+        var cut = Open<BankInfo>(ctx, "/Bank-Info");
+        cut.WaitForAssertion(() => Assert.Contains("You do not currently have an automatic payment method set up.", cut.Markup), Wait);
+
+        for (int asked = 1; asked <= 2; asked++)
+        {
+            Retry(() => cut.FindAll("a").First(a => a.TextContent.Contains("Automatic Payment Plan form (APP) online")).Click());
+            Click(cut, "Continue to DocuSign");
+            cut.WaitForAssertion(() => Assert.Equal(asked, open.Invocations.Count), Wait);
+        }
+        Assert.All(open.Invocations, call => Assert.Equal("http://localhost:5100/docusign/powerform?form=23-C-APFE", call.Arguments[0]));
+    }
+
+    [Fact]
     public async Task UnknownRoutingNumberIsRefused()
     {
         var user = await portal.SignIn("jsmith");

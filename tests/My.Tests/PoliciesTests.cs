@@ -49,6 +49,17 @@ public class PoliciesTests : IClassFixture<Portal>
     }
 
     [Fact]
+    public async Task ABeneficiaryNameWithExtraSpacesStillShowsItsInitials()
+    {
+        const string name = "Acme  Holdings ";
+        portal.Store.Data.PolicyRecords["L2001001"].Beneficiaries[0].Name = name;
+        using var ctx = portal.Context(await portal.SignIn("acmeco"));
+        var page = ctx.Render<Dashboard>();
+
+        page.WaitForAssertion(() => Assert.Equal("AH", page.FindAll("div[title]").Single(d => d.GetAttribute("title") == name).TextContent), TimeSpan.FromSeconds(10));
+    }
+
+    [Fact]
     public async Task LifePolicyDetailShowsInsuredBeneficiariesAndPremium()
     {
         using var ctx = portal.Context(await portal.SignIn("jsmith"));

@@ -85,6 +85,7 @@ public class SignInTests : IClassFixture<Portal>
 
     [Theory]
     [InlineData("/webforms/s/SomePage", "http://localhost/WebForms/s/SomePage")]
+    [InlineData("/webforms/s/SomePage?policy=L1001001&tab=2", "http://localhost/WebForms/s/SomePage?policy=L1001001&tab=2")]
     [InlineData("/my-addresses", "http://localhost/address-info")]
     public void SignedOutVisitorIsSentToSignInWithThePageAskedAsItsReturnAddress(string link, string returnUrl)
     {
