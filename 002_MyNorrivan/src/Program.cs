@@ -20,6 +20,8 @@ builder.Services.AddOidcAuthentication(options =>
 {
     builder.Configuration.Bind("Okta", options.ProviderOptions);
 });
+// The not-found page's layout checks the user outside any AuthorizeRouteView.
+builder.Services.AddCascadingAuthenticationState();
 
 await builder.Build().RunAsync();
 
