@@ -36,8 +36,7 @@ namespace My.AppMain.Components
             // module is null and a click does nothing.
             if (firstRender)
             {
-                var statsModuleTask = await jsRuntime.InvokeAsync<IJSObjectReference>("import", "./_content/My.AppMain/Components/SkipLink.razor.js");
-                module = statsModuleTask;
+                module = await jsRuntime.InvokeAsync<IJSObjectReference>("import", "./_content/My.AppMain/Components/SkipLink.razor.js");
             }
         }
 

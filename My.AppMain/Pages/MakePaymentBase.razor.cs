@@ -74,8 +74,7 @@ public class MakePaymentBase : ComponentBase
 
       // The JS module is imported after first render because JS interop is not available before
       // then; VerifyPolicyOwner needs it set.
-      IJSObjectReference module = await JS.InvokeAsync<IJSObjectReference>("import", JAVASCRIPT_PATH);
-      this.module = module;
+      this.module = await JS.InvokeAsync<IJSObjectReference>("import", JAVASCRIPT_PATH);
     }
   }
 
