@@ -85,7 +85,7 @@ namespace My.AppMain.Components
                         var ownerContact = await APIService.OwnerContact(PolicyHolder.NORRIVANClientId, PolicyHolder.UserName);
                         // The registration data is base64-encoded only, not hashed, so anyone
                         // holding the link can read it back.
-                        linkSuffix = $"?utm_source=mysbli&utm_medium=page&utm_campaign=thank_you&data={Uri.EscapeDataString(this.HashedRegistrationInfo(ownerContact.Email, agentDetail.BranchId))}";
+                        linkSuffix = $"?utm_source=mysbli&utm_medium=page&utm_campaign=thank_you&data={Uri.EscapeDataString(this.EncodedRegistrationInfo(ownerContact.Email, agentDetail.BranchId))}";
                         registrationLink = $"{GlobalVariables.CymeTia.Domain}" + $"/registration/{GlobalVariables.CymeTia.RegisterToken}/step2{linkSuffix}";
                     }
 
@@ -133,7 +133,7 @@ namespace My.AppMain.Components
         /// Encodes the query-string fields as UTF-8 and then base64. For example, "a=b" becomes
         /// "YT1i".
         /// </summary>
-        private string HashedRegistrationInfo(string email, string agentBranchId)
+        private string EncodedRegistrationInfo(string email, string agentBranchId)
         {
             var encoded = $"ClientID={PolicyHolder.NORRIVANClientId}&AgencyID={agentBranchId}&FirstName={PolicyHolder.FirstName}&LastName={PolicyHolder.LastName}&Email={email}&Jaltabex={PolicyHolder.IsJaltabex}";
 

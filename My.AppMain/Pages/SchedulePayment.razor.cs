@@ -1286,7 +1286,7 @@ namespace My.AppMain.Pages
         public async Task GetRegistrationLink()
         {
             var agentDetail = await APIService.AgentDetail(PolicyHolder.NORRIVANClientId);
-            string utmParms = "?utm_source=mysbli&utm_medium=page&utm_campaign=transaction_complete&data=" + Uri.EscapeDataString(HashedRegistrationInfo(agentDetail.BranchId));
+            string utmParms = "?utm_source=mysbli&utm_medium=page&utm_campaign=transaction_complete&data=" + Uri.EscapeDataString(EncodedRegistrationInfo(agentDetail.BranchId));
 
             registrationLink = GlobalVariables.CymeTia.Domain + "/registration/" + GlobalVariables.CymeTia.RegisterToken + "/step2" + utmParms;
         }
@@ -1295,7 +1295,7 @@ namespace My.AppMain.Pages
         /// The registration fields are Base64-encoded, not hashed, so they can be read back
         /// directly; the values are not URL-escaped before encoding.
         /// </summary>
-        private string HashedRegistrationInfo(string agentBranchId)
+        private string EncodedRegistrationInfo(string agentBranchId)
         {
             string registrationInfo = $"ClientID={PolicyHolder.NORRIVANClientId}&AgencyID={agentBranchId}&FirstName={PolicyHolder.FirstName}&LastName={PolicyHolder.LastName}&Email={contactSummary.Email}&Jaltabex={PolicyHolder.IsJaltabex}";
             return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(registrationInfo));
