@@ -189,9 +189,9 @@ namespace My.AppMain.Pages
             else
             {
                 // The image URL sits inside another query string, so its "&" becomes "%26" to keep
-                // its own parameters from splitting off; the description is passed as it stands.
+                // its own parameters from splitting off; the description is escaped as a whole.
                 var imageURL = documents.imageURL.Replace("&", "%26");
-                NavigationManager.NavigateTo($"/download-documents-mobile?imageUrl={imageURL}&fileName={documents.Description}", false);
+                NavigationManager.NavigateTo($"/download-documents-mobile?imageUrl={imageURL}&fileName={Uri.EscapeDataString(documents.Description ?? string.Empty)}", false);
                
             }
 
