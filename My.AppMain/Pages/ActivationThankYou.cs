@@ -26,7 +26,7 @@ public class ActivationThankYou : ActivationThankYouBase
         builder.OpenElement(4, "div");
         builder.AddAttribute(5, "class", "page-container");
         // Three outcomes: success, failure with no message (generic instructions), and failure
-        // with a message shown as text.
+        // with a message shown as markup.
         if (success)
         {
             builder.AddMarkupContent(6, "<h1>Account Activation Success</h1>\n\t");
@@ -84,9 +84,9 @@ public class ActivationThankYou : ActivationThankYouBase
         else
         {
             builder.OpenElement(35, "p");
-            // The message is encoded as text, so any HTML inside it shows literally and is not
-            // rendered.
-            builder.AddContent(36, activationMessage);
+            // The message is the page's own markup with tel: and mailto: links, so it is rendered
+            // as HTML.
+            builder.AddMarkupContent(36, activationMessage);
             builder.CloseElement();
         }
         // Closes the page-container div opened before the branch, so every outcome is wrapped the

@@ -100,6 +100,16 @@ public class RegistrationTests : IClassFixture<Portal>
     }
 
     [Fact]
+    public void AFailedActivationWithADetailShowsTheContactLinks()
+    {
+        using var ctx = portal.Context();
+        var page = ctx.Render<ActivationThankYou>(p => p.Add(a => a.ActivationSuccess, "False").Add(a => a.Detail, "PC03001002"));
+
+        Assert.Contains("Your userid is locked.", page.Find(".page-container p").TextContent);
+        Assert.Equal(new[] { "tel:1-888-555-0140", "mailto:customerservice@norrivan.example" }, page.FindAll("a.alert-link").Select(a => a.GetAttribute("href")));
+    }
+
+    [Fact]
     public void UsernameRecoveryShowsTheUsernameAfterTheCode()
     {
         using var ctx = portal.Context();
