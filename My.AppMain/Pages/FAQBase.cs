@@ -70,8 +70,8 @@ namespace My.AppMain.Pages
             csEmail = formatEmail(GlobalVariables.ContactInfo.CustomerServiceEmail);
 
             // Jaltabex gets its own form set. Every other project value falls through to the NORRIVAN
-            // branch, which also assigns the extra links (annuity ownership, DocuSign, loan,
-            // dividend and payment forms) that only the NORRIVAN answers use.
+            // branch, which also assigns the extra links (annuity ownership, DocuSign beneficiary
+            // change and payment forms) that only the NORRIVAN answers use.
             if(GlobalVariables.CurrentProject == WasmProject.Jaltabex)
             {
                 // Plain text, not markup. It is inserted into the annuity address-change answer as
@@ -89,6 +89,8 @@ namespace My.AppMain.Pages
                 policyChangeGeneral = formatFormURL("K-70NCT.pdf", "Policy Change Request Form");
                 policySurrender = formatFormURL("K-15RCT.pdf", "Policy Surrender Request");
                 annuityNameChangeForm = formatFormURL("K-65A-CT.pdf", "Annuity Name and Address Change Request Form");
+                policyLoanRequest = formatFullLink(GlobalVariables.DocusignPowerForm.PolicyLoanRequest, "Policy Loan Request Form");
+                dividendRequest = formatFullLink(GlobalVariables.DocusignPowerForm.DividendRequest, "Dividend Withdrawal Request Form");
                 contactUs = formatFullLink("/contact-us", "contact us");
                 privacyPolicyLink = formatFullLink(@"https://www.jaltabex.example/privacy-policy/", @"Jaltabex Life's Privacy Policy");
             }
@@ -978,9 +980,6 @@ namespace My.AppMain.Pages
             return new MarkupString(t);
         }
 
-        /// <summary>
-        /// The dividendRequest link is only assigned in the NORRIVAN setup branch.
-        /// </summary>
         private MarkupString GetDividendAnswer()
         {
             return new MarkupString("The fastest way to take dividends on your policy is to complete the " + dividendRequest.ToString() +

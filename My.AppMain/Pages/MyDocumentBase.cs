@@ -93,11 +93,30 @@ namespace My.AppMain.Pages
                 }
                 else
                 {
-                    // Staff with a chosen customer reach this call outside any try block, so a
-                    // failure here is not caught or logged by this page.
-                    Documents = await APIService.GetDocuments(PolicyHolder.NORRIVANClientId);
-                    isLoading = false;
-                    StateHasChanged();
+                    try
+                    {
+                        Documents = await APIService.GetDocuments(PolicyHolder.NORRIVANClientId);
+                        isLoading = false;
+                        StateHasChanged();
+                    }
+                    catch (AccessTokenNotAvailableException ex)
+                    {
+                        AppState.IsTimedOut = true;
+                        AppState.NotifyStateChanged();
+                        await AppInsights.TrackError(ex, "Access token expired.");
+                    }
+                    catch (APIUnauthorizedException ex)
+                    {
+                        AppState.IsTimedOut = true;
+                        AppState.NotifyStateChanged();
+                        await AppInsights.TrackError(ex, "Access token expired.");
+                    }
+                    catch (Exception ex)
+                    {
+                        await AppInsights.TrackError(ex, "error while retrieving my documents ");
+                        Gnome!.ShowError();
+                        isLoading = false;
+                    }
                 }
             }
             else

@@ -1,8 +1,13 @@
+using System.Security.Claims;
 using Bunit;
 using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.JSInterop;
+using My.AppMain.Interfaces;
 using My.AppMain.Components;
 using My.AppMain.Pages;
+using My.Norrivan;
 
 namespace My.Tests;
 
@@ -43,6 +48,21 @@ public class DocumentsTests : IClassFixture<Portal>
     }
 
     [Fact]
+    public async Task StaffActingForACustomerWhoseSessionExpiredAreToldSoOnMyDocuments()
+    {
+        var csagent = await portal.SignIn("csagent");
+        var actingFor = new ClaimsPrincipal(new ClaimsIdentity(csagent.Principal.Claims.Concat(new[]
+        {
+            new Claim("ImpersonatedOktaUserId", "00u1001jsmith00001"), new Claim("ImpersonatedUserName", "jsmith"), new Claim("ImpersonatedClientId", "C1001"),
+        }), "oidc"));
+        using var ctx = portal.Context(new SignedIn("expired", actingFor));
+        var page = ctx.Render<MyDocuments>();
+
+        var appState = ctx.Services.GetRequiredService<IAppState>();
+        page.WaitForAssertion(() => Assert.True(appState.IsTimedOut));
+    }
+
+    [Fact]
     public void FaqOpensAndClosesAnAnswer()
     {
         using var ctx = portal.Context();
@@ -56,6 +76,18 @@ public class DocumentsTests : IClassFixture<Portal>
 
         page.InvokeAsync(() => page.FindAll(".card-header button.toggle-icon")[1].Click()).Wait();
         Assert.Empty(page.FindAll(".collapse.show"));
+    }
+
+    [Fact]
+    public void TheOtherSitesFaqLinksItsLoanAndDividendForms()
+    {
+        using var ctx = portal.Context();
+        ctx.Services.AddPortalServices(new ConfigurationBuilder().AddJsonFile(Path.Combine(AppContext.BaseDirectory, "appsettings.json"))
+            .AddInMemoryCollection(new Dictionary<string, string> { ["GlobalVariables:CurrentProject"] = "Jaltabex" }).Build());
+        var page = ctx.Render<FAQ>();
+
+        Assert.Contains("the <a href=\"http://localhost:5100/docusign/powerform?form=PolicyLoanRequest\" target=\"_blank\">Policy Loan Request Form</a>.", page.Markup);
+        Assert.Contains("the <a href=\"http://localhost:5100/docusign/powerform?form=DividendRequest\" target=\"_blank\">Dividend Withdrawal Request Form</a>.", page.Markup);
     }
 
     [Fact]
