@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using System.Globalization;
 using System.Text.Json;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
@@ -346,12 +347,12 @@ public class MakePaymentBase : ComponentBase
     decimal convenienceDecimal = 0;
 
     // Parse allres2 as a decimal
-    if (decimal.TryParse(allres2, out decimal parsedAllRes2))
+    if (decimal.TryParse(allres2, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal parsedAllRes2))
     {
         total = parsedAllRes2;
     }
 
-    if (decimal.TryParse(convenience, out decimal parsedconvenience))
+    if (decimal.TryParse(convenience, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal parsedconvenience))
     {
         convenienceDecimal = parsedconvenience;
     }

@@ -97,6 +97,7 @@ namespace My.AppMain.Pages
                         else
                         {
                             clientId = oktaUser.ImpersonatedUser.NORRIVANClientId;
+                            PolicyHolder = user.User.ToPolicyHolder();
                             await GetPolicyDetails(clientId, oktaUser.ImpersonatedUser.UserName);
                             isLoading = false;
                             StateHasChanged();
@@ -124,9 +125,7 @@ namespace My.AppMain.Pages
                     PolicyHolder = user.User.ToPolicyHolder();
                     clientId = QuadeToUser ? oktaUser.ImpersonatedUser.NORRIVANClientId : PolicyHolder.NORRIVANClientId;
                     contactSummary = await APIService.OwnerContact(clientId, PolicyHolder.UserName);
-                    // Loads details under the impersonated user's name even for a policyholder;
-                    // ImpersonatedUser must exist here.
-                    await GetPolicyDetails(clientId, oktaUser.ImpersonatedUser.UserName);
+                    await GetPolicyDetails(clientId, PolicyHolder.UserName);
                     isLoading = false;
                     StateHasChanged();
                     return;
@@ -196,8 +195,7 @@ namespace My.AppMain.Pages
 
             foreach (SchedulePayment schedulePayment in SPayment)
             {
-                // One detail request per policy; policyDetail is left holding the last policy's
-                // detail, which GeneratePaymentRequests reads for its fee context.
+                // One detail request per policy; each policy keeps its own fee waiver indicator.
                 policyDetail = await APIService.PolicyDetail(schedulePayment.policySummary.PolicyID);
 
                 schedulePayment.WavFeeInd = policyDetail.WavFeeInd;
@@ -361,8 +359,8 @@ namespace My.AppMain.Pages
             {
 
 
-                // Submit is disabled before any await so the payment cannot be sent twice; it is
-                // never enabled again in this method.
+                // Submit is disabled before any await so the payment cannot be sent twice; only a
+                // scheduled payment that failed enables it again.
                 disableSubmit = true;
                 StateHasChanged();
 
@@ -375,20 +373,24 @@ namespace My.AppMain.Pages
                     if (selectedDate.Date > CurrentDt.Date)
                     {
                         PayingOnline = false;
-                        SchedulePolicyPay.ScheduleDate = selectedDate.ToString("MM/dd/yyyy");
+                        SchedulePolicyPay.ScheduleDate = selectedDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
                         // The fee is included only for non-bank funding on a non-e-delivery
                         // payment; bank and e-delivery payments are scheduled without it.
                         var amount = (!IsEdelivery ? (SelectedForPolicyPay.BankAccType != "Bank" ? GetAmountDue(true) : GetAmountDue(false)) : GetAmountDue(false));
 
-                        // The dollar sign and commas are stripped so the API gets a bare number,
-                        // for example "$1,203.95" becomes "1203.95". This assumes a culture that
-                        // uses "$" and ","; other cultures leave other symbols in place.
-                        SchedulePolicyPay.TotalAmtDue = amount.ToString().Replace("$", "").Replace(",", "");
+                        // The currency text is read back in the culture that wrote it, so the API
+                        // gets a bare number, for example "$1,203.95" becomes "1203.95".
+                        SchedulePolicyPay.TotalAmtDue = double.Parse(amount, NumberStyles.Currency, CultureInfo.CurrentCulture).ToString("F2", CultureInfo.GetCultureInfo("en-US"));
                         SchedulePolicyPay.FundingId = SelectedFundID;
                         if (await APIService.SchedulePayment(SchedulePolicyPay))
                         {
                             ThanksScreen = true;
                             ConfirmPayment = false;
+                        }
+                        else
+                        {
+                            Gnome.ShowError();
+                            disableSubmit = false;
                         }
                     }
                     else
@@ -412,7 +414,7 @@ namespace My.AppMain.Pages
                                 // the bare amount and CustomerFee marks the fee as charged, and
                                 // the fee is not also added to Amount. For bank accounts, empId
                                 // equals amt, so the two choices give the same value.
-                                var order = new SimpleMakePaymentRequest { BillingAccountId = policyNo, Amount = (SelectedForPolicyPay.BankAccType != "Bank") ? amt.ToString() : empId.ToString(), FundAcctId = SelectedFundID, ProfileId = profileId, PayDate = (DateTime)selectedDate, CustomerFee = (!IsEdelivery ? (SelectedForPolicyPay.BankAccType == "Bank" ? false : (Edelivery == "N" ? true : false)) : false) };
+                                var order = new SimpleMakePaymentRequest { BillingAccountId = policyNo, Amount = (SelectedForPolicyPay.BankAccType != "Bank") ? amt.ToString(CultureInfo.InvariantCulture) : empId.ToString(CultureInfo.InvariantCulture), FundAcctId = SelectedFundID, ProfileId = profileId, PayDate = (DateTime)selectedDate, CustomerFee = (!IsEdelivery ? (SelectedForPolicyPay.BankAccType == "Bank" ? false : (Edelivery == "N" ? true : false)) : false) };
                                 var response = await APIService.SimpleMakePayment(order);
                                 // An empty response means no confirmation, so that policy gets no
                                 // confirmation entry, no e-mail and no e-delivery notes, and the
@@ -467,6 +469,10 @@ namespace My.AppMain.Pages
                 {
                     await AppInsights.TrackError(ex, $"An error occurred while scheduling payment for clientId :  {clientId}.");
                     Gnome.ShowError();
+                    if (selectedDate.Date > CurrentDt.Date)
+                    {
+                        disableSubmit = false;
+                    }
                 }
 
 
@@ -752,7 +758,7 @@ namespace My.AppMain.Pages
                         // just before the API call.
                         SchedulePolicyPay.ScheduleDate = selectedDate.ToString("MM-dd-yyyy");
                         SchedulePolicyPay.TotalAmtDue = ConvertToCurrencyIfNotZero(TotalAmtDue);
-                        SchedulePolicyPay.PaymentAmts = paymentDetailsModel.Select(o => o.Amount.ToString()).ToArray();
+                        SchedulePolicyPay.PaymentAmts = paymentDetailsModel.Select(o => o.Amount.ToString(CultureInfo.InvariantCulture)).ToArray();
                         SchedulePolicyPay.PolicyIds = paymentDetailsModel.Select(o => o.PolicyNumber).ToArray();
                         SchedulePolicyPay.BankAccHolderName = "BankName";
                         SchedulePolicyPay.BankId = "Bank";
@@ -864,19 +870,18 @@ namespace My.AppMain.Pages
 
         #region OneInc Integration
         /// <summary>
-        /// Builds the wallet request for the selected policies. The fee context comes from the last
-        /// loaded policyDetail, so it is exact only when one policy is involved, which is the only
-        /// case where it is called.
+        /// Builds the wallet request for the selected policies. The fee context comes from the
+        /// policy being paid, which is the only one when it is called.
         /// </summary>
         public SchedulePay GeneratePaymentRequests(OneIncData data)
         {
             return new SchedulePay
             {
                 paymentCategory = "UserSelect",
-                feeContext = IsEdelivery ? "PaymentWithoutFee" : (policyDetail.WavFeeInd == "Y" ? "PaymentWithoutFee" : "PaymentWithFee"),
+                feeContext = IsEdelivery ? "PaymentWithoutFee" : (SPayment.Where(p => p.policySummary.PolicyID == PolicyIdToPay).Select(p => p.WavFeeInd).FirstOrDefault() == "Y" ? "PaymentWithoutFee" : "PaymentWithFee"),
                 amountContext = "AmountDueOnly",
-                minAmountDue = SelectedPoliciesAmountDue.ToString(),
-                accountBalance = SelectedPoliciesAmountDue.ToString(),
+                minAmountDue = SelectedPoliciesAmountDue.ToString(CultureInfo.InvariantCulture),
+                accountBalance = SelectedPoliciesAmountDue.ToString(CultureInfo.InvariantCulture),
                 billingZip = "",
                 billingAddressStreet = "",
                 policyHolderName = SPayment.Select(p => p.policySummary.InsuredName).FirstOrDefault(),
@@ -1041,11 +1046,11 @@ namespace My.AppMain.Pages
 
             decimal paymentAmountDecimal = 0;
             decimal ConvenienceFeeDecimal = 0;
-            if (decimal.TryParse(paymentAmountPrefix, out var paymentAmount))
+            if (decimal.TryParse(paymentAmountPrefix, NumberStyles.Number, CultureInfo.InvariantCulture, out var paymentAmount))
             {
                 paymentAmountDecimal = paymentAmount;
             }
-            if (decimal.TryParse(ConvenienceFeePrefix, out var ConvenienceFee))
+            if (decimal.TryParse(ConvenienceFeePrefix, NumberStyles.Number, CultureInfo.InvariantCulture, out var ConvenienceFee))
             {
                 ConvenienceFeeDecimal = ConvenienceFee;
             }

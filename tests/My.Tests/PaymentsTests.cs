@@ -121,6 +121,79 @@ public class PaymentsTests : IClassFixture<Portal>
     }
 
     [Fact]
+    public async Task PayingTodayTheOnlyPolicyDueCarriesThatPolicysOwnFee()
+    {
+        using var ctx = portal.Context(await portal.SignIn("acmeco"));
+        var cut = Open<SchedulePayment>(ctx, "/Schedule-Payment?policyId=0");
+        cut.WaitForAssertion(() => Assert.Contains("Policy #L2001001", cut.Markup), Wait);
+        Click(cut, "Continue");
+
+        cut.WaitForAssertion(() => Assert.Contains(ctx.JSInterop.Invocations, i => i.Identifier == "makePayment"), Wait);
+        var request = (SchedulePaymentBase.SchedulePay)ctx.JSInterop.Invocations.Last(i => i.Identifier == "makePayment").Arguments[2];
+        Assert.Equal("L2001001", request.clientReferenceData1);
+        Assert.Equal("PaymentWithFee", request.feeContext);
+    }
+
+    [Fact]
+    public async Task InADecimalCommaCultureTheAmountsReachTheWalletAndTheApiAsPlainNumbers()
+    {
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
+        var user = await portal.SignIn("acmeco");
+        using var ctx = portal.Context(user);
+        var cut = Open<SchedulePayment>(ctx, "/Schedule-Payment?policyId=0");
+        cut.WaitForAssertion(() => Assert.Contains("Policy #L2001001", cut.Markup), Wait);
+        Click(cut, "Continue");
+        cut.WaitForAssertion(() => Assert.Contains(ctx.JSInterop.Invocations, i => i.Identifier == "makePayment"), Wait);
+        Assert.Equal("310.75", ((SchedulePaymentBase.SchedulePay)ctx.JSInterop.Invocations.Last(i => i.Identifier == "makePayment").Arguments[2]).minAmountDue);
+        cut.InvokeAsync(() => cut.Instance.OneIncEventFired("Payment Complete, TransactionId: TX-8842, PaymentAmount:310.75, ConvenienceFee:3.95, LastFour:1111")).Wait();
+        cut.WaitForAssertion(() => Assert.Contains("314,70", cut.Markup), Wait);
+
+        using var ctx2 = portal.Context(user);
+        var later = DateTime.Today.AddDays(5);
+        var scheduled = Open<SchedulePayment>(ctx2, "/Schedule-Payment?policyId=0");
+        scheduled.WaitForAssertion(() => Assert.Contains("Policy #L2001001", scheduled.Markup), Wait);
+        scheduled.InvokeAsync(() => scheduled.Find("#scheduledPaymentDate").Change(later.ToString("yyyy-MM-dd"))).Wait();
+        Click(scheduled, "Continue");
+        scheduled.WaitForAssertion(() => Assert.Contains("Select the payment method to use", scheduled.Markup), Wait);
+        scheduled.InvokeAsync(() => scheduled.Find("form").Submit()).Wait();
+        scheduled.WaitForAssertion(() => Assert.Contains("Confirm your payment details", scheduled.Markup), Wait);
+        Click(scheduled, "Submit payment");
+        scheduled.WaitForAssertion(() => Assert.Contains("Payment authorized", scheduled.Markup), Wait);
+        lock (portal.Store.Gate)
+        {
+            var inq = portal.Store.Data.PendingPayments["C2001"];
+            var payment = inq.PaymentInqHeaderList.Single(p => p.ScheduledDate == later.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture));
+            Assert.Equal("$314.70", payment.TotalAmount);
+            Assert.Equal("$310.75", inq.PaymentInqDetailList.Single(d => d.PaymentId == payment.PaymentId).DetailAmount);
+        }
+    }
+
+    [Fact]
+    public async Task ARefusedScheduledPaymentShowsTheErrorAndCanBeSentAgain()
+    {
+        using var ctx = portal.Context(await portal.SignIn("acmeco"));
+        var cut = Open<SchedulePayment>(ctx, "/Schedule-Payment?policyId=0");
+        cut.WaitForAssertion(() => Assert.Contains("Policy #L2001001", cut.Markup), Wait);
+        cut.InvokeAsync(() => cut.Find("#scheduledPaymentDate").Change(DateTime.Today.AddDays(9).ToString("yyyy-MM-dd"))).Wait();
+        Click(cut, "Continue");
+        cut.WaitForAssertion(() => Assert.Contains("Select the payment method to use", cut.Markup), Wait);
+        cut.InvokeAsync(() => cut.Find("form").Submit()).Wait();
+        cut.WaitForAssertion(() => Assert.Contains("Confirm your payment details", cut.Markup), Wait);
+
+        // The card is removed elsewhere before the payment is submitted, so the backend refuses it.
+        var funding = portal.Store.Data.Wallets["C2001"].Profiles[0].Funding;
+        My.Shared.Models.Funding card;
+        lock (portal.Store.Gate) { card = funding[0]; funding.RemoveAt(0); }
+        Click(cut, "Submit payment");
+        cut.WaitForAssertion(() => Assert.Contains("Sorry, there was a system error", cut.Markup), Wait);
+        Assert.False(cut.FindAll("button").First(b => b.TextContent.Trim() == "Submit payment").HasAttribute("disabled"));
+
+        lock (portal.Store.Gate) funding.Insert(0, card);
+        Click(cut, "Submit payment");
+        cut.WaitForAssertion(() => Assert.Contains("Payment authorized", cut.Markup), Wait);
+    }
+
+    [Fact]
     public async Task NewEftAccountIsLookedUpSavedAndShown()
     {
         var user = await portal.SignIn("jsmith");
