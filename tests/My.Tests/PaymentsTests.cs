@@ -32,6 +32,29 @@ public class PaymentsTests : IClassFixture<Portal>
         }
     }
 
+    /// <summary>Opens Schedule Payment, dates the payment, takes the saved method and stops on the confirm step.</summary>
+    private static IRenderedComponent<SchedulePayment> ScheduleUpToConfirm(BunitContext ctx, string policy, DateTime date)
+    {
+        var cut = Open<SchedulePayment>(ctx, "/Schedule-Payment?policyId=0");
+        cut.WaitForAssertion(() => Assert.Contains("Policy #" + policy, cut.Markup), Wait);
+        cut.InvokeAsync(() => cut.Find("#scheduledPaymentDate").Change(date.ToString("yyyy-MM-dd"))).Wait();
+        Click(cut, "Continue");
+        cut.WaitForAssertion(() => Assert.Contains("Select the payment method to use", cut.Markup), Wait);
+        cut.InvokeAsync(() => cut.Find("form").Submit()).Wait();
+        cut.WaitForAssertion(() => Assert.Contains("Confirm your payment details", cut.Markup), Wait);
+        return cut;
+    }
+
+    /// <summary>Opens Schedule Payment, continues with today's date and returns what the wallet was asked.</summary>
+    private static (IRenderedComponent<SchedulePayment>, SchedulePaymentBase.SchedulePay) OpenWallet(BunitContext ctx, string policy)
+    {
+        var cut = Open<SchedulePayment>(ctx, "/Schedule-Payment?policyId=0");
+        cut.WaitForAssertion(() => Assert.Contains("Policy #" + policy, cut.Markup), Wait);
+        Click(cut, "Continue");
+        cut.WaitForAssertion(() => Assert.Contains(ctx.JSInterop.Invocations, i => i.Identifier == "makePayment"), Wait);
+        return (cut, (SchedulePaymentBase.SchedulePay)ctx.JSInterop.Invocations.Last(i => i.Identifier == "makePayment").Arguments[2]);
+    }
+
     [Fact]
     public void GuestPaysPolicyAndSeesTheDecline()
     {
@@ -78,15 +101,8 @@ public class PaymentsTests : IClassFixture<Portal>
         System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("en-US");
         var user = await portal.SignIn("jsmith");
         using var ctx = portal.Context(user);
-        var cut = Open<SchedulePayment>(ctx, "/Schedule-Payment?policyId=0");
-        cut.WaitForAssertion(() => Assert.Contains("Policy #L1001001", cut.Markup), Wait);
-
         var later = DateTime.Today.AddDays(7);
-        cut.InvokeAsync(() => cut.Find("#scheduledPaymentDate").Change(later.ToString("yyyy-MM-dd"))).Wait();
-        Click(cut, "Continue");
-        cut.WaitForAssertion(() => Assert.Contains("Select the payment method to use", cut.Markup), Wait);
-        cut.InvokeAsync(() => cut.Find("form").Submit()).Wait();
-        cut.WaitForAssertion(() => Assert.Contains("Confirm your payment details", cut.Markup), Wait);
+        var cut = ScheduleUpToConfirm(ctx, "L1001001", later);
         Click(cut, "Submit payment");
         cut.WaitForAssertion(() => Assert.Contains("Payment authorized", cut.Markup), Wait);
 
@@ -124,12 +140,7 @@ public class PaymentsTests : IClassFixture<Portal>
     public async Task PayingTodayTheOnlyPolicyDueCarriesThatPolicysOwnFee()
     {
         using var ctx = portal.Context(await portal.SignIn("acmeco"));
-        var cut = Open<SchedulePayment>(ctx, "/Schedule-Payment?policyId=0");
-        cut.WaitForAssertion(() => Assert.Contains("Policy #L2001001", cut.Markup), Wait);
-        Click(cut, "Continue");
-
-        cut.WaitForAssertion(() => Assert.Contains(ctx.JSInterop.Invocations, i => i.Identifier == "makePayment"), Wait);
-        var request = (SchedulePaymentBase.SchedulePay)ctx.JSInterop.Invocations.Last(i => i.Identifier == "makePayment").Arguments[2];
+        var (_, request) = OpenWallet(ctx, "L2001001");
         Assert.Equal("L2001001", request.clientReferenceData1);
         Assert.Equal("PaymentWithFee", request.feeContext);
     }
@@ -140,23 +151,14 @@ public class PaymentsTests : IClassFixture<Portal>
         System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
         var user = await portal.SignIn("acmeco");
         using var ctx = portal.Context(user);
-        var cut = Open<SchedulePayment>(ctx, "/Schedule-Payment?policyId=0");
-        cut.WaitForAssertion(() => Assert.Contains("Policy #L2001001", cut.Markup), Wait);
-        Click(cut, "Continue");
-        cut.WaitForAssertion(() => Assert.Contains(ctx.JSInterop.Invocations, i => i.Identifier == "makePayment"), Wait);
-        Assert.Equal("310.75", ((SchedulePaymentBase.SchedulePay)ctx.JSInterop.Invocations.Last(i => i.Identifier == "makePayment").Arguments[2]).minAmountDue);
+        var (cut, request) = OpenWallet(ctx, "L2001001");
+        Assert.Equal("310.75", request.minAmountDue);
         cut.InvokeAsync(() => cut.Instance.OneIncEventFired("Payment Complete, TransactionId: TX-8842, PaymentAmount:310.75, ConvenienceFee:3.95, LastFour:1111")).Wait();
         cut.WaitForAssertion(() => Assert.Contains("314,70", cut.Markup), Wait);
 
         using var ctx2 = portal.Context(user);
         var later = DateTime.Today.AddDays(5);
-        var scheduled = Open<SchedulePayment>(ctx2, "/Schedule-Payment?policyId=0");
-        scheduled.WaitForAssertion(() => Assert.Contains("Policy #L2001001", scheduled.Markup), Wait);
-        scheduled.InvokeAsync(() => scheduled.Find("#scheduledPaymentDate").Change(later.ToString("yyyy-MM-dd"))).Wait();
-        Click(scheduled, "Continue");
-        scheduled.WaitForAssertion(() => Assert.Contains("Select the payment method to use", scheduled.Markup), Wait);
-        scheduled.InvokeAsync(() => scheduled.Find("form").Submit()).Wait();
-        scheduled.WaitForAssertion(() => Assert.Contains("Confirm your payment details", scheduled.Markup), Wait);
+        var scheduled = ScheduleUpToConfirm(ctx2, "L2001001", later);
         Click(scheduled, "Submit payment");
         scheduled.WaitForAssertion(() => Assert.Contains("Payment authorized", scheduled.Markup), Wait);
         lock (portal.Store.Gate)
@@ -172,13 +174,7 @@ public class PaymentsTests : IClassFixture<Portal>
     public async Task ARefusedScheduledPaymentShowsTheErrorAndCanBeSentAgain()
     {
         using var ctx = portal.Context(await portal.SignIn("acmeco"));
-        var cut = Open<SchedulePayment>(ctx, "/Schedule-Payment?policyId=0");
-        cut.WaitForAssertion(() => Assert.Contains("Policy #L2001001", cut.Markup), Wait);
-        cut.InvokeAsync(() => cut.Find("#scheduledPaymentDate").Change(DateTime.Today.AddDays(9).ToString("yyyy-MM-dd"))).Wait();
-        Click(cut, "Continue");
-        cut.WaitForAssertion(() => Assert.Contains("Select the payment method to use", cut.Markup), Wait);
-        cut.InvokeAsync(() => cut.Find("form").Submit()).Wait();
-        cut.WaitForAssertion(() => Assert.Contains("Confirm your payment details", cut.Markup), Wait);
+        var cut = ScheduleUpToConfirm(ctx, "L2001001", DateTime.Today.AddDays(9));
 
         // The card is removed elsewhere before the payment is submitted, so the backend refuses it.
         var funding = portal.Store.Data.Wallets["C2001"].Profiles[0].Funding;
