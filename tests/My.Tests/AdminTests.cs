@@ -17,9 +17,9 @@ public class AdminTests : IClassFixture<Portal>
 
     private IRenderedComponent<My.Norrivan.App> Open(BunitContext ctx, string path)
     {
-        var app = ctx.Render<My.Norrivan.App>();
+        // Navigating first: a page that navigates on its own as it loads must not be overtaken by this call.
         ctx.Services.GetRequiredService<NavigationManager>().NavigateTo(path);
-        return app;
+        return ctx.Render<My.Norrivan.App>();
     }
 
     [Fact]

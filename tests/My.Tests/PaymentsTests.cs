@@ -199,6 +199,7 @@ public class PaymentsTests : IClassFixture<Portal>
         cut.WaitForAssertion(() => Assert.Contains("Billed monthly", cut.Markup), Wait);
         Assert.Contains("Bank accounts - automatic EFT payments", cut.Markup);
         Click(cut, "New Bank");
+        cut.WaitForAssertion(() => Assert.NotEmpty(cut.FindAll("form input.form-control")), Wait);
 
         cut.InvokeAsync(() => cut.Find("form").Submit()).Wait();
         cut.WaitForAssertion(() => Assert.Contains("Bank routing number is Required", cut.Markup), Wait);
@@ -242,6 +243,7 @@ public class PaymentsTests : IClassFixture<Portal>
         var cut = Open<BankInfo>(ctx, "/Bank-Info");
         cut.WaitForAssertion(() => Assert.Contains("Billed monthly", cut.Markup), Wait);
         Click(cut, "New Bank");
+        cut.WaitForAssertion(() => Assert.NotEmpty(cut.FindAll("form input.form-control")), Wait);
         Retry(() => cut.FindAll("form input.form-control")[0].Change("999999999"));
         Retry(() => cut.FindAll("form input.form-control")[1].Change("55554444"));
         Retry(() => cut.Find("form").Submit());

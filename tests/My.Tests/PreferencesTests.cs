@@ -82,6 +82,7 @@ public class PreferencesTests : IClassFixture<Portal>
         using var ctx = portal.Context(await portal.SignIn("jsmith"));
         var page = ctx.Render<Privacy>();
         page.WaitForAssertion(() => Assert.Contains("No Preference", page.Markup));
+        page.WaitForAssertion(() => Assert.Empty(page.FindAll(".waitingOverlay"))); // the saved choice has loaded
         await Act(() => page.Find("button[aria-label='Opt out of data sharing']").ClickAsync(new MouseEventArgs()));
 
         page.WaitForAssertion(() => Assert.Contains("Preferences updated", page.Markup));
